@@ -92,8 +92,8 @@ public class MainUI : BaseUI {
 		m_Explore.HideUI ();
 		m_Sail.HideUI ();
 
-        m_Idle.ChangeUIOpenType(EUIOpenType.NORMAL);
-        m_Explore.ChangeUIOpenType(EUIOpenType.NORMAL);
+        m_Idle.ChangeUIOpenType(EUIOpenType.NONE);
+        m_Explore.ChangeUIOpenType(EUIOpenType.NONE);
         
 		MainShipModel MainShipModel = MainShipModel.Instance;
 		MainShipInfo mainShipInfo = MainShipModel.MainShipInfo;
