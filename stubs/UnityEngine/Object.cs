@@ -1,0 +1,150 @@
+// Stand-in for UnityEngine.Object: the base of every engine object; a destroyed one counts as null.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        [NonSerialized] internal bool m_Destroyed;
+        [NonSerialized] internal string m_Name;
+
+        public string name
+        {
+            get { return this is Component c ? c.gameObject.m_Name : m_Name; }
+            set
+            {
+                if (this is Component c)
+                {
+                    c.gameObject.m_Name = value;
+                }
+                else
+                {
+                    m_Name = value;
+                }
+            }
+        }
+
+        public override string ToString()
+        {
+            return name + " (" + GetType().Name + ")";
+        }
+
+        private static bool IsNull(Object o)
+        {
+            return (object)o == null || o.m_Destroyed;
+        }
+
+        public static bool operator ==(Object x, Object y)
+        {
+            bool xNull = IsNull(x), yNull = IsNull(y);
+            return xNull || yNull ? xNull == yNull : ReferenceEquals(x, y);
+        }
+
+        public static bool operator !=(Object x, Object y)
+        {
+            return !(x == y);
+        }
+
+        public static implicit operator bool(Object exists)
+        {
+            return !IsNull(exists);
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is Object o ? this == o : other == null && IsNull(this);
+        }
+
+        public override int GetHashCode()
+        {
+            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+        }
+
+        /// <summary>Destroys at the end of the frame (EngineLoop.Frame, or the host after a command).</summary>
+        public static void Destroy(Object obj)
+        {
+            if (!IsNull(obj))
+            {
+                EngineLoop.s_PendingDestroy.Add(obj);
+            }
+        }
+
+        public static void DestroyImmediate(Object obj)
+        {
+            EngineLoop.DestroyNow(obj);
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+        }
+
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return Instantiate(original, null);
+        }
+
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
+            if (source == null)
+            {
+                T copy = (T)original.MemberwiseClone();
+                copy.m_Name = original.m_Name + "(Clone)";
+                return copy;
+            }
+            var map = new Dictionary<Object, Object>();
+            GameObject clone = Clone.Tree(source, map);
+            clone.name = source.name + "(Clone)";
+            if (parent != null)
+            {
+                clone.transform.SetParent(parent, false);
+            }
+            clone.SetActive(source.activeSelf);
+            return (T)map[original];
+        }
+
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            return (T)FindObjectOfType(typeof(T));
+        }
+
+        /// <summary>Finds inactive objects too, so a scene object whose root is not active yet is found.</summary>
+        public static Object FindObjectOfType(Type type)
+        {
+            foreach (GameObject go in EngineLoop.s_Objects)
+            {
+                if (!go.m_Destroyed && !go.transform.root.m_GameObject.m_Prefab)
+                {
+                    foreach (Component c in go.m_Components)
+                    {
+                        if (type.IsInstanceOfType(c))
+                        {
+                            return c;
+                        }
+                    }
+                }
+            }
+            return null;
+        }
+
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            var list = new List<T>();
+            foreach (GameObject go in EngineLoop.s_Objects)
+            {
+                if (!go.m_Destroyed && go.activeInHierarchy)
+                {
+                    foreach (Component c in go.m_Components)
+                    {
+                        if (c is T t)
+                        {
+                            list.Add(t);
+                        }
+                    }
+                }
+            }
+            return list.ToArray();
+        }
+    }
+}
