@@ -1,0 +1,7 @@
+public enum ContentType
+{
+    UNKNOWN,
+    TREASURE,
+    PRESTIGE,
+    LOG
+}

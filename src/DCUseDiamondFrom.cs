@@ -1,0 +1,8 @@
+public enum DCUseDiamondFrom
+{
+    SailSpeedUp,
+    BuildSpeedUp,
+    Invest,
+    UnlockCaptain,
+    RefreshTask
+}

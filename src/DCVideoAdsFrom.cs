@@ -1,0 +1,7 @@
+public enum DCVideoAdsFrom
+{
+    SailSpeedUp,
+    Mermaid,
+    DiamondIsland,
+    Pray
+}

@@ -1,0 +1,4 @@
+public enum EAreaModelEvent
+{
+    AREA_PORT_INVEST_AWARD_CAN_ACCEPT
+}

@@ -1,0 +1,6 @@
+public enum EPortModelEvent
+{
+    INVEST_PORT,
+    PORT_INVEST_COMPLETE,
+    EXPLORED_PORT_TREASURE
+}

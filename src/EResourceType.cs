@@ -1,0 +1,6 @@
+public enum EResourceType
+{
+    COIN,
+    DIAMOND,
+    PRESTIGE
+}

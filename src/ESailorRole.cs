@@ -1,0 +1,5 @@
+public enum ESailorRole
+{
+    CAPTAIN = 0,
+    FIRST_MATE = 1
+}

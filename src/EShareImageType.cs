@@ -1,0 +1,5 @@
+public enum EShareImageType
+{
+    ArtWork,
+    Icon
+}

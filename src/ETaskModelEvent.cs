@@ -1,0 +1,4 @@
+public enum ETaskModelEvent
+{
+    TASK_START
+}

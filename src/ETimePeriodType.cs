@@ -1,0 +1,6 @@
+public enum ETimePeriodType
+{
+    MORNING,
+    NOON,
+    NIGHT
+}

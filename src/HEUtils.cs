@@ -1,0 +1,60 @@
+using System;
+
+/// <summary>
+/// Time stamps of the wall clock and the time formats.
+/// </summary>
+public static class HEUtils
+{
+    /// <summary>
+    /// The Unix epoch in local time: a time stamp added to it gives the local date and time.
+    /// </summary>
+    public static DateTime dtStart = TimeZoneInfo.ConvertTimeFromUtc(new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc), TimeZoneInfo.Local);
+
+    /// <summary>
+    /// Milliseconds since the Unix epoch, or seconds when inSeconds is true.
+    /// </summary>
+    public static long GetTimeStamp(bool inSeconds = false)
+    {
+        long milliseconds = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+        return inSeconds ? milliseconds / 1000 : milliseconds;
+    }
+
+    /// <summary>
+    /// Seconds since the Unix epoch as a local DateTime.
+    /// </summary>
+    public static DateTime ConvertIntDateTime(long time)
+    {
+        return dtStart.AddSeconds(time);
+    }
+
+    /// <summary>
+    /// Seconds as hh:mm:ss, e.g. 3725 gives 01:02:05.
+    /// </summary>
+    public static string GetSecondFormatString(long seconds)
+    {
+        if (seconds < 0)
+        {
+            seconds = 0;
+        }
+        return string.Format("{0:D2}:{1:D2}:{2:D2}", seconds / 3600, seconds % 3600 / 60, seconds % 60);
+    }
+
+    /// <summary>
+    /// Milliseconds in short form, whole seconds rounded up: 45s, 1m30s, 2h05m.
+    /// </summary>
+    public static string GetMillisecondFormatString1(long milliseconds)
+    {
+        long seconds = (Math.Max(milliseconds, 0) + 999) / 1000;
+        long hours = seconds / 3600;
+        long minutes = seconds % 3600 / 60;
+        if (hours > 0)
+        {
+            return string.Format("{0}h{1:D2}m", hours, minutes);
+        }
+        if (minutes > 0)
+        {
+            return string.Format("{0}m{1:D2}s", minutes, seconds % 60);
+        }
+        return seconds + "s";
+    }
+}

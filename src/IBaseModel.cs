@@ -1,0 +1,11 @@
+/// <summary>
+/// What ModelContainer drives in every model it holds.
+/// </summary>
+public interface IBaseModel
+{
+    void Update();
+
+    void OnApplicationPause(bool paused);
+
+    void Save();
+}

@@ -1,0 +1,4 @@
+public enum LanguageCode
+{
+    en_US
+}

@@ -1,0 +1,20 @@
+public enum NormalSoundType
+{
+    ButtonClick,
+    LeavePort,
+    ArrivePort,
+    EnterNewPort,
+    Cirt,
+    ExploreClick,
+    FindTreasures,
+    GetSkill,
+    LevelUp,
+    MaleEmploySailor,
+    FemaleEmploySailor,
+    MermaidClick,
+    MermaidSuccess,
+    Pray,
+    ReciveGold,
+    ReciveCrystal,
+    RecivePrestige
+}

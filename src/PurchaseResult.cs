@@ -1,0 +1,5 @@
+public enum PurchaseResult
+{
+    Success,
+    Failed
+}

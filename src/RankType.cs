@@ -1,0 +1,6 @@
+public enum RankType
+{
+    RANK_FOR_FRIEND,
+    RANK_FOR_GLOBAL,
+    RANK_FOR_COUNTRY
+}
