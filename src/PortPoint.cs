@@ -1,0 +1,10 @@
+using System;
+
+/// <summary>
+/// Row of PortPointForWorldConfig.
+/// </summary>
+[Serializable]
+public class PortPoint
+{
+	public int portId;
+}
