@@ -1,0 +1,324 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Host
+{
+    /// <summary>
+    /// The game's scene, built from its classes (the scene itself is not written): a root for each
+    /// scene-level component, placeholders for their fields, windows inactive; then the player's
+    /// commands between frames at 30 a second. The host's loop and the tests both drive it.
+    /// </summary>
+    public static class Scene
+    {
+        private static readonly Assembly s_Game = typeof(BaseUI).Assembly;
+
+        /// <summary>Set by `quit`, the end of input or the game's Application.Quit: the scene had
+        /// OnApplicationPause(true) and OnApplicationQuit.</summary>
+        public static bool Ended { get; private set; }
+
+        /// <summary>Unloads any earlier scene (and the engine's state), builds a fresh one and runs its first frame.</summary>
+        public static void Load()
+        {
+            EngineLoop.Unload();
+            Ended = false;
+            EngineLoop.StartsInactive = IsWindow;
+            var types = new List<Type> { typeof(EventSystem) };
+            types.AddRange(s_Game.GetTypes().Where(IsSceneLevel).OrderBy(t => t.Name, StringComparer.Ordinal));
+            foreach (Component c in EngineLoop.LoadScene(types))
+            {
+                c.gameObject.SetActive(!IsWindow(c.GetType()));
+            }
+            EngineLoop.Frames(1);
+        }
+
+        public static void Frames(int count)
+        {
+            EngineLoop.Frames(count);
+        }
+
+        /// <summary>The active object at the path of names from a root (an inactive one if no active one has the name).</summary>
+        public static GameObject Find(string path)
+        {
+            string[] names = path.Trim('/').Split('/');
+            Transform found = Pick(EngineLoop.Roots.Select(go => go.transform), names[0]);
+            for (int i = 1; i < names.Length && found != null; i++)
+            {
+                Transform parent = found;
+                found = Pick(Enumerable.Range(0, parent.childCount).Select(parent.GetChild), names[i]);
+            }
+            return found == null ? null : found.gameObject;
+        }
+
+        /// <summary>Runs one command line and gives back what it printed (the game's prints to standard output too).</summary>
+        public static string Run(string command)
+        {
+            TextWriter stdout = Console.Out;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                Execute(command.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries));
+                EngineLoop.FlushDestroyed();
+                if (EngineLoop.QuitRequested && !Ended)
+                {
+                    End();
+                }
+            }
+            catch (Exception e)
+            {
+                output.WriteLine("error: " + e.Message);
+            }
+            finally
+            {
+                Console.SetOut(stdout);
+            }
+            return output.ToString();
+        }
+
+        /// <summary>The app goes to the background and closes: OnApplicationPause(true), then OnApplicationQuit.</summary>
+        public static void End()
+        {
+            EngineLoop.Pause(true);
+            EngineLoop.Quit();
+            Ended = true;
+            Console.Out.WriteLine("quit");
+        }
+
+        private sealed class HostError : Exception
+        {
+            public HostError(string message) : base(message)
+            {
+            }
+        }
+
+        private static void Execute(string[] words)
+        {
+            string arg = words.Length > 1 ? words[1].Trim() : "";
+            switch (words.Length == 0 ? "" : words[0])
+            {
+                case "":
+                    break;
+                case "click":
+                    Click(Shown(arg));
+                    break;
+                case "tap":
+                    string[] xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    Tap(new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)));
+                    break;
+                case "key":
+                    EngineLoop.Key(Enum.Parse<KeyCode>(arg, true));
+                    EngineLoop.Frames(1);
+                    break;
+                case "send":
+                    int split = arg.LastIndexOf(' ');
+                    Existing(arg.Substring(0, Math.Max(split, 0))).SendMessage(arg.Substring(split + 1));
+                    break;
+                case "wait":
+                    Wait(float.Parse(arg, CultureInfo.InvariantCulture));
+                    break;
+                case "show":
+                    Show(arg);
+                    break;
+                case "answer":
+                    if (!NativeDialog.Answer(int.Parse(arg, CultureInfo.InvariantCulture)))
+                    {
+                        throw new HostError("no dialog is open");
+                    }
+                    break;
+                case "quit":
+                    End();
+                    break;
+                default:
+                    throw new HostError("unknown command: " + words[0] + " (click, tap, key, send, wait, show, answer, quit)");
+            }
+        }
+
+        /// <summary>As a finger does: down on the object (it is selected), a frame, then up and the click, and a frame.</summary>
+        private static void Click(GameObject target)
+        {
+            Vector2 point = target.transform.position;
+            IPointerClickHandler[] clicked = Handlers<IPointerClickHandler>(target);
+            if (clicked.Length == 0)
+            {
+                throw new HostError(Path(target) + " has no button or click handler");
+            }
+            var data = new PointerEventData(EventSystem.current);
+            EngineLoop.Touch(point, TouchPhase.Began);
+            Each(Handlers<IPointerDownHandler>(target), h => h.OnPointerDown(data));
+            EngineLoop.Frames(1);
+            EngineLoop.Touch(point, TouchPhase.Ended);
+            Each(Handlers<IPointerUpHandler>(target), h => h.OnPointerUp(data));
+            Each(clicked, h => h.OnPointerClick(data));
+            EngineLoop.Frames(1);
+        }
+
+        private static void Tap(Vector2 point)
+        {
+            EngineLoop.Touch(point, TouchPhase.Began);
+            EngineLoop.Frames(1);
+            EngineLoop.Touch(point, TouchPhase.Ended);
+            EngineLoop.Frames(1);
+        }
+
+        /// <summary>Frames at 30 a second in real time, so the game's wall clock moves with them.</summary>
+        private static void Wait(float seconds)
+        {
+            var clock = Stopwatch.StartNew();
+            int frames = (int)Math.Round(seconds / EngineLoop.FrameTime);
+            for (int i = 1; i <= frames && !EngineLoop.QuitRequested; i++)
+            {
+                EngineLoop.Frames(1);
+                int ahead = (int)(i * EngineLoop.FrameTime * 1000 - clock.ElapsedMilliseconds);
+                if (ahead > 0)
+                {
+                    Thread.Sleep(ahead);
+                }
+            }
+        }
+
+        /// <summary>The windows shown, then each active object (under the path) with its text, indented by depth.</summary>
+        private static void Show(string path)
+        {
+            List<GameObject> roots = path.Length > 0 ? new List<GameObject> { Shown(path) } : EngineLoop.Roots.FindAll(go => go.activeSelf);
+            var windows = roots.SelectMany(go => go.GetComponentsInChildren<BaseUI>()).Select(w => w.GetType().Name).Distinct();
+            Console.Out.WriteLine("windows: " + string.Join(", ", windows));
+            var text = new StringBuilder();
+            foreach (GameObject root in roots)
+            {
+                Describe(root.transform, 0, text);
+            }
+            Console.Out.Write(text);
+        }
+
+        private static void Describe(Transform t, int depth, StringBuilder text)
+        {
+            text.Append(' ', depth * 2).Append(t.name);
+            foreach (Text label in t.GetComponents<Text>())
+            {
+                if (!string.IsNullOrEmpty(label.text))
+                {
+                    text.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
+                }
+            }
+            text.AppendLine();
+            for (int i = 0; i < t.childCount; i++)
+            {
+                if (t.GetChild(i).gameObject.activeSelf)
+                {
+                    Describe(t.GetChild(i), depth + 1, text);
+                }
+            }
+        }
+
+        /// <summary>The handlers on the object, else on the nearest parent that has one, as the event system passes events up.</summary>
+        private static T[] Handlers<T>(GameObject target)
+        {
+            for (Transform t = target.transform; t != null; t = t.parent)
+            {
+                T[] handlers = t.GetComponents<T>();
+                if (handlers.Length > 0)
+                {
+                    return handlers;
+                }
+            }
+            return new T[0];
+        }
+
+        private static void Each<T>(T[] handlers, Action<T> call)
+        {
+            foreach (T handler in handlers)
+            {
+                try
+                {
+                    call(handler);
+                }
+                catch (Exception e)
+                {
+                    EngineLoop.Exceptions.Add(e);
+                    Console.Error.WriteLine("Exception: " + e);
+                }
+            }
+        }
+
+        private static GameObject Existing(string path)
+        {
+            return Find(path) ?? throw new HostError("no object " + path);
+        }
+
+        private static GameObject Shown(string path)
+        {
+            GameObject go = Existing(path);
+            if (!go.activeInHierarchy)
+            {
+                throw new HostError(path + " is not shown");
+            }
+            return go;
+        }
+
+        private static string Path(GameObject go)
+        {
+            return go.transform.parent == null ? go.name : Path(go.transform.parent.gameObject) + "/" + go.name;
+        }
+
+        private static Transform Pick(IEnumerable<Transform> candidates, string name)
+        {
+            List<Transform> named = candidates.Where(t => t.name == name).ToList();
+            return named.FirstOrDefault(t => t.gameObject.activeInHierarchy) ?? named.FirstOrDefault();
+        }
+
+        private static bool IsWindow(Type type)
+        {
+            return typeof(BaseUI).IsAssignableFrom(type);
+        }
+
+        /// <summary>A scene object of the game: an HESingleton, or a script whose Awake sets its static Instance.</summary>
+        private static bool IsSceneLevel(Type type)
+        {
+            if (type.IsAbstract || type.IsGenericTypeDefinition || !typeof(MonoBehaviour).IsAssignableFrom(type))
+            {
+                return false;
+            }
+            for (Type t = type.BaseType; t != null; t = t.BaseType)
+            {
+                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(HESingleton<>))
+                {
+                    return true;
+                }
+            }
+            const BindingFlags Static = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            MethodInfo awake = type.GetMethod("Awake", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            byte[] body = awake?.GetMethodBody()?.GetILAsByteArray();
+            if (body == null)
+            {
+                return false;
+            }
+            FieldInfo field = type.GetField("Instance", Static);
+            MethodInfo setter = type.GetProperty("Instance", Static)?.GetSetMethod(true);
+            return (field != null && Uses(body, 0x80, field.MetadataToken)) || (setter != null && Uses(body, 0x28, setter.MetadataToken));
+        }
+
+        /// <summary>Whether the IL has the opcode with the token after it (stsfld a field, call a setter).</summary>
+        private static bool Uses(byte[] il, byte opcode, int token)
+        {
+            byte[] bytes = BitConverter.GetBytes(token);
+            for (int i = 0; i + 4 < il.Length; i++)
+            {
+                if (il[i] == opcode && il[i + 1] == bytes[0] && il[i + 2] == bytes[1] && il[i + 3] == bytes[2] && il[i + 4] == bytes[3])
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+    }
+}
