@@ -21,6 +21,7 @@ public class GameManager : MonoBehaviour
         UIManager.Instance.ShowUI(EUIType.START_LOADING_UI);
         ConfigLoader.Instance.Load();
         DataLoader.Instance.Load();
+        HESingleton<AudioManager>.Instance.UpdateMusicAndEnvironment();
         TutorialManager.Init();
         UIManager.Instance.ShowUI(EUIType.MAIN_MENU_UI);
         UIManager.Instance.HideUI(EUIType.START_LOADING_UI);

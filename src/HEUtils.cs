@@ -28,14 +28,11 @@ public static class HEUtils
     }
 
     /// <summary>
-    /// Seconds as hh:mm:ss, e.g. 3725 gives 01:02:05.
+    /// Milliseconds as hh:mm:ss, whole seconds, e.g. 3725000 gives 01:02:05.
     /// </summary>
-    public static string GetSecondFormatString(long seconds)
+    public static string GetSecondFormatString(long milliseconds)
     {
-        if (seconds < 0)
-        {
-            seconds = 0;
-        }
+        long seconds = Math.Max(milliseconds, 0) / 1000;
         return string.Format("{0:D2}:{1:D2}:{2:D2}", seconds / 3600, seconds % 3600 / 60, seconds % 60);
     }
 

@@ -155,7 +155,7 @@ public class SpecialityUI : BaseUI
 		m_BtnInvest.interactable = nextInvestInfo.CostType == ECostType.COST_DIAMONDS ||
 			cost <= UserInfoModel.Instance.UserInfo.Cash;
 
-		m_CanInvestContent.Find ("TextTimer").GetComponent<Text> ().text = HEUtils.GetSecondFormatString (nextInvestInfo.CD);
+		m_CanInvestContent.Find ("TextTimer").GetComponent<Text> ().text = HEUtils.GetSecondFormatString (nextInvestInfo.CD * 1000L);
 		m_CanInvestContent.gameObject.SetActive (true);
 	}
 		

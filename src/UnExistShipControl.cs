@@ -30,7 +30,7 @@ public class UnExistShipControl : BaseShipItem
 
     private void ShowBuildTime()
     {
-        m_TextBuildTime.text = HEUtils.GetSecondFormatString(SelfConfig.buildTime);
+        m_TextBuildTime.text = HEUtils.GetSecondFormatString(SelfConfig.buildTime * 1000L);
         m_TextBuildCost.text = VoyageTools.GetFormatNum(SelfConfig.price, false);
         m_TextUnlockLevelTip.text = HESingleton<Localizatron>.Instance.Translate("sailingui_route_unlock_tip", "level", SelfConfig.needLevel.ToString());
     }

@@ -10,7 +10,7 @@ namespace Program.Tests
             Frames(30);
             string shown = Run("show");
             Assert.Contains("NormalSailing", shown);
-            Assert.Equal("Lv.1", TextOf("MainMenuUI/m_TextLevel"));
+            Assert.Equal("Lv.1", TextOf("UIManager/m_MenuUI/m_TextLevel"));
             Assert.Equal(EShipStatus.SAILING, MainShipModel.Instance.MainShipInfo.Status);
             Assert.True(GameManager.Instance.GameStarted);
         }
