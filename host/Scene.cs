@@ -91,7 +91,6 @@ namespace Host
             EngineLoop.Pause(true);
             EngineLoop.Quit();
             Ended = true;
-            Console.Out.WriteLine("quit");
         }
 
         private sealed class HostError : Exception
@@ -121,7 +120,13 @@ namespace Host
                     break;
                 case "send":
                     int split = arg.LastIndexOf(' ');
-                    Existing(arg.Substring(0, Math.Max(split, 0))).SendMessage(arg.Substring(split + 1));
+                    GameObject receiver = Existing(arg.Substring(0, Math.Max(split, 0)));
+                    string method = arg.Substring(split + 1);
+                    if (!receiver.GetComponents<MonoBehaviour>().Any(mb => Receives(mb.GetType(), method)))
+                    {
+                        throw new HostError(Path(receiver) + " has no " + method);
+                    }
+                    receiver.SendMessage(method);
                     break;
                 case "wait":
                     Wait(float.Parse(arg, CultureInfo.InvariantCulture));
@@ -130,7 +135,10 @@ namespace Host
                     Show(arg);
                     break;
                 case "answer":
-                    if (!NativeDialog.Answer(int.Parse(arg, CultureInfo.InvariantCulture)))
+                    int button = int.Parse(arg, CultureInfo.InvariantCulture);
+                    bool answered = true;
+                    Game(() => answered = NativeDialog.Answer(button));
+                    if (!answered)
                     {
                         throw new HostError("no dialog is open");
                     }
@@ -238,15 +246,21 @@ namespace Host
         {
             foreach (T handler in handlers)
             {
-                try
-                {
-                    call(handler);
-                }
-                catch (Exception e)
-                {
-                    EngineLoop.Exceptions.Add(e);
-                    Console.Error.WriteLine("Exception: " + e);
-                }
+                Game(() => call(handler));
+            }
+        }
+
+        /// <summary>Game code that throws is reported as a frame's exception would be, and the host goes on.</summary>
+        private static void Game(Action call)
+        {
+            try
+            {
+                call();
+            }
+            catch (Exception e)
+            {
+                EngineLoop.Exceptions.Add(e);
+                Console.Error.WriteLine("Exception: " + e);
             }
         }
 
@@ -274,6 +288,18 @@ namespace Host
         {
             List<Transform> named = candidates.Where(t => t.name == name).ToList();
             return named.FirstOrDefault(t => t.gameObject.activeInHierarchy) ?? named.FirstOrDefault();
+        }
+
+        private static bool Receives(Type type, string method)
+        {
+            for (Type t = type; t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                if (t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Any(m => m.Name == method))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         private static bool IsWindow(Type type)

@@ -68,17 +68,6 @@ namespace UnityEngine
         private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
         private readonly Dictionary<int, Color> m_Colors = new Dictionary<int, Color>();
 
-        public Material()
-        {
-        }
-
-        public Material(Material source)
-        {
-            m_Floats = new Dictionary<string, float>(source.m_Floats);
-            m_Colors = new Dictionary<int, Color>(source.m_Colors);
-            name = source.name;
-        }
-
         public void SetFloat(string name, float value)
         {
             m_Floats[name] = value;
@@ -94,13 +83,6 @@ namespace UnityEngine
         public void SetColor(int nameID, Color value)
         {
             m_Colors[nameID] = value;
-        }
-
-        public Color GetColor(int nameID)
-        {
-            Color value;
-            m_Colors.TryGetValue(nameID, out value);
-            return value;
         }
     }
 

@@ -7,16 +7,10 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal string m_Name;
-        internal float m_Time;
 
         public bool IsName(string name)
         {
             return m_Name == name || (m_Name != null && m_Name.EndsWith("." + name));
-        }
-
-        public float normalizedTime
-        {
-            get { return m_Time; }
         }
     }
 
@@ -39,11 +33,8 @@ namespace UnityEngine
         }
 
         public void SetTrigger(string name) { m_Parameters[name] = true; }
-        public void ResetTrigger(string name) { m_Parameters.Remove(name); }
         public void SetBool(string name, bool value) { m_Parameters[name] = value; }
-        public bool GetBool(string name) { return m_Parameters.TryGetValue(name, out object v) && (bool)v; }
         public void SetInteger(string name, int value) { m_Parameters[name] = value; }
-        public int GetInteger(string name) { return m_Parameters.TryGetValue(name, out object v) ? (int)v : 0; }
         public void SetFloat(string name, float value) { m_Parameters[name] = value; }
         public float GetFloat(string name) { return m_Parameters.TryGetValue(name, out object v) ? (float)v : 0; }
 
@@ -77,7 +68,7 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo { m_Name = m_State, m_Time = (float)m_Time };
+            return new AnimatorStateInfo { m_Name = m_State };
         }
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
@@ -104,8 +95,6 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
-        public float volume { get; set; } = 1;
-        public bool mute { get; set; }
         public bool isPlaying { get; private set; }
         /// <summary>The clips PlayOneShot started, the last one last.</summary>
         public List<AudioClip> OneShots { get; } = new List<AudioClip>();
@@ -118,11 +107,6 @@ namespace UnityEngine
     /// <summary>World units are screen pixels, so the conversions keep x and y.</summary>
     public class Camera : Behaviour
     {
-        public static Camera main
-        {
-            get { return FindObjectOfType<Camera>(); }
-        }
-
         public Vector3 WorldToScreenPoint(Vector3 position) { return new Vector3(position.x, position.y, 0); }
         public Vector3 ScreenToWorldPoint(Vector3 position) { return new Vector3(position.x, position.y, 0); }
     }

@@ -62,22 +62,26 @@ namespace UnityEngine
             Input.Key(key);
         }
 
-        /// <summary>A new inactive placeholder object: the host's scene roots.</summary>
-        public static GameObject NewPlaceholder(string name)
+        /// <summary>Makes the scene: an inactive placeholder root at the screen's centre for each type, named after it,
+        /// then fills the null fields of each (placeholders, reusing these components where a field asks for one of
+        /// their types). The caller activates the roots.</summary>
+        public static List<Component> LoadScene(IList<Type> rootTypes)
         {
-            return new GameObject(name) { m_ActiveSelf = false, m_Placeholder = true };
-        }
-
-        /// <summary>Puts components on placeholders as the scene holds them, then fills their null fields (placeholders,
-        /// reusing these components where a field asks for one of their types).</summary>
-        public static void FillScene(IList<Component> sceneComponents)
-        {
-            Placeholder.s_Scene.Clear();
-            Placeholder.s_Scene.AddRange(sceneComponents);
-            foreach (Component c in sceneComponents)
+            var components = new List<Component>();
+            foreach (Type type in rootTypes)
+            {
+                var go = new GameObject(type.Name) { m_ActiveSelf = false, m_Placeholder = true };
+                go.transform.localPosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+                var c = (Component)Activator.CreateInstance(type, true);
+                go.Attach(c);
+                components.Add(c);
+            }
+            Placeholder.s_Scene.AddRange(components);
+            foreach (Component c in components)
             {
                 Placeholder.Fill(c);
             }
+            return components;
         }
 
         public static void Frames(int count)
@@ -150,14 +154,18 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Destroys every object (OnDisable, OnDestroy) and resets the engine's state: time, input,
+        /// <summary>Destroys every object (OnDisable, OnDestroy; also those these make) and resets the engine's state: time, input,
         /// invokes, coroutines, the PlayerPrefs cache (read again from its file).</summary>
         public static void Unload()
         {
-            foreach (GameObject go in Roots)
+            for (int pass = 0; pass < 10 && s_Objects.Count > 0; pass++)
             {
-                DestroyNow(go);
+                foreach (GameObject go in s_Objects.FindAll(go => go.transform.m_Parent == null))
+                {
+                    DestroyNow(go);
+                }
             }
+            s_Objects.ForEach(go => go.m_Destroyed = true);
             s_Objects.Clear();
             s_Behaviours.Clear();
             s_Invokes.Clear();

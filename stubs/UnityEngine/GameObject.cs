@@ -75,11 +75,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
-        }
-
         internal void Attach(Component c)
         {
             c.m_GameObject = this;
@@ -178,19 +173,6 @@ namespace UnityEngine
             }
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.m_Parent)
-            {
-                T[] found = t.m_GameObject.GetComponents<T>();
-                if (found.Length > 0)
-                {
-                    return found[0];
-                }
-            }
-            return default(T);
-        }
-
         /// <summary>Calls the method by name on every component that has it, as an animation event does.</summary>
         public void SendMessage(string methodName, object value = null)
         {
@@ -206,18 +188,6 @@ namespace UnityEngine
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver on " + m_Name);
             }
-        }
-
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in EngineLoop.s_Objects)
-            {
-                if (!go.m_Destroyed && go.activeInHierarchy && go.m_Name == name)
-                {
-                    return go;
-                }
-            }
-            return null;
         }
     }
 }

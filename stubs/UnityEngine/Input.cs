@@ -24,7 +24,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
         public float deltaTime { get; set; }
@@ -34,9 +33,7 @@ namespace UnityEngine
     {
         private static readonly List<Touch> s_Touches = new List<Touch>();
         private static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
-        private static bool s_MouseDown, s_MouseUp, s_MouseHeld;
-
-        public static Vector3 mousePosition { get; private set; }
+        private static bool s_MouseDown;
 
         public static int touchCount
         {
@@ -58,34 +55,16 @@ namespace UnityEngine
             return button == 0 && s_MouseDown;
         }
 
-        public static bool GetMouseButtonUp(int button)
-        {
-            return button == 0 && s_MouseUp;
-        }
-
-        public static bool GetMouseButton(int button)
-        {
-            return button == 0 && s_MouseHeld;
-        }
-
         public static bool GetKeyDown(KeyCode key)
         {
             return s_KeysDown.Contains(key);
         }
 
-        public static bool GetKey(KeyCode key)
-        {
-            return s_KeysDown.Contains(key);
-        }
-
-        /// <summary>A finger (and the mouse's left button) at the screen point for the next frame: Began presses, Ended releases.</summary>
+        /// <summary>A finger at the screen point for the next frame; Began also presses the mouse's left button.</summary>
         internal static void Touch(Vector2 position, TouchPhase phase)
         {
-            mousePosition = position;
             s_Touches.Add(new Touch { position = position, phase = phase, deltaTime = EngineLoop.FrameTime });
             s_MouseDown = phase == TouchPhase.Began;
-            s_MouseUp = phase == TouchPhase.Ended;
-            s_MouseHeld = phase != TouchPhase.Ended && phase != TouchPhase.Canceled;
         }
 
         internal static void Key(KeyCode key)
@@ -97,7 +76,7 @@ namespace UnityEngine
         {
             s_Touches.Clear();
             s_KeysDown.Clear();
-            s_MouseDown = s_MouseUp = false;
+            s_MouseDown = false;
         }
     }
 }

@@ -59,19 +59,9 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            EngineLoop.s_Coroutines.ForEach(c => c.m_Done |= c.m_Owner == this && c.m_Stack.Contains(routine));
-        }
-
         public void StopAllCoroutines()
         {
             EngineLoop.s_Coroutines.ForEach(c => c.m_Done |= c.m_Owner == this);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 
@@ -134,7 +124,7 @@ namespace UnityEngine
                 }
                 catch (Exception e)
                 {
-                    Debug.LogException(e);
+                    EngineLoop.Report(e);
                     m_Done = true;
                     return;
                 }

@@ -75,10 +75,6 @@ namespace UnityEngine
             EngineLoop.DestroyNow(obj);
         }
 
-        public static void DontDestroyOnLoad(Object target)
-        {
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return Instantiate(original, null);
@@ -126,25 +122,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var list = new List<T>();
-            foreach (GameObject go in EngineLoop.s_Objects)
-            {
-                if (!go.m_Destroyed && go.activeInHierarchy)
-                {
-                    foreach (Component c in go.m_Components)
-                    {
-                        if (c is T t)
-                        {
-                            list.Add(t);
-                        }
-                    }
-                }
-            }
-            return list.ToArray();
         }
     }
 }

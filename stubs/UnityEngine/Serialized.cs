@@ -50,7 +50,8 @@ namespace UnityEngine
 
     /// <summary>Placeholder objects stand for the scene's and prefabs' content: each null field the engine would have
     /// filled from the scene gets a child placeholder named after the field (three for a list); a field named
-    /// ...Prefab... gets a prefab placeholder outside the scene.</summary>
+    /// ...Prefab... gets a prefab placeholder outside the scene. A window of the scene's roots moves under the first
+    /// object whose field holds it, named after the field, as windows sit under the canvas that shows them.</summary>
     internal static class Placeholder
     {
         internal static readonly List<Component> s_Scene = new List<Component>();
@@ -173,6 +174,12 @@ namespace UnityEngine
             if (reused == null && !Serialized.IsEngine(type))
             {
                 reused = s_Scene.Find(type.IsInstanceOfType);
+                if (reused != null && reused.transform.m_Parent == null && EngineLoop.StartsInactive(type))
+                {
+                    reused.transform.SetParent(owner.transform, false);
+                    reused.transform.localPosition = Vector3.zero;
+                    reused.name = name;
+                }
             }
             if (reused != null)
             {

@@ -47,12 +47,6 @@ namespace UnityEngine
             get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return m_LocalEulerAngles; }
-            set { m_LocalEulerAngles = value; }
-        }
-
         public Vector3 eulerAngles
         {
             get { return m_Parent == null ? m_LocalEulerAngles : m_Parent.eulerAngles + m_LocalEulerAngles; }
@@ -112,7 +106,7 @@ namespace UnityEngine
             Transform t = this;
             foreach (string part in n.Split('/'))
             {
-                Transform found = t.m_Children.Find(c => c.m_Name == part && !c.m_Destroyed);
+                Transform found = t.m_Children.Find(c => c.m_GameObject.m_Name == part && !c.m_Destroyed);
                 if (found == null && t.m_GameObject.m_Placeholder)
                 {
                     found = Placeholder.Child(t.m_GameObject, part).transform;
@@ -124,18 +118,6 @@ namespace UnityEngine
                 t = found;
             }
             return t;
-        }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent)
-            {
-                if (t == parent)
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         public int GetSiblingIndex()
@@ -152,16 +134,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
         public IEnumerator GetEnumerator()
         {
             return m_Children.ToArray().GetEnumerator();
@@ -173,8 +145,6 @@ namespace UnityEngine
     {
         private Vector2 m_SizeDelta = new Vector2(100, 100);
         private Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
-        private Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
-        private Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
 
         public Vector2 anchoredPosition
         {
@@ -200,18 +170,6 @@ namespace UnityEngine
             set { m_Pivot = value; }
         }
 
-        public Vector2 anchorMin
-        {
-            get { return m_AnchorMin; }
-            set { m_AnchorMin = value; }
-        }
-
-        public Vector2 anchorMax
-        {
-            get { return m_AnchorMax; }
-            set { m_AnchorMax = value; }
-        }
-
         public Rect rect
         {
             get { return new Rect(-m_Pivot.x * m_SizeDelta.x, -m_Pivot.y * m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y); }
@@ -225,17 +183,6 @@ namespace UnityEngine
                 Vector2 offset = value - offsetMax;
                 m_SizeDelta += offset;
                 anchoredPosition += Vector2.Scale(offset, m_Pivot);
-            }
-        }
-
-        public Vector2 offsetMin
-        {
-            get { return anchoredPosition - Vector2.Scale(m_SizeDelta, m_Pivot); }
-            set
-            {
-                Vector2 offset = value - offsetMin;
-                m_SizeDelta -= offset;
-                anchoredPosition += Vector2.Scale(offset, Vector2.one - m_Pivot);
             }
         }
 
