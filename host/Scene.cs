@@ -38,7 +38,21 @@ namespace Host
             {
                 c.gameObject.SetActive(!IsWindow(c.GetType()));
             }
+            EngineLoop.Tick -= MoveWave;
+            EngineLoop.Tick += MoveWave;
             EngineLoop.Frames(1);
+        }
+
+        /// <summary>The ocean's wave clip is not written: the wave image slides across the screen and loops, as
+        /// the clip moves it, so that what floats with the wave drifts over the sea.</summary>
+        private static void MoveWave()
+        {
+            GameObject wave = Find("BackgroundController/m_OceanMoveAnimator/ImgWave01");
+            if (wave != null)
+            {
+                var rect = (RectTransform)wave.transform;
+                rect.anchoredPosition = new Vector2(Time.time * 60f % 1080f, rect.anchoredPosition.y);
+            }
         }
 
         public static void Frames(int count)

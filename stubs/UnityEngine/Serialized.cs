@@ -92,12 +92,28 @@ namespace UnityEngine
         {
             foreach (FieldInfo f in Serialized.Fields(type))
             {
-                if (Serialized.IsKept(f) && f.GetValue(target) == null)
+                if (!Serialized.IsKept(f))
+                {
+                    continue;
+                }
+                object value = f.GetValue(target);
+                if (value == null)
                 {
                     object made = Make(f.FieldType, f.Name, owner);
                     if (made != null)
                     {
                         f.SetValue(target, made);
+                    }
+                }
+                else if (value is Array array && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
+                {
+                    // An array the script sizes itself: the scene fills its slots.
+                    for (int i = 0; i < array.Length; i++)
+                    {
+                        if (array.GetValue(i) == null)
+                        {
+                            array.SetValue(MakeObject(f.FieldType.GetElementType(), f.Name + i, owner), i);
+                        }
                     }
                 }
             }
