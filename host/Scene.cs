@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -15,7 +16,7 @@ namespace Host
 {
     /// <summary>
     /// The game's scene, built from its classes (the scene itself is not written): a root for each
-    /// scene-level component, placeholders for their fields, windows inactive; then the player's
+    /// scene-level component with the values of Scene.json, placeholders for their fields, windows inactive; then the player's
     /// commands between frames at 30 a second. The host's loop and the tests both drive it.
     /// </summary>
     public static class Scene
@@ -34,8 +35,13 @@ namespace Host
             EngineLoop.StartsInactive = IsWindow;
             var types = new List<Type> { typeof(EventSystem) };
             types.AddRange(s_Game.GetTypes().Where(IsSceneLevel).OrderBy(t => t.Name, StringComparer.Ordinal));
+            var settings = JObject.Parse(File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "Scene.json")));
             foreach (Component c in EngineLoop.LoadScene(types))
             {
+                if (settings[c.GetType().Name] is JToken values)
+                {
+                    JsonUtility.FromJsonOverwrite(values.ToString(), c);
+                }
                 c.gameObject.SetActive(!IsWindow(c.GetType()));
             }
             EngineLoop.Tick -= MoveWave;
