@@ -36,12 +36,16 @@ namespace Host
             var types = new List<Type> { typeof(EventSystem) };
             types.AddRange(s_Game.GetTypes().Where(IsSceneLevel).OrderBy(t => t.Name, StringComparer.Ordinal));
             var settings = JObject.Parse(File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "Scene.json")));
-            foreach (Component c in EngineLoop.LoadScene(types))
+            List<Component> roots = EngineLoop.LoadScene(types);
+            foreach (MonoBehaviour script in EngineLoop.Roots.SelectMany(go => go.GetComponentsInChildren<MonoBehaviour>(true)))
             {
-                if (settings[c.GetType().Name] is JToken values)
+                if (settings[script.GetType().Name] is JToken values)
                 {
-                    JsonUtility.FromJsonOverwrite(values.ToString(), c);
+                    JsonUtility.FromJsonOverwrite(values.ToString(), script);
                 }
+            }
+            foreach (Component c in roots)
+            {
                 c.gameObject.SetActive(!IsWindow(c.GetType()));
             }
             EngineLoop.Tick -= MoveWave;
@@ -139,14 +143,14 @@ namespace Host
                     EngineLoop.Frames(1);
                     break;
                 case "send":
-                    int split = arg.LastIndexOf(' ');
-                    GameObject receiver = Existing(arg.Substring(0, Math.Max(split, 0)));
-                    string method = arg.Substring(split + 1);
+                    string[] evt = arg.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+                    GameObject receiver = Existing(evt[0]);
+                    string method = evt.Length > 1 ? evt[1] : "";
                     if (!receiver.GetComponents<MonoBehaviour>().Any(mb => Receives(mb.GetType(), method)))
                     {
                         throw new HostError(Path(receiver) + " has no " + method);
                     }
-                    receiver.SendMessage(method);
+                    receiver.SendMessage(method, evt.Length > 2 ? evt[2] : null);
                     break;
                 case "wait":
                     Wait(float.Parse(arg, CultureInfo.InvariantCulture));

@@ -147,10 +147,11 @@ namespace UnityEngine
             return list.ToArray();
         }
 
+        /// <summary>A placeholder looks in its inactive children too, and adds a component none of them has.</summary>
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default(T);
+            T[] all = GetComponentsInChildren<T>(includeInactive || m_Placeholder);
+            return all.Length > 0 ? all[0] : m_Placeholder ? (T)(object)GetComponent(typeof(T)) : default(T);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
