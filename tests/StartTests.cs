@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 namespace Program.Tests
@@ -10,16 +11,34 @@ namespace Program.Tests
             Frames(30);
             string shown = Run("show");
             Assert.Contains("NormalSailing", shown);
+            Assert.True(Shown("UIManager/m_MenuUI"));
+            Assert.False(Shown("UIManager/m_StartLoadingUI"));
             Assert.Equal("Lv.1", TextOf("UIManager/m_MenuUI/m_TextLevel"));
+            Assert.Equal("50", TextOf("UIManager/m_MenuUI/m_TextDiamonds"));
             Assert.Equal(EShipStatus.SAILING, MainShipModel.Instance.MainShipInfo.Status);
             Assert.True(GameManager.Instance.GameStarted);
         }
 
         [Fact]
-        public void SkippingTheTutorialUnlocksTheMenus()
+        public void TheBackKeyAsksBeforeQuittingAndTheGameIsFoundAgain()
         {
             SkipTutorial();
-            Assert.True(UserInfoModel.Instance.IsFunctionAvailable(EFunction.BottomBanner));
+            UserInfoModel.Instance.AddCash(150);
+            Run("click UIManager/m_MenuUI/m_BtnShop");
+            Assert.Equal("Audio/Sound/ButtonClick", Get<AudioSource>("AudioManager/m_SoundSource").OneShots[^1].name);
+
+            Assert.Contains("leave the game", Run("key Escape"));
+            Run("answer 1");
+            Assert.False(Host.Scene.Ended);
+            Run("key Escape", "answer 2");
+            Assert.True(Host.Scene.Ended);
+
+            Restart();
+            Frames(400);
+            Assert.Equal(150, UserInfoModel.Instance.UserInfo.Cash);
+            Assert.Equal("150", TextOf("UIManager/m_MenuUI/m_TextCash"));
+            Assert.True(Shown("UIManager/m_MenuUI/m_BottomBtns"));
+            Assert.False(Shown("CanvasManager/m_PopUICanvas/TutorialWindow(Clone)"));
         }
     }
 }

@@ -1,0 +1,63 @@
+using Voyage.Tutorial;
+using Xunit;
+
+namespace Program.Tests
+{
+    public class TutorialTests : GameTest
+    {
+        private const string View = "CanvasManager/m_PopUICanvas/TutorialWindow(Clone)";
+        private const string GuideBar = "UIManager/m_HoverUI/m_GuideBar/";
+
+        [Fact]
+        public void TheFirstStepTakesItsTapsAndTheNextWaitsForTheLevelUpWindow()
+        {
+            Frames(25);
+            Run("click " + View + "/m_Mask");
+            Assert.Equal("Tap the sea to speed up the ship! Lisbon is waiting for us.", TextOf(View + "/m_DialogText"));
+            Run("click " + View + "/m_Mask", "click " + View + "/m_Mask");
+            Assert.True(Shown(View));
+
+            // The third tap ends the step; the next (ToLisboa) waits until the level-up window closes.
+            UserInfoModel.Instance.AddCash(300);
+            Run("click " + View + "/m_Mask");
+            Assert.False(Shown(View));
+            Assert.Contains(TutorialKey.TapScreen, UserInfoModel.Instance.UserInfo.FinishedTutorials);
+            Assert.False(UserInfoModel.Instance.IsFunctionAvailable(EFunction.TapLottery));
+            Run("click UIManager/m_LevelupUI/m_BtnOK");
+            Assert.True(UserInfoModel.Instance.IsFunctionAvailable(EFunction.TapLottery));
+        }
+
+        [Fact]
+        public void SkippingUnlocksTheMenusButNotWhatLevelsUnlock()
+        {
+            SkipTutorial();
+            Assert.False(Shown(View));
+            Assert.True(UserInfoModel.Instance.UserInfo.SkipTutorial);
+            Assert.True(UserInfoModel.Instance.IsFunctionAvailable(EFunction.BottomBanner));
+            Assert.True(UserInfoModel.Instance.IsFunctionAvailable(EFunction.Mermaid));
+            Assert.False(UserInfoModel.Instance.IsFunctionAvailable(EFunction.TitleTab));
+            Assert.Contains(TutorialKey.FacebookAward, UserInfoModel.Instance.UserInfo.FinishedTutorials);
+        }
+
+        [Fact]
+        public void AGuideDoneIsPaidWhenItsBarPlaysTheCompletion()
+        {
+            SkipTutorial();
+            Run("send " + GuideBar + "m_GuideAnimator Dispatch ShowComplete");
+            Assert.Equal("Sail to Lisbon", TextOf(GuideBar + "m_DescText"));
+            MainShipModel.Instance.MainShipInfo.CurrentRoute.LastBalanceTime -= 60000;
+            Frames(200);
+            Run("click UIManager/m_MainUI/m_Sail/m_NormalSailing/m_BtnCollect");
+            Frames(31);
+
+            long cash = UserInfoModel.Instance.UserInfo.Cash;
+            long diamonds = UserInfoModel.Instance.UserInfo.Diamonds;
+            Run("send " + GuideBar + "m_GuideAnimator Dispatch GuideComplete");
+            Run("send " + GuideBar + "m_GuideAnimator Dispatch HideComplete");
+            Assert.Equal(cash + 100, UserInfoModel.Instance.UserInfo.Cash);
+            Assert.Equal(diamonds, UserInfoModel.Instance.UserInfo.Diamonds);
+            Frames(31);
+            Assert.Equal("Win a race", TextOf(GuideBar + "m_DescText"));
+        }
+    }
+}
