@@ -35,15 +35,10 @@ namespace Host
             EngineLoop.StartsInactive = IsWindow;
             var types = new List<Type> { typeof(EventSystem) };
             types.AddRange(s_Game.GetTypes().Where(IsSceneLevel).OrderBy(t => t.Name, StringComparer.Ordinal));
-            var settings = JObject.Parse(File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "Scene.json")));
+            s_Settings ??= JObject.Parse(File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "Scene.json")));
+            EngineLoop.Filled -= Settle;
+            EngineLoop.Filled += Settle;
             List<Component> roots = EngineLoop.LoadScene(types);
-            foreach (MonoBehaviour script in EngineLoop.Roots.SelectMany(go => go.GetComponentsInChildren<MonoBehaviour>(true)))
-            {
-                if (settings[script.GetType().Name] is JToken values)
-                {
-                    JsonUtility.FromJsonOverwrite(values.ToString(), script);
-                }
-            }
             foreach (Component c in roots)
             {
                 c.gameObject.SetActive(!IsWindow(c.GetType()));
@@ -51,6 +46,64 @@ namespace Host
             EngineLoop.Tick -= MoveWave;
             EngineLoop.Tick += MoveWave;
             EngineLoop.Frames(1);
+        }
+
+        private static JObject s_Settings;
+
+        /// <summary>What the unwritten scene and prefabs hold for a script, from Scene.json: its field values, the
+        /// names of its fields' objects, the ones that start hidden or sit in a further parent, children with their
+        /// scripts, and children its objects don't have.</summary>
+        private static void Settle(Component script)
+        {
+            if (!(s_Settings[script.GetType().Name] is JObject entry))
+            {
+                return;
+            }
+            if (entry["values"] != null)
+            {
+                JsonUtility.FromJsonOverwrite(entry["values"].ToString(), script);
+            }
+            foreach (JProperty name in Properties(entry["names"]))
+            {
+                FieldObject(script, name.Name).name = (string)name.Value;
+            }
+            foreach (JToken hidden in entry["hidden"] ?? new JArray())
+            {
+                FieldObject(script, (string)hidden).SetActive(false);
+            }
+            foreach (JProperty wrap in Properties(entry["wrap"]))
+            {
+                Transform wrapped = FieldObject(script, wrap.Name).transform;
+                wrapped.SetParent(EngineLoop.AddPlaceholder(wrapped.parent, (string)wrap.Value).transform, false);
+            }
+            foreach (JProperty absent in Properties(entry["absent"]))
+            {
+                foreach (JToken child in absent.Value)
+                {
+                    EngineLoop.Absent(FieldObject(script, absent.Name), (string)child);
+                }
+            }
+            foreach (JProperty child in Properties(entry["children"]))
+            {
+                GameObject go = EngineLoop.AddPlaceholder(script.transform, child.Name);
+                go.SetActive(false);
+                foreach (JProperty part in Properties(child.Value))
+                {
+                    JsonUtility.FromJsonOverwrite(part.Value.ToString(), go.AddComponent(s_Game.GetType(part.Name)));
+                }
+                go.SetActive(true);
+            }
+        }
+
+        private static IEnumerable<JProperty> Properties(JToken token)
+        {
+            return token is JObject o ? o.Properties() : Enumerable.Empty<JProperty>();
+        }
+
+        private static GameObject FieldObject(Component script, string field)
+        {
+            object value = script.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(script);
+            return value as GameObject ?? ((Component)value).gameObject;
         }
 
         /// <summary>The ocean's wave clip is not written: the wave image slides across the screen and loops, as

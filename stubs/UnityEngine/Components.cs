@@ -73,7 +73,7 @@ namespace UnityEngine
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
-            return m_State == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { clip = new AnimationClip { name = m_State } } };
+            return new[] { new AnimatorClipInfo { clip = new AnimationClip { name = m_State } } };
         }
     }
 

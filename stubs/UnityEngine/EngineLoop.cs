@@ -16,6 +16,27 @@ namespace UnityEngine
         /// <summary>Raised by Unload after the objects are gone, so other stand-ins drop what the scene held (tweens).</summary>
         public static event Action Unloaded;
 
+        /// <summary>Raised when a placeholder's script has its fields filled, before it wakes: the host gives it what
+        /// the unwritten scene and prefabs hold.</summary>
+        public static event Action<Component> Filled;
+
+        internal static void OnFilled(Component c)
+        {
+            Filled?.Invoke(c);
+        }
+
+        /// <summary>A child placeholder, filled like the scene's.</summary>
+        public static GameObject AddPlaceholder(Transform parent, string name)
+        {
+            return Placeholder.Child(parent.gameObject, name);
+        }
+
+        /// <summary>A placeholder that holds no child of that name: Find gives null for it.</summary>
+        public static void Absent(GameObject placeholder, string childName)
+        {
+            (placeholder.m_Absent ??= new HashSet<string>()).Add(childName);
+        }
+
         /// <summary>Which component types start on an inactive object when placeholders are made (the host: windows).</summary>
         public static Predicate<Type> StartsInactive = t => false;
 

@@ -10,6 +10,7 @@ namespace UnityEngine
         [NonSerialized] internal bool m_ActiveSelf = true;
         /// <summary>Stands for unwritten scene or prefab content: missing components and children are made on demand.</summary>
         [NonSerialized] internal bool m_Placeholder;
+        [NonSerialized] internal HashSet<string> m_Absent;
         /// <summary>A prefab asset: outside the scene, never active, only a source for Instantiate.</summary>
         [NonSerialized] internal bool m_Prefab;
 

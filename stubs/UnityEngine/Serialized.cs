@@ -81,6 +81,7 @@ namespace UnityEngine
             try
             {
                 FillFields(c, c.GetType(), c.m_GameObject);
+                EngineLoop.OnFilled(c);
             }
             finally
             {

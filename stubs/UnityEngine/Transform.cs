@@ -107,7 +107,7 @@ namespace UnityEngine
             foreach (string part in n.Split('/'))
             {
                 Transform found = t.m_Children.Find(c => c.m_GameObject.m_Name == part && !c.m_Destroyed);
-                if (found == null && t.m_GameObject.m_Placeholder)
+                if (found == null && t.m_GameObject.m_Placeholder && (t.m_GameObject.m_Absent == null || !t.m_GameObject.m_Absent.Contains(part)))
                 {
                     found = Placeholder.Child(t.m_GameObject, part).transform;
                 }

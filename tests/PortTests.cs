@@ -1,0 +1,207 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Program.Tests
+{
+    public class PortTests : GameTest
+    {
+        private const string Invest = "UIManager/m_SpecialityUI/";
+        private const string Prestige = "UIManager/m_AreaPortPrestigeUI/m_LevelContent/";
+
+        /// <summary>The tutorial skipped and the main ship lying idle at the port, as after an arrival.</summary>
+        private void Docked(int port)
+        {
+            SkipTutorial();
+            MainShipModel.Instance.MainShipInfo.CurrentPort = port;
+            MainShipModel.Instance.ChangeStatus(EShipStatus.IDLE);
+            PortModel.Instance.ReachedPort(port);
+            UIManager.Instance.MainUI.MainShipStatusChange(EShipStatus.IDLE);
+            Frames(5);
+        }
+
+        private static string PathOf(Component target)
+        {
+            string path = target.name;
+            for (Transform t = target.transform.parent; t != null; t = t.parent)
+            {
+                path = t.name + "/" + path;
+            }
+            return path;
+        }
+
+        /// <summary>The collection's treasure list of the first sea area.</summary>
+        private static string AreaTreasures
+        {
+            get { return PathOf(UIManager.Instance.MainSailorUI.GetTreasureList().GetComponentInChildren<AreaTreasureList>()) + "/"; }
+        }
+
+        private void OpenInvestment()
+        {
+            Run("click " + PathOf(UIManager.Instance.MainUI.Idle.GetPortBtnRectTransform()));
+            Frames(2);
+        }
+
+        /// <summary>The investment's cool-down has passed: its end time moved back, and the frames run.</summary>
+        private void InvestmentTimePasses(int portId)
+        {
+            PortModel.Instance.GetPortInfo(portId).InvestSpecialtyEndTime -= 60000;
+            Frames(2);
+        }
+
+        /// <summary>Every port of area 1 (Lisbon, Seville, Barcelona) invested to level 1 through the model.</summary>
+        private void InvestAreaOneToLevelOne()
+        {
+            foreach (int port in new[] { 1, 2, 3 })
+            {
+                PortModel.Instance.InvitePortSpeciality(port);
+                InvestmentTimePasses(port);
+            }
+        }
+
+        [Fact]
+        public void InvestingPaysTheCostAndRaisesTheLevelAfterTheCoolDownButNotWithTooLittleCash()
+        {
+            Docked(1);
+            OpenInvestment();
+            Assert.True(Shown(Invest));
+            Assert.False(Get<Button>(Invest + "m_BtnInvest").interactable);
+            Run("click " + Invest + "m_BtnInvest");
+            Assert.False(PortModel.Instance.GetPortInfo(1).Investing());
+
+            Run("click " + Invest + "m_BtnClose");
+            UserInfoModel.Instance.AddCash(150);
+            OpenInvestment();
+            Assert.Equal("+10%", TextOf(Invest + "m_CanInvestContent/TextNextLevelEffect"));
+            Run("click " + Invest + "m_BtnInvest");
+            Assert.Equal(50, UserInfoModel.Instance.UserInfo.Cash);
+            Assert.InRange(PortModel.Instance.GetPortInfo(1).InvestSpecialtyEndTime - HEUtils.GetTimeStamp(), 9000, 10000);
+            Assert.True(Shown(Invest + "m_InvestCountdownContent"));
+            Assert.False(Shown(Invest + "m_CanInvestContent"));
+
+            Frames(30);
+            Assert.Equal(0, PortModel.Instance.GetPortInfo(1).InvestLevel);
+            InvestmentTimePasses(1);
+            Assert.Equal(1, PortModel.Instance.GetPortInfo(1).InvestLevel);
+            Assert.Equal(10, PortModel.Instance.GetProfitAdditionValue());
+            Assert.False(Shown(Invest + "m_InvestCountdownContent"));
+            Assert.Equal("+25%", TextOf(Invest + "m_CanInvestContent/TextNextLevelEffect"));
+        }
+
+        [Fact]
+        public void ADiamondInvestmentWithTooFewDiamondsOpensTheShop()
+        {
+            Docked(1);
+            PortModel.Instance.GetPortInfo(1).InvestLevel = 2;
+            UserInfoModel.Instance.SubtractDiamonds(45, DCUseDiamondFrom.Invest);
+            OpenInvestment();
+            Run("click " + Invest + "m_BtnInvest");
+            Assert.True(Shown("UIManager/m_ShopUI"));
+            Assert.Equal(5, UserInfoModel.Instance.UserInfo.Diamonds);
+            Assert.False(PortModel.Instance.GetPortInfo(1).Investing());
+        }
+
+        [Fact]
+        public void AnAreaLevelBecomesClaimableOnlyWhenEveryPortOfTheAreaReachesIt()
+        {
+            SkipTutorial();
+            PortModel.Instance.InvitePortSpeciality(1);
+            PortModel.Instance.FinishCurrentInvestDirectly();
+            PortModel.Instance.InvitePortSpeciality(2);
+            InvestmentTimePasses(2);
+            Assert.Empty(AreaModel.Instance.GetAreaInfo(1).investCanAcceptPrestigeLevels);
+            PortModel.Instance.InvitePortSpeciality(3);
+            InvestmentTimePasses(3);
+            Assert.Equal(new[] { 1 }, AreaModel.Instance.GetAreaInfo(1).investCanAcceptPrestigeLevels);
+        }
+
+        [Fact]
+        public void TheAreaPrestigeWindowPaysAClaimableLevelOnce()
+        {
+            SkipTutorial();
+            Run("click UIManager/m_MenuUI/m_BtnPortList");
+            Assert.False(Shown("UIManager/m_MainPortUI/m_BtnAreaPrestige"));
+            UserInfoModel.Instance.UnlockFunction(EFunction.TitleTab);
+            InvestAreaOneToLevelOne();
+            Run("click UIManager/m_MainPortUI/m_BtnAreaPrestige");
+            Frames(2);
+            Assert.True(Shown("UIManager/m_AreaPortPrestigeUI"));
+            Assert.False(Get<Button>(Prestige + "level_2").interactable);
+            Run("click " + Prestige + "level_2", "click " + Prestige + "level_1");
+            Assert.Equal(10, UserInfoModel.Instance.UserInfo.Reputation);
+            Assert.Equal("10/60", TextOf("UIManager/m_AreaPortPrestigeUI/m_TextPrestige"));
+            Run("click " + Prestige + "level_1");
+            Assert.Equal(10, UserInfoModel.Instance.UserInfo.Reputation);
+        }
+
+        [Fact]
+        public void TheAreaExploreAwardIsClaimedOnceEveryTreasureOfTheAreaIsFound()
+        {
+            SkipTutorial();
+            PortModel.Instance.SetHasGotTreasure(1);
+            PortModel.Instance.SetHasGotTreasure(2);
+            Run("click UIManager/m_MenuUI/m_BtnSailors");
+            UserInfoModel.Instance.UnlockFunction(EFunction.TitleTab);
+            Run("click UIManager/m_MenuUI/m_BtnMain", "click UIManager/m_MenuUI/m_BtnSailors");
+            Frames(5);
+            Assert.Equal("Treasures found: 2/3", TextOf(AreaTreasures + "m_Progress/TextProgress"));
+            Assert.False(Shown(AreaTreasures + "m_BtnAcceptAward"));
+
+            PortModel.Instance.SetHasGotTreasure(3);
+            Run("click UIManager/m_MenuUI/m_BtnMain", "click UIManager/m_MenuUI/m_BtnSailors");
+            Frames(5);
+            Run("click " + AreaTreasures + "m_BtnAcceptAward");
+            Assert.Equal(50, UserInfoModel.Instance.UserInfo.Reputation);
+            Assert.True(UserInfoModel.Instance.AreaExploreAwardAccepted(1));
+            Assert.True(Shown(AreaTreasures + "m_TextFinished"));
+            Assert.False(Shown(AreaTreasures + "m_BtnAcceptAward"));
+            Assert.Equal(ELogType.AREA_EXPLORE_AWARD_PRESTIGE, LogModel.Instance.GetLogList().FindLast(log => true).logType);
+        }
+
+        [Fact]
+        public void ATreasuresInfoHidesItsPortUntilItIsFound()
+        {
+            SkipTutorial();
+            Run("click UIManager/m_MenuUI/m_BtnSailors");
+            Frames(5);
+            Run("click " + AreaTreasures + "m_TreasureContent/m_TreasureItemPrefab(Clone)");
+            Assert.True(Shown("UIManager/m_GoodsInfoUI"));
+            Assert.Equal("Golden Astrolabe", TextOf("UIManager/m_GoodsInfoUI/m_TextName"));
+            Assert.Equal("Navigation instrument", TextOf("UIManager/m_GoodsInfoUI/m_TextType"));
+            Assert.Equal("Iberian Coast", TextOf("UIManager/m_GoodsInfoUI/m_TextArea"));
+            Assert.False(Shown("UIManager/m_GoodsInfoUI/m_TextPort"));
+
+            Run("click UIManager/m_GoodsInfoUI/m_BtnClose");
+            PortModel.Instance.SetHasGotTreasure(1);
+            Run("click " + AreaTreasures + "m_TreasureContent/m_TreasureItemPrefab(Clone)");
+            Assert.Equal("Lisbon", TextOf("UIManager/m_GoodsInfoUI/m_TextPort"));
+            Assert.True(Shown("UIManager/m_GoodsInfoUI/m_TextPort"));
+        }
+
+        [Fact]
+        public void OtherPlayersShipsLieAtThePortAndTalkWhenTapped()
+        {
+            // A new start of the app forgets the profiles that an earlier game of this process cached.
+            typeof(FriendShips).GetField("m_profilesCached", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            typeof(FriendShips).GetField("m_ProfilesByProtDic", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            foreach (string name in new[] { "Ben Hollis", "Cora Wynn" })
+            {
+                var profile = new App42UserProfile { name = name, id = name, currentPort = 2, shipId = 10001, picture = "https://graph.facebook.com/20000002/picture" };
+                App42Manager.Instance.StorageService.InsertJSONDocument(App42Manager.Instance.DatabaseName, App42Manager.Instance.FBUserAttachInfoCollectionName, JsonUtility.ToJson(profile), null);
+            }
+            Docked(2);
+            Frames(40);
+            string ships = "UIManager/m_MainUI/m_Idle/m_FriendShips/";
+            Assert.True(Shown(ships + "m_ShipList0"));
+            Assert.True(Shown(ships + "m_ShipList1/m_HeadContainer"));
+            Assert.False(Shown(ships + "m_ShipList2"));
+            Run("click " + ships + "m_ShipList1");
+            string bubble = Run("show " + ships + "m_ShipList1/m_Bubble");
+            Assert.Matches("m_Bubble \"[A-Z]", bubble);
+            Assert.DoesNotContain("friend_ship_bubble", bubble);
+            Frames(80);
+            Assert.False(Shown(ships + "m_ShipList1/m_Bubble"));
+        }
+    }
+}
