@@ -23,7 +23,15 @@ public class TaskModel : AbstractModel
 	}
 
 	#region Overrides of AbstractModel
-	public override void AfterLoad() {}
+	/// <summary>
+	/// A task is also offered at once when the ship turns idle or tasks unlock, so the hover bar's
+	/// entrance, which checks on these events, finds it.
+	/// </summary>
+	public override void AfterLoad()
+	{
+		RegisterEventListener<MainShipModel, EMainShipModelEvent>(EMainShipModelEvent.STATUS_CHANGED, Update);
+		RegisterEventListener<UserInfoModel, EUserInfoModelEvent>(EUserInfoModelEvent.FUNCTIONLIST_CHANGED, Update);
+	}
 
 	public override void OnApplicationPause(bool paused) {}
 
