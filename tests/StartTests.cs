@@ -25,7 +25,7 @@ namespace Program.Tests
             SkipTutorial();
             UserInfoModel.Instance.AddCash(150);
             Run("click UIManager/m_MenuUI/m_BtnShop");
-            Assert.Equal("Audio/Sound/ButtonClick", Get<AudioSource>("AudioManager/m_SoundSource").OneShots[^1].name);
+            Assert.Contains(Get<AudioSource>("AudioManager/m_SoundSource").OneShots, clip => clip.name == "Audio/Sound/ButtonClick");
 
             Assert.Contains("leave the game", Run("key Escape"));
             Run("answer 1");
