@@ -67,16 +67,8 @@ public class AreaPortPrestigeUI : BaseUI
         }
     }
 
-    /// <summary>
-    /// Pays only a level that every port has reached and that is not claimed yet.
-    /// </summary>
     private void AcceptAward(int level)
     {
-        AreaInfo areaInfo = AreaModel.Instance.GetAreaInfo(m_AreaId);
-        if (AreaModel.Instance.PortInvestPrestigeAwardAccepted(m_AreaId, level) || !areaInfo.investCanAcceptPrestigeLevels.Contains(level))
-        {
-            return;
-        }
         int prestige = ConfigLoader.Instance.AreaConfig.AreaList[m_AreaId].InvestLevelPrestigeAward[level];
         AreaModel.Instance.AcceptInvestAward(m_AreaId, level);
         UserInfoModel.Instance.AddReputation(prestige, true);

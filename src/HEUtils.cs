@@ -15,8 +15,7 @@ public static class HEUtils
     /// </summary>
     public static long GetTimeStamp(bool inSeconds = false)
     {
-        long milliseconds = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-        return inSeconds ? milliseconds / 1000 : milliseconds;
+        return inSeconds ? (long)CommonFunc.GetSystemTimeSec() : (long)CommonFunc.GetSystemTime();
     }
 
     /// <summary>
@@ -32,8 +31,7 @@ public static class HEUtils
     /// </summary>
     public static string GetSecondFormatString(long milliseconds)
     {
-        long seconds = Math.Max(milliseconds, 0) / 1000;
-        return string.Format("{0:D2}:{1:D2}:{2:D2}", seconds / 3600, seconds % 3600 / 60, seconds % 60);
+        return CommonFunc.TransSecondToString(Math.Max(milliseconds, 0) / 1000);
     }
 
     /// <summary>

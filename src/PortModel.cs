@@ -146,10 +146,7 @@ public class PortModel : AbstractModel
         int addition = 0;
         foreach (PortInfo info in m_PortList)
         {
-            if (info.InvestLevel > 0)
-            {
-                addition += info.ProfitAddition;
-            }
+            addition += info.ProfitAddition;
         }
         return addition;
     }

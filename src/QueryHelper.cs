@@ -15,7 +15,7 @@ public static class QueryHelper
     /// for help or the answer that accepts one.
     /// </summary>
     private const string FRIEND_REQUEST_COLLECTION = "FriendRequest";
-    public const string FRIEND_REQUEST = "request";
+    private const string FRIEND_REQUEST = "request";
     public const string FRIEND_ACCEPT = "accept";
 
     private static StorageService Storage

@@ -77,8 +77,7 @@ public class TaskModel : AbstractModel
 		List<int> targets = new List<int>();
 		foreach (SinglePortConfig port in ConfigLoader.Instance.PortConfig.ItemList)
 		{
-			PortInfo portInfo = PortModel.Instance.GetPortInfo(port.id);
-			if (port.id != currentPort && portInfo != null && portInfo.Reached)
+			if (port.id != currentPort && PortModel.Instance.GetPortInfo(port.id).Reached)
 			{
 				targets.Add(port.id);
 			}
