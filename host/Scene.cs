@@ -388,7 +388,7 @@ namespace Host
             return typeof(BaseUI).IsAssignableFrom(type);
         }
 
-        /// <summary>A scene object of the game: an HESingleton, or a script whose Awake sets its static Instance.</summary>
+        /// <summary>A scene object of the game: an HESingleton, or a script with a static Instance and an Awake (that sets it).</summary>
         private static bool IsSceneLevel(Type type)
         {
             if (type.IsAbstract || type.IsGenericTypeDefinition || !typeof(MonoBehaviour).IsAssignableFrom(type))
@@ -402,30 +402,8 @@ namespace Host
                     return true;
                 }
             }
-            const BindingFlags Static = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            MethodInfo awake = type.GetMethod("Awake", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            byte[] body = awake?.GetMethodBody()?.GetILAsByteArray();
-            if (body == null)
-            {
-                return false;
-            }
-            FieldInfo field = type.GetField("Instance", Static);
-            MethodInfo setter = type.GetProperty("Instance", Static)?.GetSetMethod(true);
-            return (field != null && Uses(body, 0x80, field.MetadataToken)) || (setter != null && Uses(body, 0x28, setter.MetadataToken));
-        }
-
-        /// <summary>Whether the IL has the opcode with the token after it (stsfld a field, call a setter).</summary>
-        private static bool Uses(byte[] il, byte opcode, int token)
-        {
-            byte[] bytes = BitConverter.GetBytes(token);
-            for (int i = 0; i + 4 < il.Length; i++)
-            {
-                if (il[i] == opcode && il[i + 1] == bytes[0] && il[i + 2] == bytes[1] && il[i + 3] == bytes[2] && il[i + 4] == bytes[3])
-                {
-                    return true;
-                }
-            }
-            return false;
+            const BindingFlags Declared = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            return type.GetMember("Instance", Declared | BindingFlags.Static).Length > 0 && type.GetMethod("Awake", Declared | BindingFlags.Instance) != null;
         }
     }
 }

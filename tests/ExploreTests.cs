@@ -1,4 +1,3 @@
-using UnityEngine;
 using Xunit;
 
 namespace Program.Tests
@@ -6,27 +5,6 @@ namespace Program.Tests
     public class ExploreTests : GameTest
     {
         private const string Panel = "UIManager/m_MainUI/m_Explore/";
-
-        /// <summary>The tutorial skipped and the main ship lying idle at Lisbon (port 1), as after an arrival.</summary>
-        private void Docked()
-        {
-            SkipTutorial();
-            MainShipModel.Instance.MainShipInfo.CurrentPort = 1;
-            MainShipModel.Instance.ChangeStatus(EShipStatus.IDLE);
-            PortModel.Instance.ReachedPort(1);
-            UIManager.Instance.MainUI.MainShipStatusChange(EShipStatus.IDLE);
-            Frames(5);
-        }
-
-        private void Click(Component target)
-        {
-            string path = target.name;
-            for (Transform t = target.transform.parent; t != null; t = t.parent)
-            {
-                path = t.name + "/" + path;
-            }
-            Run("click " + path);
-        }
 
         /// <summary>The animation events of the ExploreUI transition, which the screens show to enter or leave exploring.</summary>
         private void Transition()
@@ -37,7 +15,7 @@ namespace Program.Tests
 
         private void StartExploring()
         {
-            Click(UIManager.Instance.MainUI.Idle.GetExploreBtnRectTransform());
+            Run("click " + PathOf(UIManager.Instance.MainUI.Idle.GetExploreBtnRectTransform()));
             Transition();
         }
 
@@ -53,7 +31,7 @@ namespace Program.Tests
         /// <summary>Explores Lisbon to a full bar with the treasure found: past times3 the treasure is certain.</summary>
         private void FindTreasure()
         {
-            Docked();
+            Docked(1);
             PortModel.Instance.GetPortInfo(1).ExploreTimes = 15;
             StartExploring();
             Taps(5);
@@ -62,7 +40,7 @@ namespace Program.Tests
         [Fact]
         public void TapsFillTheBarUntilTheTreasureIsFoundAndTapsTooSoonOrWhileItWaitsCountNot()
         {
-            Docked();
+            Docked(1);
             PortModel.Instance.GetPortInfo(1).ExploreTimes = 15;
             StartExploring();
             Assert.Equal(EShipStatus.EXPLORING, MainShipModel.Instance.MainShipInfo.Status);
@@ -80,13 +58,13 @@ namespace Program.Tests
             Assert.False(PortModel.Instance.HasGotTreasure(1));
             Taps(1);
             Assert.Equal(20, PortModel.Instance.GetPortInfo(1).ExploreTimes);
-            Assert.Equal(5, UserInfoModel.Instance.UserInfo.TotalTapTimes);
+            Assert.Equal(5, User.TotalTapTimes);
         }
 
         [Fact]
         public void AFullBarAtAPortWhoseTreasureIsFoundPaysCoinsOrADiamond()
         {
-            Docked();
+            Docked(1);
             PortModel.Instance.SetHasGotTreasure(1);
             StartExploring();
             Taps(5);
@@ -123,14 +101,14 @@ namespace Program.Tests
             FindTreasure();
             Run("click " + Panel + "m_BtnBubble", "click UIManager/m_ExploreConfirmUI/m_ButtonShare");
             Frames(10);
-            Assert.Equal(55, UserInfoModel.Instance.UserInfo.Diamonds);
+            Assert.Equal(55, User.Diamonds);
             Assert.False(Shown("UIManager/m_ExploreConfirmUI"));
         }
 
         [Fact]
         public void TheReturnButtonLeavesTheExplorationEarly()
         {
-            Docked();
+            Docked(1);
             StartExploring();
             Taps(1);
             Run("click " + Panel + "m_BtnReturn");

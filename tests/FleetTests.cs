@@ -1,4 +1,3 @@
-using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
@@ -15,16 +14,6 @@ namespace Program.Tests
         private static string Row<T>() where T : BaseShipItem
         {
             return PathOf(UIManager.Instance.ShipListUI.GetComponentInChildren<T>()) + "/";
-        }
-
-        private static string PathOf(Component target)
-        {
-            string path = target.name;
-            for (Transform t = target.transform.parent; t != null; t = t.parent)
-            {
-                path = t.name + "/" + path;
-            }
-            return path;
         }
 
         /// <summary>The tutorial skipped, cash earned, and the fleet tab open.</summary>
@@ -62,7 +51,7 @@ namespace Program.Tests
 
             UserInfoModel.Instance.AddCash(100);
             Run("click " + build);
-            Assert.Equal(50, UserInfoModel.Instance.UserInfo.Cash);
+            Assert.Equal(50, User.Cash);
             Assert.Equal(EShipStatus.BUILDING, Caravel.Status);
             Assert.Single(UIManager.Instance.ShipListUI.GetComponentsInChildren<BaseShipItem>(), row => row.GetConfig().id == 10001);
             Frames(30);
@@ -83,7 +72,7 @@ namespace Program.Tests
 
             UserInfoModel.Instance.AddDiamonds(1);
             Run("click " + Row<ExistShipController>() + "m_BtnBuildCompleteNow");
-            Assert.Equal(0, UserInfoModel.Instance.UserInfo.Diamonds);
+            Assert.Equal(0, User.Diamonds);
             Assert.Equal(EShipStatus.SAILING, Caravel.Status);
             Assert.InRange(Caravel.NextProfitBalanceTime - HEUtils.GetTimeStamp(true), 29, 30);
             Assert.Equal(ELogType.SHIP_BUILD_SUCCESS, LogModel.Instance.GetLogList().FindLast(log => true).logType);
@@ -113,7 +102,7 @@ namespace Program.Tests
             Assert.False(Shown(Row<ExistShipController>() + "m_BtnUpgrade"));
 
             Run("click " + Row<ExistShipController>() + "m_BtnCollectProfit");
-            Assert.Equal(40, UserInfoModel.Instance.UserInfo.Cash);
+            Assert.Equal(40, User.Cash);
             Assert.Equal(0, Caravel.WaitCollectProfit);
             Assert.InRange(Caravel.NextProfitBalanceTime - HEUtils.GetTimeStamp(true), 29, 30);
             Assert.False(Shown(Row<ExistShipController>() + "m_BtnCollectProfit"));
@@ -129,7 +118,7 @@ namespace Program.Tests
             UserInfoModel.Instance.AddCash(50);
             Frames(1);
             Run("click " + upgrade);
-            Assert.Equal(0, UserInfoModel.Instance.UserInfo.Cash);
+            Assert.Equal(0, User.Cash);
             Assert.Equal(2, Caravel.Level);
             Assert.Equal(60, Caravel.OneTimeProfit);
             Assert.Equal("Lv2", TextOf(Row<ExistShipController>() + "m_TextLevel"));
@@ -161,7 +150,7 @@ namespace Program.Tests
             // Three intervals passed: the captain collected them all, and no profit waits.
             Caravel.NextProfitBalanceTime -= 90;
             Frames(2);
-            Assert.Equal(120, UserInfoModel.Instance.UserInfo.Cash);
+            Assert.Equal(120, User.Cash);
             Assert.Equal(0, Caravel.WaitCollectProfit);
         }
 
@@ -181,7 +170,7 @@ namespace Program.Tests
             Assert.Equal(80, Caravel.OneTimeProfit);
             Caravel.NextProfitBalanceTime -= 3 * 86400;
             Frames(2);
-            Assert.Equal(2880 * 80, UserInfoModel.Instance.UserInfo.Cash);
+            Assert.Equal(2880 * 80, User.Cash);
             Assert.True(Caravel.NextProfitBalanceTime > HEUtils.GetTimeStamp(true));
         }
     }

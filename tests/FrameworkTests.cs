@@ -23,7 +23,7 @@ namespace Program.Tests
 
             Restart();
             Assert.NotSame(before, UserInfoModel.Instance);
-            Assert.Equal(1234, UserInfoModel.Instance.UserInfo.Cash);
+            Assert.Equal(1234, User.Cash);
             Assert.Equal(1, MainShipModel.Instance.MainShipInfo.CurrentRoute.EndPort);
         }
 

@@ -55,6 +55,57 @@ namespace Program.Tests
             Run("click CanvasManager/m_PopUICanvas/TutorialWindow(Clone)/m_SkipButton");
         }
 
+        /// <summary>The tutorial skipped and the main ship lying idle at the port, as after an arrival.</summary>
+        protected void Docked(int port)
+        {
+            SkipTutorial();
+            MainShipModel.Instance.MainShipInfo.CurrentPort = port;
+            MainShipModel.Instance.ChangeStatus(EShipStatus.IDLE);
+            PortModel.Instance.ReachedPort(port);
+            UIManager.Instance.MainUI.MainShipStatusChange(EShipStatus.IDLE);
+            Frames(5);
+        }
+
+        /// <summary>The tutorial skipped and its voyage ended and collected: the ship lies idle in Lisbon (port 1) at level 2.</summary>
+        protected void DockInLisbon()
+        {
+            SkipTutorial();
+            PassVoyage();
+            Run("click UIManager/m_MainUI/m_Sail/m_NormalSailing/m_BtnCollect");
+            CloseLevelUp();
+        }
+
+        /// <summary>The voyage's time passes (its time stamp moves back an hour) and the port or lighthouse slides in.</summary>
+        protected void PassVoyage()
+        {
+            MainShipModel.Instance.MainShipInfo.CurrentRoute.LastBalanceTime -= 3600000;
+            Frames(160);
+        }
+
+        protected void CloseLevelUp()
+        {
+            while (Shown("UIManager/m_LevelupUI"))
+            {
+                Run("click UIManager/m_LevelupUI/m_BtnClose");
+            }
+        }
+
+        protected static UserInfo User
+        {
+            get { return UserInfoModel.Instance.UserInfo; }
+        }
+
+        /// <summary>The path of names from the root to the component's object.</summary>
+        protected static string PathOf(Component target)
+        {
+            string path = target.name;
+            for (Transform t = target.transform.parent; t != null; t = t.parent)
+            {
+                path = t.name + "/" + path;
+            }
+            return path;
+        }
+
         protected static T Get<T>(string path) where T : Component
         {
             return Scene.Find(path).GetComponent<T>();
@@ -71,7 +122,7 @@ namespace Program.Tests
             return go != null && go.activeInHierarchy;
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             Assert.Empty(EngineLoop.Exceptions);
             EngineLoop.Unload();

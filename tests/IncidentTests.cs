@@ -1,4 +1,3 @@
-using UnityEngine;
 using Xunit;
 
 namespace Program.Tests
@@ -9,11 +8,6 @@ namespace Program.Tests
         private const string Sea = Sail + "m_NormalSailing/";
         private const string PirateShip = Sea + "m_ObjIncidentPirate";
         private const string Mermaid = "MermaidController/m_MermaidPrefab(Clone)";
-
-        private static UserInfo User
-        {
-            get { return UserInfoModel.Instance.UserInfo; }
-        }
 
         private static SailingIncidentManager Incidents
         {
@@ -101,10 +95,9 @@ namespace Program.Tests
         [Fact]
         public void TheMermaidsBlessingHalvesTheRestOfTheVoyageOnce()
         {
-            SkipTutorial();
-            MainShipModel.Instance.MainShipInfo.CurrentRoute.LastBalanceTime -= 60000;
-            Frames(300);
-            Run("click " + Sea + "m_BtnCollect", "wait 0.5", "click UIManager/m_LevelupUI/m_BtnOK", "wait 0.5");
+            DockInLisbon();
+            // The loop lottery stays locked, so no storm or pirates stop the voyage while she blesses it.
+            User.Functions.Remove(EFunction.LoopLottery);
             Run("click UIManager/m_MainUI/m_Idle/BtnSail", "click UIManager/m_LineChooseUI/m_RouteContent/m_RoutePrefab(Clone)/BtnSail");
             // She comes up two seconds into the voyage.
             RouteInfo route = MainShipModel.Instance.MainShipInfo.CurrentRoute;

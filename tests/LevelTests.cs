@@ -7,17 +7,11 @@ namespace Program.Tests
         private const string Menu = "UIManager/m_MenuUI/";
         private const string Titles = "UIManager/m_MainSailorUI/m_ContentFrame/TitleList/m_Content/m_ItemPrefab(Clone)/";
 
-        private static UserInfo User
-        {
-            get { return UserInfoModel.Instance.UserInfo; }
-        }
-
         [Fact]
         public void TheFirstVoyagesIncomeLevelsUpAndSharingItPaysDiamonds()
         {
             SkipTutorial();
-            MainShipModel.Instance.MainShipInfo.CurrentRoute.LastBalanceTime -= 60000;
-            Frames(300);
+            PassVoyage();
             Run("click UIManager/m_MainUI/m_Sail/m_NormalSailing/m_BtnCollect", "wait 0.5");
             Assert.Equal("Level 2", TextOf("UIManager/m_LevelupUI/m_TextAfterLevel"));
             Assert.Equal("Lv.2", TextOf(Menu + "m_TextLevel"));

@@ -32,8 +32,7 @@ namespace Program.Tests
             Assert.False(Shown(Menu + "m_BtnShipGroup/ImageTip"));
             Assert.False(Shown(Menu + "m_BtnMain/ImageTip"));
             UserInfoModel.Instance.AddCash(200);
-            MainShipModel.Instance.MainShipInfo.CurrentRoute.LastBalanceTime -= 60000;
-            Frames(2);
+            PassVoyage();
             Assert.True(Shown(Menu + "m_BtnShipGroup/ImageTip"));
             Assert.True(Shown(Menu + "m_BtnMain/ImageTip"));
         }

@@ -10,27 +10,6 @@ namespace Program.Tests
         private const string Invest = "UIManager/m_SpecialityUI/";
         private const string Prestige = "UIManager/m_AreaPortPrestigeUI/m_LevelContent/";
 
-        /// <summary>The tutorial skipped and the main ship lying idle at the port, as after an arrival.</summary>
-        private void Docked(int port)
-        {
-            SkipTutorial();
-            MainShipModel.Instance.MainShipInfo.CurrentPort = port;
-            MainShipModel.Instance.ChangeStatus(EShipStatus.IDLE);
-            PortModel.Instance.ReachedPort(port);
-            UIManager.Instance.MainUI.MainShipStatusChange(EShipStatus.IDLE);
-            Frames(5);
-        }
-
-        private static string PathOf(Component target)
-        {
-            string path = target.name;
-            for (Transform t = target.transform.parent; t != null; t = t.parent)
-            {
-                path = t.name + "/" + path;
-            }
-            return path;
-        }
-
         /// <summary>The collection's treasure list of the first sea area.</summary>
         private static string AreaTreasures
         {
@@ -50,16 +29,6 @@ namespace Program.Tests
             Frames(2);
         }
 
-        /// <summary>Every port of area 1 (Lisbon, Seville, Barcelona) invested to level 1 through the model.</summary>
-        private void InvestAreaOneToLevelOne()
-        {
-            foreach (int port in new[] { 1, 2, 3 })
-            {
-                PortModel.Instance.InvitePortSpeciality(port);
-                InvestmentTimePasses(port);
-            }
-        }
-
         [Fact]
         public void InvestingPaysTheCostAndRaisesTheLevelAfterTheCoolDownButNotWithTooLittleCash()
         {
@@ -75,7 +44,7 @@ namespace Program.Tests
             OpenInvestment();
             Assert.Equal("+10%", TextOf(Invest + "m_CanInvestContent/TextNextLevelEffect"));
             Run("click " + Invest + "m_BtnInvest");
-            Assert.Equal(50, UserInfoModel.Instance.UserInfo.Cash);
+            Assert.Equal(50, User.Cash);
             Assert.InRange(PortModel.Instance.GetPortInfo(1).InvestSpecialtyEndTime - HEUtils.GetTimeStamp(), 9000, 10000);
             Assert.True(Shown(Invest + "m_InvestCountdownContent"));
             Assert.False(Shown(Invest + "m_CanInvestContent"));
@@ -98,14 +67,17 @@ namespace Program.Tests
             OpenInvestment();
             Run("click " + Invest + "m_BtnInvest");
             Assert.True(Shown("UIManager/m_ShopUI"));
-            Assert.Equal(5, UserInfoModel.Instance.UserInfo.Diamonds);
+            Assert.Equal(5, User.Diamonds);
             Assert.False(PortModel.Instance.GetPortInfo(1).Investing());
         }
 
         [Fact]
-        public void AnAreaLevelBecomesClaimableOnlyWhenEveryPortOfTheAreaReachesIt()
+        public void AnAreaLevelIsClaimableOnceEveryPortOfTheAreaReachesItAndPaysOnce()
         {
             SkipTutorial();
+            Run("click UIManager/m_MenuUI/m_BtnPortList");
+            Assert.False(Shown("UIManager/m_MainPortUI/m_BtnAreaPrestige"));
+            UserInfoModel.Instance.UnlockFunction(EFunction.TitleTab);
             PortModel.Instance.InvitePortSpeciality(1);
             PortModel.Instance.FinishCurrentInvestDirectly();
             PortModel.Instance.InvitePortSpeciality(2);
@@ -114,25 +86,16 @@ namespace Program.Tests
             PortModel.Instance.InvitePortSpeciality(3);
             InvestmentTimePasses(3);
             Assert.Equal(new[] { 1 }, AreaModel.Instance.GetAreaInfo(1).investCanAcceptPrestigeLevels);
-        }
 
-        [Fact]
-        public void TheAreaPrestigeWindowPaysAClaimableLevelOnce()
-        {
-            SkipTutorial();
-            Run("click UIManager/m_MenuUI/m_BtnPortList");
-            Assert.False(Shown("UIManager/m_MainPortUI/m_BtnAreaPrestige"));
-            UserInfoModel.Instance.UnlockFunction(EFunction.TitleTab);
-            InvestAreaOneToLevelOne();
             Run("click UIManager/m_MainPortUI/m_BtnAreaPrestige");
             Frames(2);
             Assert.True(Shown("UIManager/m_AreaPortPrestigeUI"));
             Assert.False(Get<Button>(Prestige + "level_2").interactable);
             Run("click " + Prestige + "level_2", "click " + Prestige + "level_1");
-            Assert.Equal(10, UserInfoModel.Instance.UserInfo.Reputation);
+            Assert.Equal(10, User.Reputation);
             Assert.Equal("10/60", TextOf("UIManager/m_AreaPortPrestigeUI/m_TextPrestige"));
             Run("click " + Prestige + "level_1");
-            Assert.Equal(10, UserInfoModel.Instance.UserInfo.Reputation);
+            Assert.Equal(10, User.Reputation);
         }
 
         [Fact]
@@ -152,7 +115,7 @@ namespace Program.Tests
             Run("click UIManager/m_MenuUI/m_BtnMain", "click UIManager/m_MenuUI/m_BtnSailors");
             Frames(5);
             Run("click " + AreaTreasures + "m_BtnAcceptAward");
-            Assert.Equal(50, UserInfoModel.Instance.UserInfo.Reputation);
+            Assert.Equal(50, User.Reputation);
             Assert.True(UserInfoModel.Instance.AreaExploreAwardAccepted(1));
             Assert.True(Shown(AreaTreasures + "m_TextFinished"));
             Assert.False(Shown(AreaTreasures + "m_BtnAcceptAward"));

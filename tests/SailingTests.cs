@@ -7,40 +7,12 @@ namespace Program.Tests
     /// <summary>The main ship's voyages: its model's rules, and the jobs of choosing, sailing and arriving.</summary>
     public class SailingTests : GameTest
     {
-        internal const string Sailing = "UIManager/m_MainUI/m_Sail/m_NormalSailing/";
+        private const string Sailing = "UIManager/m_MainUI/m_Sail/m_NormalSailing/";
         private const string Routes = "UIManager/m_LineChooseUI/";
 
         private static MainShipInfo Ship
         {
             get { return MainShipModel.Instance.MainShipInfo; }
-        }
-
-        /// <summary>After SkipTutorial: ends the tutorial's voyage and collects it, so the ship lies idle in Lisbon (port 1) at level 2.</summary>
-        internal static void DockInLisbon()
-        {
-            PassVoyage();
-            Do("click " + Sailing + "m_BtnCollect");
-            CloseLevelUp();
-        }
-
-        /// <summary>The voyage's time passes (its time stamp moves back an hour) and the port or lighthouse slides in.</summary>
-        internal static void PassVoyage()
-        {
-            Ship.CurrentRoute.LastBalanceTime -= 3600000;
-            Host.Scene.Frames(160);
-        }
-
-        internal static void CloseLevelUp()
-        {
-            while (Shown("UIManager/m_LevelupUI"))
-            {
-                Do("click UIManager/m_LevelupUI/m_BtnClose");
-            }
-        }
-
-        private static void Do(string command)
-        {
-            Assert.DoesNotContain("error: ", Host.Scene.Run(command));
         }
 
         /// <summary>Opens the route list from the harbour and gives the path of the sail button on the row to the port.</summary>
@@ -62,7 +34,6 @@ namespace Program.Tests
         [Fact]
         public void AVoyageCompletesWhenItsTimeHasPassedAndNotBefore()
         {
-            SkipTutorial();
             DockInLisbon();
             MainShipModel.Instance.StartSail(new RouteInfo(Ship.ShipId, EShipType.MAIN_SHIP, 1, 2, ERouteType.NORMAL));
             RouteInfo route = Ship.CurrentRoute;
@@ -84,7 +55,6 @@ namespace Program.Tests
         [Fact]
         public void ABlockedVoyageStandsAndARaceDeadlineWaitsForIt()
         {
-            SkipTutorial();
             DockInLisbon();
             MainShipModel.Instance.StartSail(new RouteInfo(Ship.ShipId, EShipType.MAIN_SHIP, 1, 3, ERouteType.RACE));
             RouteInfo route = Ship.CurrentRoute;
@@ -107,7 +77,6 @@ namespace Program.Tests
         [Fact]
         public void RoutesGoToUnlockedPortsWithOneToDiscover()
         {
-            SkipTutorial();
             DockInLisbon();
             MainShipModel.Instance.RefreshRouteList(true);
             List<RouteInfo> routes = Ship.RouteList;
@@ -123,7 +92,6 @@ namespace Program.Tests
         [Fact]
         public void ChoosingARouteSetsSail()
         {
-            SkipTutorial();
             DockInLisbon();
             Run("click " + RouteTo(3));
             Assert.False(Shown(Routes));
@@ -137,26 +105,24 @@ namespace Program.Tests
         [Fact]
         public void RefreshingTheRoutesCosts50AndNothingWithoutIt()
         {
-            SkipTutorial();
             DockInLisbon();
             RouteTo(3);
             RouteInfo first = Ship.RouteList[0];
             Run("click " + Routes + "m_BtnRouteRefresh");
-            Assert.Equal(550, UserInfoModel.Instance.UserInfo.Cash);
+            Assert.Equal(550, User.Cash);
             Assert.NotSame(first, Ship.RouteList[0]);
             Assert.Equal("550", TextOf("UIManager/m_MenuUI/m_TextCash"));
 
             UserInfoModel.Instance.SubtractCash(510);
             first = Ship.RouteList[0];
             Run("click " + Routes + "m_BtnRouteRefresh");
-            Assert.Equal(40, UserInfoModel.Instance.UserInfo.Cash);
+            Assert.Equal(40, User.Cash);
             Assert.Same(first, Ship.RouteList[0]);
         }
 
         [Fact]
         public void SailingFromThePortList()
         {
-            SkipTutorial();
             DockInLisbon();
             PortModel.Instance.ReachedPort(2);
             Run("click UIManager/m_MenuUI/m_BtnPortList");
@@ -173,7 +139,6 @@ namespace Program.Tests
         [Fact]
         public void FinishingAVoyageWithDiamondsOrTheShopWithoutThem()
         {
-            SkipTutorial();
             DockInLisbon();
             Run("click " + RouteTo(3));
             Frames(2);
@@ -185,14 +150,13 @@ namespace Program.Tests
 
             UserInfoModel.Instance.AddDiamonds(3);
             Run("click " + Sailing + "m_BtnDiamond");
-            Assert.Equal(2, UserInfoModel.Instance.UserInfo.Diamonds);
+            Assert.Equal(2, User.Diamonds);
             Assert.Equal(EShipStatus.SAIL_COMPLETE, Ship.Status);
         }
 
         [Fact]
         public void FinishingAVoyageWithAVideo()
         {
-            SkipTutorial();
             DockInLisbon();
             UserInfoModel.Instance.AddCash(2000);
             CloseLevelUp();
@@ -211,7 +175,7 @@ namespace Program.Tests
             PassVoyage();
             Assert.Equal("600", TextOf(Sailing + "m_BtnCollect/TextProfit"));
             Run("click " + Sailing + "m_BtnCollect");
-            Assert.Equal(600, UserInfoModel.Instance.UserInfo.Cash);
+            Assert.Equal(600, User.Cash);
             Assert.Equal(EShipStatus.IDLE, Ship.Status);
             Assert.True(PortModel.Instance.GetPortInfo(1).Reached);
             Assert.Equal("Lisbon", TextOf("UIManager/m_MainUI/m_Idle/m_TextPort"));
@@ -220,7 +184,6 @@ namespace Program.Tests
         [Fact]
         public void DiscoveringANewPort()
         {
-            SkipTutorial();
             DockInLisbon();
             Run("click " + RouteTo(2));
             Frames(2);
@@ -238,7 +201,6 @@ namespace Program.Tests
         [Fact]
         public void ARaceWonInTimeShowsItsSuccessWindow()
         {
-            SkipTutorial();
             DockInLisbon();
             Run("click " + RouteTo(3));
             Assert.Equal(ERouteType.RACE, Ship.CurrentRoute.RouteType);
@@ -247,7 +209,7 @@ namespace Program.Tests
             Assert.True(Ship.CurrentRoute.RaceSuccess());
             Assert.True(Shown("UIManager/m_ExpressSuccessUI"));
             Run("click UIManager/m_ExpressSuccessUI/m_BtnOK");
-            Assert.Equal(600 + profit, UserInfoModel.Instance.UserInfo.Cash);
+            Assert.Equal(600 + profit, User.Cash);
             Assert.Equal(EShipStatus.IDLE, Ship.Status);
         }
     }

@@ -14,11 +14,6 @@ namespace Program.Tests
         private const string Menu = "UIManager/m_MenuUI/";
         private const string Setting = "UIManager/m_SettingUI/";
 
-        private static UserInfo User
-        {
-            get { return UserInfoModel.Instance.UserInfo; }
-        }
-
         private void OpenSettings()
         {
             SkipTutorial();

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Program.Tests
 {
-    public class SocialTests : GameTest, IDisposable
+    public class SocialTests : GameTest
     {
         private const string Player = "20000001";
         private const string Unlock = "UIManager/m_RequestFriendUnlockNPCUI/";
@@ -57,18 +57,24 @@ namespace Program.Tests
             Server.DeleteDocumentsByQuery("voyage", "FriendRequest", QueryBuilder.Build("fId", Player, Operator.EQUALS), null);
         }
 
-        void IDisposable.Dispose()
+        public override void Dispose()
         {
             ForgetPlayer();
-            Dispose();
+            base.Dispose();
         }
 
-        /// <summary>The frigate's captain asks for a friend's help: the window opens as his invite item in the ship's details
-        /// opens it (the host's ship details hold no frigate captain to tap).</summary>
+        /// <summary>The frigate's captain asks for a friend's help: the fleet tab, the frigate's row, and his invite item in its details.</summary>
         private void OpenUnlockWindow()
         {
             SkipTutorial();
-            UIManager.Instance.ShowUI(EUIType.REQUEST_FRIEND_UNLOCK_NPC_UI, Sailor);
+            Run("click UIManager/m_MenuUI/m_BtnShipGroup");
+            BaseShipItem frigate = Array.Find(UIManager.Instance.ShipListUI.GetComponentsInChildren<BaseShipItem>(), row => row.GetConfig().id == 10003);
+            // The caravel's row has the same name.
+            frigate.name = "Frigate";
+            Run("click " + PathOf(frigate));
+            Frames(15);
+            ShipNpc captain = Array.Find(frigate.GetComponentsInChildren<ShipNpc>(), npc => npc.GetSailorRole() == ESailorRole.CAPTAIN);
+            Run("click " + PathOf(captain.GetComponentInChildren<ConditionInviteFriendItem>()) + "/m_BtnInviteFriend");
             Frames(2);
         }
 
@@ -88,13 +94,13 @@ namespace Program.Tests
             UserInfoModel.Instance.SubtractDiamonds(10, DCUseDiamondFrom.UnlockCaptain);
             Run("click " + Unlock + "m_BtnCostDiamond");
             Assert.True(Shown("UIManager/m_ShopUI"));
-            Assert.Equal(40, UserInfoModel.Instance.UserInfo.Diamonds);
+            Assert.Equal(40, User.Diamonds);
             Assert.False(SailorModel.Instance.GetSailorInfo(Sailor).CostDimaondUnlock);
 
             Run("click UIManager/m_ShopUI/m_BtnClose");
             UserInfoModel.Instance.AddDiamonds(10);
             Run("click " + Unlock + "m_BtnCostDiamond");
-            Assert.Equal(0, UserInfoModel.Instance.UserInfo.Diamonds);
+            Assert.Equal(0, User.Diamonds);
             Assert.True(SailorModel.Instance.GetSailorInfo(Sailor).CostDimaondUnlock);
             Assert.False(Shown(Unlock));
             // His treasure is still to be found.

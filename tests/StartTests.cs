@@ -35,7 +35,7 @@ namespace Program.Tests
 
             Restart();
             Frames(400);
-            Assert.Equal(150, UserInfoModel.Instance.UserInfo.Cash);
+            Assert.Equal(150, User.Cash);
             Assert.Equal("150", TextOf("UIManager/m_MenuUI/m_TextCash"));
             Assert.True(Shown("UIManager/m_MenuUI/m_BottomBtns"));
             Assert.False(Shown("CanvasManager/m_PopUICanvas/TutorialWindow(Clone)"));

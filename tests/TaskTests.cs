@@ -16,20 +16,18 @@ namespace Program.Tests
         /// <summary>Idle in Lisbon at level 7 (tasks unlocked) with Seville reached: a task from Lisbon to Seville is on offer.</summary>
         private void DockWithATask()
         {
-            SkipTutorial();
-            SailingTests.DockInLisbon();
+            DockInLisbon();
             PortModel.Instance.ReachedPort(2);
             UserInfoModel.Instance.AddCash(6000);
-            SailingTests.CloseLevelUp();
+            CloseLevelUp();
         }
 
         [Fact]
         public void TasksComeFromTheShipsPortUpToTheDaysCountAndANewDayStartsAgain()
         {
-            SkipTutorial();
-            SailingTests.DockInLisbon();
+            DockInLisbon();
             UserInfoModel.Instance.AddCash(6000);
-            SailingTests.CloseLevelUp();
+            CloseLevelUp();
             Assert.Equal(0, Task.taskId);
 
             PortModel.Instance.ReachedPort(2);
@@ -61,20 +59,20 @@ namespace Program.Tests
             int taskId = Task.taskId;
 
             Run("click " + Window + "m_BtnRefresh");
-            Assert.Equal(45, UserInfoModel.Instance.UserInfo.Diamonds);
+            Assert.Equal(45, User.Diamonds);
             Assert.NotEqual(taskId, Task.taskId);
 
-            long cash = UserInfoModel.Instance.UserInfo.Cash;
+            long cash = User.Cash;
             int prestige = ConfigLoader.Instance.TaskConfig.GetTaskConfig(Task.taskId).prestige;
             Run("click " + Window + "m_BtnSail");
             Assert.True(MainShipModel.Instance.MainShipInfo.CurrentRoute.TaskRoute);
             Assert.Equal(EShipStatus.SAILING, MainShipModel.Instance.MainShipInfo.Status);
 
-            SailingTests.PassVoyage();
+            PassVoyage();
             Assert.True(Shown("UIManager/m_TaskRouteCompleteWindow"));
             Run("click UIManager/m_TaskRouteCompleteWindow/m_BtnCollect");
-            Assert.Equal(prestige, UserInfoModel.Instance.UserInfo.Reputation);
-            Assert.True(UserInfoModel.Instance.UserInfo.Cash > cash);
+            Assert.Equal(prestige, User.Reputation);
+            Assert.True(User.Cash > cash);
             Assert.Equal(2, Task.taskIndex);
             Assert.Equal(ELogType.COMPLETE_TASK, LogModel.Instance.GetLogList()[0].logType);
             Assert.Equal(EShipStatus.IDLE, MainShipModel.Instance.MainShipInfo.Status);

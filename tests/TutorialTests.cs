@@ -21,7 +21,7 @@ namespace Program.Tests
             UserInfoModel.Instance.AddCash(300);
             Run("click " + View + "/m_Mask");
             Assert.False(Shown(View));
-            Assert.Contains(TutorialKey.TapScreen, UserInfoModel.Instance.UserInfo.FinishedTutorials);
+            Assert.Contains(TutorialKey.TapScreen, User.FinishedTutorials);
             Assert.False(UserInfoModel.Instance.IsFunctionAvailable(EFunction.TapLottery));
             Run("click UIManager/m_LevelupUI/m_BtnOK");
             Assert.True(UserInfoModel.Instance.IsFunctionAvailable(EFunction.TapLottery));
@@ -32,11 +32,11 @@ namespace Program.Tests
         {
             SkipTutorial();
             Assert.False(Shown(View));
-            Assert.True(UserInfoModel.Instance.UserInfo.SkipTutorial);
+            Assert.True(User.SkipTutorial);
             Assert.True(UserInfoModel.Instance.IsFunctionAvailable(EFunction.BottomBanner));
             Assert.True(UserInfoModel.Instance.IsFunctionAvailable(EFunction.Mermaid));
             Assert.False(UserInfoModel.Instance.IsFunctionAvailable(EFunction.TitleTab));
-            Assert.Contains(TutorialKey.FacebookAward, UserInfoModel.Instance.UserInfo.FinishedTutorials);
+            Assert.Contains(TutorialKey.FacebookAward, User.FinishedTutorials);
         }
 
         [Fact]
@@ -45,17 +45,16 @@ namespace Program.Tests
             SkipTutorial();
             Run("send " + GuideBar + "m_GuideAnimator Dispatch ShowComplete");
             Assert.Equal("Sail to Lisbon", TextOf(GuideBar + "m_DescText"));
-            MainShipModel.Instance.MainShipInfo.CurrentRoute.LastBalanceTime -= 60000;
-            Frames(200);
+            PassVoyage();
             Run("click UIManager/m_MainUI/m_Sail/m_NormalSailing/m_BtnCollect");
             Frames(31);
 
-            long cash = UserInfoModel.Instance.UserInfo.Cash;
-            long diamonds = UserInfoModel.Instance.UserInfo.Diamonds;
+            long cash = User.Cash;
+            long diamonds = User.Diamonds;
             Run("send " + GuideBar + "m_GuideAnimator Dispatch GuideComplete");
             Run("send " + GuideBar + "m_GuideAnimator Dispatch HideComplete");
-            Assert.Equal(cash + 100, UserInfoModel.Instance.UserInfo.Cash);
-            Assert.Equal(diamonds, UserInfoModel.Instance.UserInfo.Diamonds);
+            Assert.Equal(cash + 100, User.Cash);
+            Assert.Equal(diamonds, User.Diamonds);
             Frames(31);
             Assert.Equal("Win a race", TextOf(GuideBar + "m_DescText"));
         }

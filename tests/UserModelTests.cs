@@ -6,11 +6,6 @@ namespace Program.Tests
     /// <summary>The player's purse, level and double income (UserInfoModel), and the captain's log (LogModel).</summary>
     public class UserModelTests : GameTest
     {
-        private static UserInfo User
-        {
-            get { return UserInfoModel.Instance.UserInfo; }
-        }
-
         [Fact]
         public void CashAndDiamondsAreRefusedWhenShort()
         {
@@ -36,10 +31,10 @@ namespace Program.Tests
             Assert.Equal(2, User.Level);
             Assert.Equal(2, MainShipModel.Instance.MainShipInfo.Level);
             Assert.Equal(500, UserInfoModel.Instance.Upgrade2NextLevelLackExp());
-            SailingTests.CloseLevelUp();
+            CloseLevelUp();
 
             UserInfoModel.Instance.AddCash(100000);
-            SailingTests.CloseLevelUp();
+            CloseLevelUp();
             Assert.Equal(10, User.Level);
             Assert.Equal(20002, MainShipModel.Instance.MainShipInfo.ShipId);
             Assert.Equal(0, UserInfoModel.Instance.Upgrade2NextLevelLackExp());
@@ -48,10 +43,9 @@ namespace Program.Tests
         [Fact]
         public void PrayingForDoubleIncomeDoublesItUntilItsDeadline()
         {
-            SkipTutorial();
-            SailingTests.DockInLisbon();
+            DockInLisbon();
             UserInfoModel.Instance.AddCash(16000);
-            SailingTests.CloseLevelUp();
+            CloseLevelUp();
             var route = new RouteInfo(20002, EShipType.MAIN_SHIP, 1, 2, ERouteType.NORMAL);
             long profit = MainShipModel.Instance.MainShipInfo.CalculateSailProfit(route);
             Frames(1);

@@ -7,8 +7,7 @@ namespace Ads
     public enum VideoResult
     {
         Watched,
-        Skipped,
-        Failed
+        Skipped
     }
 
     public static class VideoAds

@@ -18,7 +18,7 @@ namespace App42
         /// <summary>
         /// The token the push network gives this device when it registers.
         /// </summary>
-        public static string DeviceTokenSetting = "local-device-token";
+        private const string DeviceTokenSetting = "local-device-token";
 
         private static App42NativePushListener m_Listener;
         private static string m_DeviceToken = string.Empty;

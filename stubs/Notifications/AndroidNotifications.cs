@@ -83,8 +83,6 @@ namespace Area730.Notifications
         /// </summary>
         public static readonly List<Notification> Scheduled = new List<Notification>();
 
-        public static readonly List<Notification> Cancelled = new List<Notification>();
-
         /// <summary>
         /// How many times the notification bar was cleared.
         /// </summary>
@@ -98,7 +96,6 @@ namespace Area730.Notifications
 
         public static void cancelAll()
         {
-            Cancelled.AddRange(Scheduled);
             Debug.Log("Notifications cancelled: " + Scheduled.Count);
             Scheduled.Clear();
         }

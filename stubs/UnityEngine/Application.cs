@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         public static string productName
         {
-            get { return "Pixel Voyage"; }
+            get { return "Program"; }
         }
 
         public static string version

@@ -17,21 +17,13 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
         }
-
-        public Texture2D() : this(64, 64)
-        {
-        }
     }
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture == null ? "" : texture.name };
+            return new Sprite { name = texture == null ? "" : texture.name };
         }
     }
 
@@ -40,10 +32,6 @@ namespace UnityEngine
         public TextAsset(string text)
         {
             this.text = text;
-        }
-
-        public TextAsset() : this("")
-        {
         }
 
         public string text { get; private set; }
@@ -88,7 +76,6 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public float length { get; set; }
     }
 
     public class AnimationClip : Object

@@ -25,7 +25,6 @@ namespace UnityEngine
         private readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
         private readonly List<string> m_Layers = new List<string> { "Base Layer" };
         private string m_State;
-        private double m_Time;
 
         public bool isInitialized
         {
@@ -46,19 +45,16 @@ namespace UnityEngine
         public void Play(string stateName, int layer)
         {
             m_State = stateName;
-            m_Time = 0;
         }
 
         public void SetTime(double time)
         {
-            m_Time = time;
         }
 
         public void Rebind()
         {
             m_Parameters.Clear();
             m_State = null;
-            m_Time = 0;
         }
 
         public int GetLayerIndex(string layerName)
@@ -83,12 +79,9 @@ namespace UnityEngine
         public float startSpeed { get; set; } = 5;
         public int maxParticles { get; set; } = 1000;
         public bool playOnAwake { get; set; } = true;
-        public bool isPlaying { get; private set; }
-        public int particleCount { get; private set; }
 
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void Emit(int count) { particleCount = System.Math.Min(maxParticles, particleCount + count); }
+        public void Play() { }
+        public void Emit(int count) { }
     }
 
     public class AudioSource : Behaviour
@@ -113,8 +106,6 @@ namespace UnityEngine
 
     public class Canvas : Behaviour
     {
-        public int sortingOrder { get; set; }
-
         public static void ForceUpdateCanvases()
         {
         }

@@ -113,7 +113,7 @@ namespace UnityEngine
             }
         }
 
-        public static void Frame(float deltaTime)
+        private static void Frame(float deltaTime)
         {
             Time.Advance(deltaTime);
             while (s_FixedTime + Time.fixedDeltaTime <= Time.time)

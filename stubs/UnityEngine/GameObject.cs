@@ -14,26 +14,11 @@ namespace UnityEngine
         /// <summary>A prefab asset: outside the scene, never active, only a source for Instantiate.</summary>
         [NonSerialized] internal bool m_Prefab;
 
-        public string tag = "Untagged";
-        public int layer;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             m_Name = name;
             Attach(new RectTransform());
             EngineLoop.s_Objects.Add(this);
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type type in components)
-            {
-                AddComponent(type);
-            }
         }
 
         public Transform transform

@@ -51,14 +51,6 @@ namespace UnityEngine
             return coroutine;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.m_Done = true;
-            }
-        }
-
         public void StopAllCoroutines()
         {
             EngineLoop.s_Coroutines.ForEach(c => c.m_Done |= c.m_Owner == this);

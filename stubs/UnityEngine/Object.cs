@@ -75,38 +75,19 @@ namespace UnityEngine
             EngineLoop.DestroyNow(obj);
         }
 
+        /// <summary>A copy of the prefab's or scene object's tree (the game clones only these).</summary>
         public static T Instantiate<T>(T original) where T : Object
         {
-            return Instantiate(original, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null)
-            {
-                T copy = (T)original.MemberwiseClone();
-                copy.m_Name = original.m_Name + "(Clone)";
-                return copy;
-            }
+            GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<Object, Object>();
             GameObject clone = Clone.Tree(source, map);
             clone.name = source.name + "(Clone)";
-            if (parent != null)
-            {
-                clone.transform.SetParent(parent, false);
-            }
             clone.SetActive(source.activeSelf);
             return (T)map[original];
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T));
-        }
-
         /// <summary>Finds inactive objects too, so a scene object whose root is not active yet is found.</summary>
-        public static Object FindObjectOfType(Type type)
+        public static T FindObjectOfType<T>() where T : Object
         {
             foreach (GameObject go in EngineLoop.s_Objects)
             {
@@ -114,9 +95,9 @@ namespace UnityEngine
                 {
                     foreach (Component c in go.m_Components)
                     {
-                        if (type.IsInstanceOfType(c))
+                        if (c is T found)
                         {
-                            return c;
+                            return found;
                         }
                     }
                 }

@@ -235,7 +235,7 @@ namespace UnityEngine
 
         private static GameObject Copy(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(source.m_Name) { m_ActiveSelf = source.m_ActiveSelf, m_Placeholder = source.m_Placeholder, tag = source.tag, layer = source.layer };
+            var go = new GameObject(source.m_Name) { m_ActiveSelf = source.m_ActiveSelf, m_Placeholder = source.m_Placeholder };
             map[source] = go;
             map[source.transform] = go.transform;
             if (parent != null)

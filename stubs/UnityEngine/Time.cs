@@ -5,25 +5,20 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get; private set; }
-        public static float timeScale { get; set; } = 1;
         public static float fixedDeltaTime { get; set; } = 0.02f;
 
         internal static void Advance(float step)
         {
             frameCount++;
-            unscaledTime += step;
-            deltaTime = step * timeScale;
+            deltaTime = step;
             time += deltaTime;
         }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = 0;
+            time = deltaTime = 0;
             frameCount = 0;
-            timeScale = 1;
         }
     }
 }

@@ -1,12 +1,11 @@
 // Stand-in for UnityEngine.Transform, RectTransform and RectTransformUtility: the object tree and its layout.
 // World units are screen pixels (an overlay canvas); rotation is kept but not applied to positions.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform m_Parent;
         [NonSerialized] internal readonly List<Transform> m_Children = new List<Transform>();
@@ -17,7 +16,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return m_Parent; }
-            set { SetParent(value, true); }
         }
 
         public Transform root
@@ -132,11 +130,6 @@ namespace UnityEngine
                 m_Parent.m_Children.Remove(this);
                 m_Parent.m_Children.Insert(Math.Max(0, Math.Min(index, m_Parent.m_Children.Count)), this);
             }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return m_Children.ToArray().GetEnumerator();
         }
     }
 

@@ -21,7 +21,6 @@ namespace UnityEngine
         public float sqrMagnitude { get { return x * x + y * y; } }
 
         public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
         public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t) { return a + (b - a) * t; }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
@@ -53,13 +52,6 @@ namespace UnityEngine
             this.x = x;
             this.y = y;
             this.z = z;
-        }
-
-        public Vector3(float x, float y)
-        {
-            this.x = x;
-            this.y = y;
-            z = 0;
         }
 
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
@@ -152,7 +144,6 @@ namespace UnityEngine
         public Vector2 size
         {
             get { return new Vector2(width, height); }
-            set { width = value.x; height = value.y; }
         }
 
         public float xMin { get { return x; } }
@@ -171,22 +162,14 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size;
 
-        public Bounds(Vector3 center, Vector3 size)
-        {
-            this.center = center;
-            this.size = size;
-        }
-
         public Vector3 min
         {
             get { return center - size / 2; }
-            set { SetMinMax(value, max); }
         }
 
         public Vector3 max
         {
             get { return center + size / 2; }
-            set { SetMinMax(min, value); }
         }
 
         public void SetMinMax(Vector3 min, Vector3 max)

@@ -62,7 +62,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class VertexHelper : IDisposable
+    public class VertexHelper
     {
         private readonly List<UIVertex> m_Verts = new List<UIVertex>();
         private readonly List<int> m_Indices = new List<int>();
@@ -81,8 +81,6 @@ namespace UnityEngine.UI
             m_Indices.Add(idx1);
             m_Indices.Add(idx2);
         }
-
-        public void Dispose() { Clear(); }
     }
 }
 

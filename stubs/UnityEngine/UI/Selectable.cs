@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         [SerializeField] private bool m_Interactable = true;
         private bool m_PointerDown;
@@ -30,10 +30,6 @@ namespace UnityEngine.UI
         {
             m_PointerDown = false;
         }
-
-        public virtual void OnPointerEnter(PointerEventData eventData) { }
-
-        public virtual void OnPointerExit(PointerEventData eventData) { }
     }
 
     public class Button : Selectable, IPointerClickHandler
