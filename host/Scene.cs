@@ -51,7 +51,7 @@ namespace Host
         private static JObject s_Settings;
 
         /// <summary>What the unwritten scene and prefabs hold for a script, from Scene.json: its field values, the
-        /// names of its fields' objects, their scripts, the ones that start hidden or sit in a further parent, children with their
+        /// names of its fields' objects, their scripts, the ones that start hidden or sit in another or a further parent, children with their
         /// scripts, and children its objects don't have.</summary>
         private static void Settle(Component script)
         {
@@ -74,6 +74,10 @@ namespace Host
             foreach (JProperty part in Properties(entry["components"]))
             {
                 FieldObject(script, part.Name).AddComponent(s_Game.GetType((string)part.Value));
+            }
+            foreach (JProperty under in Properties(entry["under"]))
+            {
+                FieldObject(script, under.Name).transform.SetParent(FieldObject(script, (string)under.Value).transform, false);
             }
             foreach (JProperty wrap in Properties(entry["wrap"]))
             {

@@ -21,7 +21,7 @@ namespace Program.Tests
         {
             SkipTutorial();
             UserInfoModel.Instance.AddCash(cash);
-            Run("click UIManager/m_MenuUI/m_BtnShipGroup");
+            Run("click UIManager/m_MenuUI/BottomBtns/m_BtnShipGroup");
             Frames(2);
         }
 

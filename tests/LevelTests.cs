@@ -25,12 +25,12 @@ namespace Program.Tests
         {
             SkipTutorial();
             UserInfoModel.Instance.AddReputation(10);
-            Run("click " + Menu + "m_BtnSailors", "wait 0.5", "click UIManager/m_MainSailorUI/m_TabPrestige", "wait 0.5");
+            Run("click " + Menu + "BottomBtns/m_BtnSailors", "wait 0.5", "click UIManager/m_MainSailorUI/m_TabPrestige", "wait 0.5");
             Assert.False(Shown("UIManager/m_MainSailorUI/m_ContentFrame/TitleList"));
             // Level 4 opens the title tab.
             UserInfoModel.Instance.AddCash(ConfigLoader.Instance.UserLevelConfig.GetLevelConfig(3).exp);
             Run("click UIManager/m_LevelupUI/m_BtnOK", "wait 0.5");
-            Run("click " + Menu + "m_BtnMain", "wait 0.5", "click " + Menu + "m_BtnSailors", "wait 0.5");
+            Run("click " + Menu + "BottomBtns/m_BtnMain", "wait 0.5", "click " + Menu + "BottomBtns/m_BtnSailors", "wait 0.5");
             Run("click UIManager/m_MainSailorUI/m_TabPrestige", "wait 0.5", "click " + Titles + "m_BtnAward", "wait 0.5");
             Assert.Equal(1f, SkillManager.Instance.GetExploreTapProgress());
             Run("click UIManager/m_TitleAwardPopWindow/m_BtnAccept", "wait 0.5");

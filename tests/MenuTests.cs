@@ -10,31 +10,31 @@ namespace Program.Tests
         public void TheBottomTabsSwitchTheScreensAndTheBadgesShowWhatWaits()
         {
             Frames(30);
-            Assert.False(Shown(Menu + "m_BottomBtns"));
+            Assert.False(Shown(Menu + "BottomBtns"));
             SkipTutorial();
-            Assert.True(Shown(Menu + "m_BottomBtns"));
+            Assert.True(Shown(Menu + "BottomBtns"));
 
-            Run("click " + Menu + "m_BtnShipGroup");
+            Run("click " + Menu + "BottomBtns/m_BtnShipGroup");
             Assert.True(Shown("UIManager/m_ShipListUI"));
             Assert.False(Shown("UIManager/m_MainUI"));
             Assert.False(Shown("UIManager/m_HoverUI"));
-            Run("click " + Menu + "m_BtnPortList");
+            Run("click " + Menu + "BottomBtns/m_BtnPortList");
             Assert.True(Shown("UIManager/m_MainPortUI"));
             Assert.True(Shown("UIManager/m_HoverUI"));
-            Run("click " + Menu + "m_BtnSailors");
+            Run("click " + Menu + "BottomBtns/m_BtnSailors");
             Assert.True(Shown("UIManager/m_MainSailorUI"));
             Assert.False(Shown("UIManager/m_MainPortUI"));
-            Run("click " + Menu + "m_BtnMain");
+            Run("click " + Menu + "BottomBtns/m_BtnMain");
             Assert.True(Shown("UIManager/m_MainUI"));
             Assert.False(Shown("UIManager/m_MainSailorUI"));
 
             // The fleet badge once the first ship can be paid; the home badge once the voyage is over.
-            Assert.False(Shown(Menu + "m_BtnShipGroup/ImageTip"));
-            Assert.False(Shown(Menu + "m_BtnMain/ImageTip"));
+            Assert.False(Shown(Menu + "BottomBtns/m_BtnShipGroup/ImageTip"));
+            Assert.False(Shown(Menu + "BottomBtns/m_BtnMain/ImageTip"));
             UserInfoModel.Instance.AddCash(200);
             PassVoyage();
-            Assert.True(Shown(Menu + "m_BtnShipGroup/ImageTip"));
-            Assert.True(Shown(Menu + "m_BtnMain/ImageTip"));
+            Assert.True(Shown(Menu + "BottomBtns/m_BtnShipGroup/ImageTip"));
+            Assert.True(Shown(Menu + "BottomBtns/m_BtnMain/ImageTip"));
         }
 
         [Fact]
@@ -44,7 +44,7 @@ namespace Program.Tests
             SailingIncidentManager.Instance.TriggerIncidentEvent(EEvent.PIRATE_ATTACK_EVENT);
             Frames(30);
             Assert.Equal(EShipStatus.SAIL_PIRATE_ATTACK, MainShipModel.Instance.MainShipInfo.Status);
-            Run("click " + Menu + "m_BtnShipGroup", "click " + Menu + "m_BtnPortList");
+            Run("click " + Menu + "BottomBtns/m_BtnShipGroup", "click " + Menu + "BottomBtns/m_BtnPortList");
             Assert.False(Shown("UIManager/m_ShipListUI"));
             Assert.False(Shown("UIManager/m_MainPortUI"));
             Assert.Equal(-100, Host.Scene.Find(Menu + "BottomBtns").transform.localPosition.y);

@@ -75,7 +75,7 @@ namespace Program.Tests
         public void AnAreaLevelIsClaimableOnceEveryPortOfTheAreaReachesItAndPaysOnce()
         {
             SkipTutorial();
-            Run("click UIManager/m_MenuUI/m_BtnPortList");
+            Run("click UIManager/m_MenuUI/BottomBtns/m_BtnPortList");
             Assert.False(Shown("UIManager/m_MainPortUI/m_BtnAreaPrestige"));
             UserInfoModel.Instance.UnlockFunction(EFunction.TitleTab);
             PortModel.Instance.InvitePortSpeciality(1);
@@ -104,15 +104,15 @@ namespace Program.Tests
             SkipTutorial();
             PortModel.Instance.SetHasGotTreasure(1);
             PortModel.Instance.SetHasGotTreasure(2);
-            Run("click UIManager/m_MenuUI/m_BtnSailors");
+            Run("click UIManager/m_MenuUI/BottomBtns/m_BtnSailors");
             UserInfoModel.Instance.UnlockFunction(EFunction.TitleTab);
-            Run("click UIManager/m_MenuUI/m_BtnMain", "click UIManager/m_MenuUI/m_BtnSailors");
+            Run("click UIManager/m_MenuUI/BottomBtns/m_BtnMain", "click UIManager/m_MenuUI/BottomBtns/m_BtnSailors");
             Frames(5);
             Assert.Equal("Treasures found: 2/3", TextOf(AreaTreasures + "m_Progress/TextProgress"));
             Assert.False(Shown(AreaTreasures + "m_BtnAcceptAward"));
 
             PortModel.Instance.SetHasGotTreasure(3);
-            Run("click UIManager/m_MenuUI/m_BtnMain", "click UIManager/m_MenuUI/m_BtnSailors");
+            Run("click UIManager/m_MenuUI/BottomBtns/m_BtnMain", "click UIManager/m_MenuUI/BottomBtns/m_BtnSailors");
             Frames(5);
             Run("click " + AreaTreasures + "m_BtnAcceptAward");
             Assert.Equal(50, User.Reputation);
@@ -126,7 +126,7 @@ namespace Program.Tests
         public void ATreasuresInfoHidesItsPortUntilItIsFound()
         {
             SkipTutorial();
-            Run("click UIManager/m_MenuUI/m_BtnSailors");
+            Run("click UIManager/m_MenuUI/BottomBtns/m_BtnSailors");
             Frames(5);
             Run("click " + AreaTreasures + "m_TreasureContent/m_TreasureItemPrefab(Clone)");
             Assert.True(Shown("UIManager/m_GoodsInfoUI"));

@@ -125,7 +125,7 @@ namespace Program.Tests
         {
             DockInLisbon();
             PortModel.Instance.ReachedPort(2);
-            Run("click UIManager/m_MenuUI/m_BtnPortList");
+            Run("click UIManager/m_MenuUI/BottomBtns/m_BtnPortList");
             const string List = "UIManager/m_MainPortUI/m_PortListContent/";
             Assert.False(Shown(List + "port_1/m_BtnSail"));
             Run("click " + List + "port_2/m_BtnSail");

@@ -202,7 +202,7 @@ namespace Program.Tests
             long now = HEUtils.GetTimeStamp();
             LogModel.Instance.AddLog(ELogType.SHIP_BUILD_SUCCESS, ELogCategory.ON_LINE, new System.Collections.Hashtable { { "ship", 10001 } }, now - 86400000L);
             LogModel.Instance.AddLog(ELogType.COLLECT_SHIP_PROFIT, ELogCategory.ON_LINE, new System.Collections.Hashtable { { "ship", 10001 }, { "profit", 40 } }, now);
-            Run("click " + Menu + "m_BtnSailors", "click UIManager/m_MainSailorUI/m_TabLog");
+            Run("click " + Menu + "BottomBtns/m_BtnSailors", "click UIManager/m_MainSailorUI/m_TabLog");
             Frames(5);
             Transform list = Host.Scene.Find("UIManager/m_MainSailorUI/m_ContentFrame/LogList/m_LogListContent").transform;
             string[] lines = Enumerable.Range(0, list.childCount).Select(i => list.GetChild(i).Find("TextLog").GetComponent<UnityEngine.UI.Text>().text).ToArray();

@@ -67,7 +67,7 @@ namespace Program.Tests
         private void OpenUnlockWindow()
         {
             SkipTutorial();
-            Run("click UIManager/m_MenuUI/m_BtnShipGroup");
+            Run("click UIManager/m_MenuUI/BottomBtns/m_BtnShipGroup");
             BaseShipItem frigate = Array.Find(UIManager.Instance.ShipListUI.GetComponentsInChildren<BaseShipItem>(), row => row.GetConfig().id == 10003);
             // The caravel's row has the same name.
             frigate.name = "Frigate";

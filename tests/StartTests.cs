@@ -37,7 +37,7 @@ namespace Program.Tests
             Frames(400);
             Assert.Equal(150, User.Cash);
             Assert.Equal("150", TextOf("UIManager/m_MenuUI/m_TextCash"));
-            Assert.True(Shown("UIManager/m_MenuUI/m_BottomBtns"));
+            Assert.True(Shown("UIManager/m_MenuUI/BottomBtns"));
             Assert.False(Shown("CanvasManager/m_PopUICanvas/TutorialWindow(Clone)"));
         }
     }
