@@ -88,7 +88,7 @@ public static class VoyageTools
             num /= 1000;
             unit++;
         }
-        return unit == 0 ? Math.Floor(num).ToString("0") : (Math.Floor(num * 100) / 100).ToString("0.##") + NUM_UNITS[unit];
+        return unit == 0 ? Math.Floor(num).ToString("0") : (Math.Floor((decimal)num * 100) / 100).ToString("0.##") + NUM_UNITS[unit];
     }
 
     /// <summary>

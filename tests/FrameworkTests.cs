@@ -28,6 +28,14 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void CashFromAThousandOnIsShortenedToTheHundredthBelow()
+        {
+            Frames(5);
+            UserInfoModel.Instance.AddCash(4850);
+            Assert.Equal("4.85K", TextOf("UIManager/m_MenuUI/m_TextCash"));
+        }
+
+        [Fact]
         public void ModelEventsReachTheirListenersUntilUnregistered()
         {
             Frames(5);
