@@ -354,7 +354,7 @@ public class App42Manager : HESingleton<App42Manager> {
                     if (ship.Status == EShipStatus.SAILING && !ship.AutoMode && ship.NextProfitBalanceTime > now) {
                         delay = TimeSpan.FromSeconds(ship.NextProfitBalanceTime - now);
                         //结算时间大于4小时，可领取金币次数为5次
-                        if (delay.Hours >= 4) {
+                        if (delay.TotalHours >= 4) {
                             string money = VoyageTools.GetFormatNum(ship.CalculateSailProfit(ship.CurrentRoute), false);
                             body = Localizatron.Instance.Translate("local_notify_can_recive", new string[] { "shipName", "money" }, new string[] { m_ShipConfig.Name, money });
                             repeatDaily = false;

@@ -1,3 +1,6 @@
+using System;
+using Area730.Notifications;
+using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
@@ -88,6 +91,18 @@ namespace Program.Tests
             Assert.Equal(EShipStatus.SAILING, Caravel.Status);
             Assert.Equal(40.0 / 30, ShipModel.Instance.GetAllShipEarnSpeed());
             Assert.False(Shown(Row<ExistShipController>() + "m_BtnBuildCompleteConfirm"));
+        }
+
+        [Fact]
+        public void AProfitDueInMoreThanFourHoursIsNotifiedWhenTheGamePauses()
+        {
+            Launched(0);
+            AndroidNotifications.Scheduled.Clear();
+            Caravel.NextProfitBalanceTime = HEUtils.GetTimeStamp(true) + 25 * 3600;
+            EngineLoop.Pause(true);
+            Notification due = Assert.Single(AndroidNotifications.Scheduled, n => n.Id == (int)ScheduleMessageType.ShipCanRecive);
+            Assert.Equal(25, Math.Round(due.Delay.TotalHours));
+            EngineLoop.Pause(false);
         }
 
         [Fact]
