@@ -75,6 +75,7 @@ public class AreaPortPrestigeUI : BaseUI
 
         Vector3 startPos = HESingleton<CameraManager>.Instance.WorldToScreenPointInUICamera(m_TextPrestige.transform.position);
         HESingleton<CoinDiamondAniController>.Instance.PlayGetPrestigeAnimation(startPos, prestige);
+        UIManager.Instance.MainPortUI.ShowPrestigeData();
         Refresh();
     }
 }
