@@ -188,6 +188,7 @@ namespace Program.Tests
             // The attack goes on after a restart, and the window asks again.
             Restart();
             Frames(30);
+            Assert.Equal("Pay the pirates " + VoyageTools.GetFormatNum(ransom) + " and they sail away.", TextOf("UIManager/m_PirateConfirmUI/m_TextRansom"));
             Run("click UIManager/m_PirateConfirmUI/m_BtnPay", "wait 0.5");
             Assert.Equal(7, User.Cash);
             Assert.True(MainShipModel.Instance.MainShipInfo.CurrentRoute.PirateInfo.GotRansom);
