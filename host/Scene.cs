@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
@@ -69,7 +70,10 @@ namespace Host
             }
             foreach (JToken hidden in entry["hidden"] ?? new JArray())
             {
-                FieldObject(script, (string)hidden).SetActive(false);
+                foreach (GameObject go in FieldObjects(script, (string)hidden))
+                {
+                    go.SetActive(false);
+                }
             }
             foreach (JProperty part in Properties(entry["components"]))
             {
@@ -110,8 +114,14 @@ namespace Host
 
         private static GameObject FieldObject(Component script, string field)
         {
+            return FieldObjects(script, field).Single();
+        }
+
+        /// <summary>The object of the field, or of each element of a list field.</summary>
+        private static IEnumerable<GameObject> FieldObjects(Component script, string field)
+        {
             object value = script.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(script);
-            return value as GameObject ?? ((Component)value).gameObject;
+            return (value as IList ?? new[] { value }).Cast<object>().Select(v => v as GameObject ?? ((Component)v).gameObject);
         }
 
         /// <summary>The ocean's wave clip is not written: the wave image slides across the screen and loops, as
@@ -131,17 +141,22 @@ namespace Host
             EngineLoop.Frames(count);
         }
 
-        /// <summary>The active object at the path of names from a root (an inactive one if no active one has the name).</summary>
+        /// <summary>The active object at the path of names from a root (an inactive one if no active one has the name);
+        /// a name may end in #N for the Nth (from 1) of the siblings that share it.</summary>
         public static GameObject Find(string path)
         {
             string[] names = path.Trim('/').Split('/');
             Transform found = Pick(EngineLoop.Roots.Select(go => go.transform), names[0]);
             for (int i = 1; i < names.Length && found != null; i++)
             {
-                Transform parent = found;
-                found = Pick(Enumerable.Range(0, parent.childCount).Select(parent.GetChild), names[i]);
+                found = Pick(Children(found), names[i]);
             }
             return found == null ? null : found.gameObject;
+        }
+
+        private static IEnumerable<Transform> Children(Transform parent)
+        {
+            return Enumerable.Range(0, parent.childCount).Select(parent.GetChild);
         }
 
         /// <summary>Runs one command line and gives back what it printed (the game's prints to standard output too).</summary>
@@ -255,8 +270,10 @@ namespace Host
             EngineLoop.Frames(1);
         }
 
+        /// <summary>A touch on no button: it clears the selection, as the event system does.</summary>
         private static void Tap(Vector2 point)
         {
+            EventSystem.current.SetSelectedGameObject(null);
             EngineLoop.Touch(point, TouchPhase.Began);
             EngineLoop.Frames(1);
             EngineLoop.Touch(point, TouchPhase.Ended);
@@ -296,6 +313,11 @@ namespace Host
         private static void Describe(Transform t, int depth, StringBuilder text)
         {
             text.Append(' ', depth * 2).Append(t.name);
+            List<Transform> namesakes = (t.parent == null ? EngineLoop.Roots.Select(go => go.transform) : Children(t.parent)).Where(s => s.name == t.name).ToList();
+            if (namesakes.Count > 1)
+            {
+                text.Append('#').Append(namesakes.IndexOf(t) + 1);
+            }
             foreach (Text label in t.GetComponents<Text>())
             {
                 if (!string.IsNullOrEmpty(label.text))
@@ -371,6 +393,11 @@ namespace Host
 
         private static Transform Pick(IEnumerable<Transform> candidates, string name)
         {
+            int mark = name.LastIndexOf('#');
+            if (mark > 0 && int.TryParse(name.Substring(mark + 1), out int index))
+            {
+                return candidates.Where(t => t.name == name.Substring(0, mark)).ElementAtOrDefault(index - 1);
+            }
             List<Transform> named = candidates.Where(t => t.name == name).ToList();
             return named.FirstOrDefault(t => t.gameObject.activeInHierarchy) ?? named.FirstOrDefault();
         }

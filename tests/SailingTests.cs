@@ -15,20 +15,18 @@ namespace Program.Tests
             get { return MainShipModel.Instance.MainShipInfo; }
         }
 
-        /// <summary>Opens the route list from the harbour and gives the path of the sail button on the row to the port.</summary>
+        /// <summary>Opens the route list from the harbour and gives the path of the sail button on the row to the port (the rows share a name).</summary>
         private string RouteTo(int port)
         {
             Run("click UIManager/m_MainUI/m_Idle/BtnSail");
             string name = ConfigLoader.Instance.PortConfig.GetPortConfig(port).Name;
             Transform content = Get<Transform>(Routes + "m_RouteContent");
-            for (int i = 0; i < content.childCount; i++)
+            int row = 1;
+            while (content.GetChild(row - 1).Find("TextPort").GetComponent<UnityEngine.UI.Text>().text != name)
             {
-                if (content.GetChild(i).Find("TextPort").GetComponent<UnityEngine.UI.Text>().text == name)
-                {
-                    content.GetChild(i).name = "to" + port;
-                }
+                row++;
             }
-            return Routes + "m_RouteContent/to" + port + "/BtnSail";
+            return Routes + "m_RouteContent/m_RoutePrefab(Clone)#" + row + "/BtnSail";
         }
 
         [Fact]
