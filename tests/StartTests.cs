@@ -25,7 +25,11 @@ namespace Program.Tests
             SkipTutorial();
             UserInfoModel.Instance.AddCash(150);
             Run("click UIManager/m_MenuUI/m_BtnShop");
-            Assert.Contains(Get<AudioSource>("AudioManager/m_SoundSource").OneShots, clip => clip.name == "Audio/Sound/ButtonClick");
+            AudioSource sounds = Get<AudioSource>("AudioManager/m_SoundSource");
+            Assert.Contains(sounds.OneShots, clip => clip.name == "Audio/Sound/ButtonClick");
+            int played = sounds.OneShots.Count;
+            Run("tap 540 1500");
+            Assert.Equal(played, sounds.OneShots.Count);
 
             Assert.Contains("leave the game", Run("key Escape"));
             Run("answer 1");

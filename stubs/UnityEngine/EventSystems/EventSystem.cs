@@ -13,6 +13,11 @@ namespace UnityEngine.EventSystems
         // Set by a Selectable when the pointer goes down on it.
         public GameObject currentSelectedGameObject { get; internal set; }
 
+        public void SetSelectedGameObject(GameObject selected)
+        {
+            currentSelectedGameObject = selected;
+        }
+
         private void OnEnable()
         {
             current = this;
