@@ -35,19 +35,19 @@ namespace Program.Tests
             Docked(1);
             OpenInvestment();
             Assert.True(Shown(Invest));
-            Assert.False(Get<Button>(Invest + "m_BtnInvest").interactable);
-            Run("click " + Invest + "m_BtnInvest");
+            Assert.False(Get<Button>(Invest + "m_CanInvestContent/m_BtnInvest").interactable);
+            Run("click " + Invest + "m_CanInvestContent/m_BtnInvest");
             Assert.False(PortModel.Instance.GetPortInfo(1).Investing());
 
             Run("click " + Invest + "m_BtnClose");
             UserInfoModel.Instance.AddCash(150);
             OpenInvestment();
             Assert.Equal("+10%", TextOf(Invest + "m_CanInvestContent/TextNextLevelEffect"));
-            Run("click " + Invest + "m_BtnInvest");
+            Run("click " + Invest + "m_CanInvestContent/m_BtnInvest");
             Assert.Equal(50, User.Cash);
             Assert.InRange(PortModel.Instance.GetPortInfo(1).InvestSpecialtyEndTime - HEUtils.GetTimeStamp(), 9000, 10000);
             Assert.True(Shown(Invest + "m_InvestCountdownContent"));
-            Assert.False(Shown(Invest + "m_CanInvestContent"));
+            Assert.False(Shown(Invest + "m_CanInvestContent/m_BtnInvest"));
 
             Frames(30);
             Assert.Equal(0, PortModel.Instance.GetPortInfo(1).InvestLevel);
@@ -65,7 +65,7 @@ namespace Program.Tests
             PortModel.Instance.GetPortInfo(1).InvestLevel = 2;
             UserInfoModel.Instance.SubtractDiamonds(45, DCUseDiamondFrom.Invest);
             OpenInvestment();
-            Run("click " + Invest + "m_BtnInvest");
+            Run("click " + Invest + "m_CanInvestContent/m_BtnInvest");
             Assert.True(Shown("UIManager/m_ShopUI"));
             Assert.Equal(5, User.Diamonds);
             Assert.False(PortModel.Instance.GetPortInfo(1).Investing());
@@ -94,6 +94,7 @@ namespace Program.Tests
             Run("click " + Prestige + "level_2", "click " + Prestige + "level_1");
             Assert.Equal(10, User.Reputation);
             Assert.Equal("10/60", TextOf("UIManager/m_AreaPortPrestigeUI/m_TextPrestige"));
+            Assert.Equal("10/60", TextOf("UIManager/m_MainPortUI/m_TextPrestigeInfo"));
             Run("click " + Prestige + "level_1");
             Assert.Equal(10, User.Reputation);
         }
