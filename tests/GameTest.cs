@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using com.shephertz.app42.paas.sdk.csharp;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -9,8 +10,8 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// A fresh game in the host's scene for each test, with its own save folder; the test plays it with
-    /// the host's commands and fails on any exception the game throws in a frame.
+    /// A fresh game in the host's scene for each test, with its own save folder and a freshly loaded App42 server; the test
+    /// plays it with the host's commands and fails on any exception the game throws in a frame.
     /// </summary>
     public abstract class GameTest : IDisposable
     {
@@ -19,6 +20,7 @@ namespace Program.Tests
         protected GameTest()
         {
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", m_SaveFolder);
+            App42API.LoadServer();
             Scene.Load();
         }
 

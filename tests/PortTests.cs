@@ -1,5 +1,4 @@
 using System.Reflection;
-using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
@@ -148,11 +147,7 @@ namespace Program.Tests
             // A new start of the app forgets the profiles that an earlier game of this process cached.
             typeof(FriendShips).GetField("m_profilesCached", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             typeof(FriendShips).GetField("m_ProfilesByProtDic", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            foreach (string name in new[] { "Ben Hollis", "Cora Wynn" })
-            {
-                var profile = new App42UserProfile { name = name, id = name, currentPort = 2, shipId = 10001, picture = "https://graph.facebook.com/20000002/picture" };
-                App42Manager.Instance.StorageService.InsertJSONDocument(App42Manager.Instance.DatabaseName, App42Manager.Instance.FBUserAttachInfoCollectionName, JsonUtility.ToJson(profile), null);
-            }
+            // Seville, where two players of the server's starting state lie.
             Docked(2);
             Frames(40);
             string ships = "UIManager/m_MainUI/m_Idle/m_FriendShips/";

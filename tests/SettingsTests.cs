@@ -3,7 +3,6 @@ using System.Linq;
 using Area730.Notifications;
 using Billing;
 using com.shephertz.app42.paas.sdk.csharp;
-using com.shephertz.app42.paas.sdk.csharp.storage;
 using UnityEngine;
 using Xunit;
 
@@ -83,7 +82,6 @@ namespace Program.Tests
             Frames(10);
             Assert.False(Shown(Setting + "m_BtnAcceptAward"));
             Assert.Equal(150, User.Diamonds);
-            SocialTests.ForgetPlayer();
         }
 
         [Fact]
@@ -136,27 +134,15 @@ namespace Program.Tests
         [Fact]
         public void TheUpdateWindowShowsOnlyWhenTheServerAsksForANewerVersion()
         {
-            StorageService storage = new ServiceAPI("", "").BuildStorageService();
-            Query android = QueryBuilder.Build("platform", "android", Operator.EQUALS);
-            try
-            {
-                storage.InsertJSONDocument("voyage", "version", "{\"platform\":\"android\",\"appVersion\":\"1.0\"}", null);
-                Restart();
-                Frames(5);
-                Assert.False(Shown("UIManager/m_AppUpdatePopWindow"));
+            Frames(5);
+            Assert.False(Shown("UIManager/m_AppUpdatePopWindow"));
 
-                storage.DeleteDocumentsByQuery("voyage", "version", android, null);
-                storage.InsertJSONDocument("voyage", "version", "{\"platform\":\"android\",\"appVersion\":\"1.0.10\",\"appUrl\":\"https://example.org/voyage\"}", null);
-                Restart();
-                Frames(5);
-                Assert.True(Shown("UIManager/m_AppUpdatePopWindow"));
-                Assert.Contains("open url: https://example.org/voyage", Run("click UIManager/m_AppUpdatePopWindow/m_BtnAccept"));
-                Assert.False(Shown("UIManager/m_AppUpdatePopWindow"));
-            }
-            finally
-            {
-                storage.DeleteDocumentsByQuery("voyage", "version", android, null);
-            }
+            new ServiceAPI("", "").BuildStorageService().SaveOrUpdateDocumentByKeyValue("voyage", "version", "platform", "android", "{\"platform\":\"android\",\"appVersion\":\"1.0.10\",\"appUrl\":\"https://example.org/voyage\"}", null);
+            Restart();
+            Frames(5);
+            Assert.True(Shown("UIManager/m_AppUpdatePopWindow"));
+            Assert.Contains("open url: https://example.org/voyage", Run("click UIManager/m_AppUpdatePopWindow/m_BtnAccept"));
+            Assert.False(Shown("UIManager/m_AppUpdatePopWindow"));
         }
 
         [Fact]

@@ -48,21 +48,6 @@ namespace Program.Tests
             Server.InsertJSONDocument("voyage", "FriendRequest", JsonUtility.ToJson(info), null);
         }
 
-        /// <summary>App42 lives as long as the process: the player's profile and the friends' messages go, so that other tests
-        /// don't meet them.</summary>
-        internal static void ForgetPlayer()
-        {
-            Server.DeleteDocumentsByQuery("voyage", "fbuser", QueryBuilder.Build("id", Player, Operator.EQUALS), null);
-            Server.DeleteDocumentsByQuery("voyage", "FriendRequest", QueryBuilder.Build("id", Player, Operator.EQUALS), null);
-            Server.DeleteDocumentsByQuery("voyage", "FriendRequest", QueryBuilder.Build("fId", Player, Operator.EQUALS), null);
-        }
-
-        public override void Dispose()
-        {
-            ForgetPlayer();
-            base.Dispose();
-        }
-
         /// <summary>The frigate's captain asks for a friend's help: the fleet tab, the frigate's row, and his invite item in its details.</summary>
         private void OpenUnlockWindow()
         {
@@ -132,15 +117,13 @@ namespace Program.Tests
             SailorInfo sailor = SailorModel.Instance.GetSailorInfo(Sailor);
             Assert.Equal("20000003", sailor.HelpUnlockFriendId);
             Assert.False(sailor.CostDimaondUnlock);
-            Assert.Empty(FriendRequestsTo(Player));
+            Assert.DoesNotContain(FriendRequestsTo(Player), r => r.type == "accept");
         }
 
         [Fact]
         public void AFriendsRequestReachesTheInviteListAndIsAcceptedOrIgnored()
         {
             SkipTutorial();
-            FriendSends("20000002", "Ben Hollis", 403, "request");
-            FriendSends("20000003", "Cora Wynn", 404, "request");
             Frames(160);
             Assert.False(RequestBarShown());
 
@@ -170,7 +153,6 @@ namespace Program.Tests
         {
             SkipTutorial();
             UserInfoModel.Instance.AddCash(150);
-            new ServiceAPI("", "").BuildScoreBoardService().SaveUserScore("Voyage", "20000002", 1000, null);
             Run("click UIManager/m_MenuUI/m_BtnLeaderboard");
             Frames(2);
             Assert.True(Shown(Board + "m_LoginFrame"));
@@ -182,14 +164,16 @@ namespace Program.Tests
             Assert.True(Shown(Board + "m_RankListFrame"));
             Assert.False(Shown(Board + "m_Loading"));
             string rows = Board + "m_RankListContent/";
-            Assert.Equal(("1", "Ben Hollis", "1K"), (TextOf(rows + "20000002/m_TextRank"), TextOf(rows + "20000002/m_TextName"), TextOf(rows + "20000002/m_TextCash")));
-            Assert.Equal(("2", "Ada Marlow", "150"), (TextOf(rows + Player + "/m_TextRank"), TextOf(rows + Player + "/m_TextName"), TextOf(rows + Player + "/m_TextCash")));
+            Assert.Equal(("1", "Cora Wynn", "5.2K"), (TextOf(rows + "20000003/m_TextRank"), TextOf(rows + "20000003/m_TextName"), TextOf(rows + "20000003/m_TextCash")));
+            Assert.Equal(("3", "Ada Marlow", "150"), (TextOf(rows + Player + "/m_TextRank"), TextOf(rows + Player + "/m_TextName"), TextOf(rows + Player + "/m_TextCash")));
+            Assert.Null(Host.Scene.Find(rows + "20000005"));
 
-            // The country's players are those whose profile has the player's locale: the friend has none saved.
+            // The country's players are those whose profile has the player's locale, a stranger too; the British friend is not one.
             Run("click " + Board + "m_BtnCountryRank");
             Frames(40);
-            Assert.Equal(("1", "Ada Marlow"), (TextOf(rows + Player + "/m_TextRank"), TextOf(rows + Player + "/m_TextName")));
-            Assert.Null(Host.Scene.Find(rows + "20000002"));
+            Assert.Equal(("1", "Eva Stroud"), (TextOf(rows + "20000005/m_TextRank"), TextOf(rows + "20000005/m_TextName")));
+            Assert.Equal("3", TextOf(rows + Player + "/m_TextRank"));
+            Assert.Null(Host.Scene.Find(rows + "20000003"));
         }
     }
 }

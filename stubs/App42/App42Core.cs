@@ -1,5 +1,8 @@
-// Stand-in for the App42 SDK's core (com.shephertz.app42.paas.sdk.csharp): App42API, App42Log, App42CallBack, App42Response, MetaResponse, the exceptions, and the answering of every call at the next frame tick.
+// Stand-in for the App42 SDK's core (com.shephertz.app42.paas.sdk.csharp): App42API, App42Log, App42CallBack, App42Response, MetaResponse, the exceptions, the answering of every call at the next frame tick, and the server's starting state from App42/app42.json beside the binaries.
 using System;
+using System.IO;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 namespace com.shephertz.app42.paas.sdk.csharp
@@ -50,6 +53,34 @@ namespace com.shephertz.app42.paas.sdk.csharp
     {
         internal static string LoggedInUser;
         internal static string DbName;
+
+        static App42API()
+        {
+            LoadServer();
+        }
+
+        /// <summary>
+        /// Empties the in-process server and loads its starting state (the other players' documents, scores and devices) from App42/app42.json.
+        /// </summary>
+        public static void LoadServer()
+        {
+            storage.StorageService.Documents.Clear();
+            game.ScoreBoardService.Scores.Clear();
+            pushNotification.PushNotificationService.Devices.Clear();
+            JObject server = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "App42", "app42.json")));
+            foreach (JToken document in server["documents"])
+            {
+                storage.StorageService.Documents.Add(new storage.StorageService.Document { Id = Guid.NewGuid().ToString("N"), Db = (string)document["db"], Collection = (string)document["collection"], Owner = (string)document["owner"], Json = document["json"].ToString(Formatting.None) });
+            }
+            foreach (JToken score in server["scores"])
+            {
+                game.ScoreBoardService.Scores.Add(new game.Game.Score { m_ScoreId = Guid.NewGuid().ToString("N"), m_GameName = (string)score["game"], m_UserName = (string)score["user"], m_Value = (double)score["value"] });
+            }
+            foreach (JToken device in server["devices"])
+            {
+                pushNotification.PushNotificationService.Devices.Add(device["user"] + "/" + device["token"]);
+            }
+        }
 
         public static void SetOfflineStorage(bool isOfflineStorage)
         {

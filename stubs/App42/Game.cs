@@ -85,7 +85,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
 
     public class ScoreBoardService
     {
-        private static readonly List<Game.Score> m_Scores = new List<Game.Score>();
+        internal static readonly List<Game.Score> Scores = new List<Game.Score>();
 
         private string m_QueryCollection;
         private Query m_Query;
@@ -95,7 +95,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
             App42API.Answer(requestCallback, () =>
             {
                 Game.Score score = new Game.Score { m_ScoreId = Guid.NewGuid().ToString("N"), m_GameName = gameName, m_UserName = userName, m_Value = gameScore };
-                m_Scores.Add(score);
+                Scores.Add(score);
                 return new Game(new[] { score.Copy() });
             });
         }
@@ -104,7 +104,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
         {
             App42API.Answer(requestCallback, () =>
             {
-                Game.Score score = m_Scores.FirstOrDefault(s => s.m_ScoreId == scoreId);
+                Game.Score score = Scores.FirstOrDefault(s => s.m_ScoreId == scoreId);
                 if (score == null)
                 {
                     throw new App42NotFoundException("Score by id " + scoreId + " not found.");
@@ -116,7 +116,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
 
         public void GetScoresByUser(string gameName, string userName, App42CallBack requestCallback)
         {
-            App42API.Answer(requestCallback, () => Found(m_Scores.Where(s => s.m_GameName == gameName && s.m_UserName == userName).Select(s => s.Copy())));
+            App42API.Answer(requestCallback, () => Found(Scores.Where(s => s.m_GameName == gameName && s.m_UserName == userName).Select(s => s.Copy())));
         }
 
         /// <summary>
@@ -176,7 +176,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
 
         private static IEnumerable<Game.Score> BestOfEachUser(string gameName, List<string> userNames)
         {
-            return m_Scores.Where(s => s.m_GameName == gameName && (userNames == null || userNames.Contains(s.m_UserName)))
+            return Scores.Where(s => s.m_GameName == gameName && (userNames == null || userNames.Contains(s.m_UserName)))
                 .GroupBy(s => s.m_UserName)
                 .Select(g => g.OrderByDescending(s => s.m_Value).First().Copy())
                 .OrderByDescending(s => s.m_Value);

@@ -12,7 +12,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.pushNotification
 
     public class PushNotificationService
     {
-        private static readonly HashSet<string> m_Devices = new HashSet<string>();
+        internal static readonly HashSet<string> Devices = new HashSet<string>();
 
         public void SetOtherMetaHeaders(Dictionary<string, string> otherMetaHeaders)
         {
@@ -22,7 +22,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.pushNotification
         {
             App42API.Answer(requestCallback, () =>
             {
-                m_Devices.Add(userName + "/" + deviceToken);
+                Devices.Add(userName + "/" + deviceToken);
                 return new App42Response();
             });
         }
@@ -31,7 +31,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.pushNotification
         {
             App42API.Answer(requestCallback, () =>
             {
-                if (!m_Devices.Contains(userName + "/" + deviceId))
+                if (!Devices.Contains(userName + "/" + deviceId))
                 {
                     throw new App42NotFoundException("Device " + deviceId + " of user " + userName + " not found.");
                 }
