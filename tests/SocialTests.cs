@@ -111,11 +111,11 @@ namespace Program.Tests
             FriendRequestInfo sent = Assert.Single(FriendRequestsTo("20000003"));
             Assert.Equal(("request", Sailor, Player, "Ada Marlow"), (sent.type, sent.npcId, sent.fId, sent.fName));
 
+            // The server holds Dario's acceptance from its start; Cora's comes later.
             FriendSends("20000003", "Cora Wynn", Sailor, "accept");
-            FriendSends("20000004", "Dario Lenz", Sailor, "accept");
             Frames(160);
             SailorInfo sailor = SailorModel.Instance.GetSailorInfo(Sailor);
-            Assert.Equal("20000003", sailor.HelpUnlockFriendId);
+            Assert.Equal("20000004", sailor.HelpUnlockFriendId);
             Assert.False(sailor.CostDimaondUnlock);
             Assert.DoesNotContain(FriendRequestsTo(Player), r => r.type == "accept");
         }

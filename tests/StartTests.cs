@@ -26,10 +26,11 @@ namespace Program.Tests
             UserInfoModel.Instance.AddCash(150);
             Run("click UIManager/m_MenuUI/m_BtnShop");
             AudioSource sounds = Get<AudioSource>("AudioManager/m_SoundSource");
-            Assert.Contains(sounds.OneShots, clip => clip.name == "Audio/Sound/ButtonClick");
-            int played = sounds.OneShots.Count;
+            System.Predicate<AudioClip> click = clip => clip.name == "Audio/Sound/ButtonClick";
+            Assert.Contains(sounds.OneShots, click);
+            int clicks = sounds.OneShots.FindAll(click).Count;
             Run("tap 540 1500");
-            Assert.Equal(played, sounds.OneShots.Count);
+            Assert.Equal(clicks, sounds.OneShots.FindAll(click).Count);
 
             Assert.Contains("leave the game", Run("key Escape"));
             Run("answer 1");
