@@ -7,7 +7,7 @@ using com.shephertz.app42.paas.sdk.csharp;
 /// <summary>
 /// The player's way online: the Facebook login, its link to App42, the Facebook profile and the
 /// App42 score id, in the order of ENetStatus; then the score sync and the push registration.
-/// At start it asks App42 whether the app needs an update.
+/// At start it asks App42 whether the app needs an update, and a login kept by Facebook goes online again.
 /// </summary>
 public class NetStatusManager : HESingleton<NetStatusManager>, App42CallBack
 {
@@ -30,6 +30,12 @@ public class NetStatusManager : HESingleton<NetStatusManager>, App42CallBack
     void Start()
     {
         App42Manager.Instance.GetConfigVerisonInfo(new GetConfigVersionCallback());
+        if (FB.IsLoggedIn)
+        {
+            // A login kept from an earlier start goes online as a new one does.
+            m_NetStatus = ENetStatus.LOGINING;
+            App42Manager.Instance.LinkFBAccount(this);
+        }
     }
 
     void OnApplicationPause(bool paused)

@@ -113,7 +113,7 @@ namespace Program.Tests
             Frames(2);
             Assert.Equal(40, Caravel.WaitCollectProfit);
             Assert.Equal(0, Caravel.NextProfitBalanceTime);
-            Assert.Equal("40", TextOf(Row<ExistShipController>() + "m_TextCollectProfit"));
+            Assert.Equal("40", TextOf(Row<ExistShipController>() + "m_BtnCollectProfit/m_TextCollectProfit"));
             Assert.False(Shown(Row<ExistShipController>() + "m_BtnUpgrade"));
 
             Run("click " + Row<ExistShipController>() + "m_BtnCollectProfit");

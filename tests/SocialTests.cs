@@ -149,6 +149,24 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AKeptLoginIsOnlineAgainAtTheNextStartUntilTheLogout()
+        {
+            SkipTutorial();
+            Run("click UIManager/m_MenuUI/m_BtnSetting", "click UIManager/m_SettingUI/m_BtnLoginFB");
+            Frames(10);
+            Restart();
+            Frames(160);
+            Assert.Equal(ENetStatus.SCOREID_CHECKED, NetStatusManager.Instance.NetStatus);
+            Assert.True(RequestBarShown());
+
+            Run("click UIManager/m_MenuUI/m_BtnSetting", "click UIManager/m_SettingUI/m_BtnLoginFB");
+            Restart();
+            Frames(160);
+            Assert.Equal(ENetStatus.LOGIN_FB_FAILED, NetStatusManager.Instance.NetStatus);
+            Assert.False(RequestBarShown());
+        }
+
+        [Fact]
         public void TheLeaderboardWaitsForTheLoginAndRanksThePlayerAmongFriends()
         {
             SkipTutorial();

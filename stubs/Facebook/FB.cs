@@ -10,8 +10,8 @@ namespace Facebook.Unity
     {
         static FB()
         {
-            // A new scene is a new start of the app: not logged in until the game logs in.
-            EngineLoop.Unloaded += () => AccessToken.CurrentAccessToken = null;
+            // A new scene is a new start of the app: logged in only if the login was kept.
+            EngineLoop.Unloaded += AccessToken.Reset;
         }
 
         public static string AppId
