@@ -1,49 +1,21 @@
-// Stand-in for Facebook.Unity.AccessToken: the token the sign-in gives the logged-in user, kept beside the saved game
-// (facebook-login.txt under Application.persistentDataPath) until the user logs out, as the phone keeps it between starts.
-using System.IO;
+// Stand-in for Facebook.Unity.AccessToken: the token the sign-in gives the logged-in user, kept in PlayerPrefs (beside the
+// saved game) until the user logs out, as the phone keeps it between starts.
 using UnityEngine;
 
 namespace Facebook.Unity
 {
     public class AccessToken
     {
-        private static AccessToken s_Current;
-        private static bool s_Read;
-
-        private static string FilePath
-        {
-            get { return Path.Combine(Application.persistentDataPath, "facebook-login.txt"); }
-        }
+        private const string TokenKey = "FacebookAccessToken";
 
         public static AccessToken CurrentAccessToken
         {
             get
             {
-                if (!s_Read)
-                {
-                    s_Read = true;
-                    s_Current = File.Exists(FilePath) ? new AccessToken(File.ReadAllText(FilePath), FacebookSettings.Current.user.id) : null;
-                }
-                return s_Current;
+                string token = PlayerPrefs.GetString(TokenKey);
+                return token == "" ? null : new AccessToken(token, FacebookSettings.Current.user.id);
             }
-            internal set
-            {
-                s_Current = value;
-                s_Read = true;
-                if (value == null)
-                {
-                    File.Delete(FilePath);
-                    return;
-                }
-                Directory.CreateDirectory(Application.persistentDataPath);
-                File.WriteAllText(FilePath, value.TokenString);
-            }
-        }
-
-        /// <summary>Drops the token in memory: the next read takes the kept login again (a new run of the app).</summary>
-        internal static void Reset()
-        {
-            s_Read = false;
+            internal set { PlayerPrefs.SetString(TokenKey, value == null ? "" : value.TokenString); }
         }
 
         public string UserId { get; private set; }

@@ -8,12 +8,6 @@ namespace Facebook.Unity
 {
     public static class FB
     {
-        static FB()
-        {
-            // A new scene is a new start of the app: logged in only if the login was kept.
-            EngineLoop.Unloaded += AccessToken.Reset;
-        }
-
         public static string AppId
         {
             get { return FacebookSettings.Current.appId; }
