@@ -28,6 +28,21 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ABubbleWithNoPlaceSetTypesAtOnceAndAnEmptyPageEndsAtOnce()
+        {
+            SkipTutorial();
+            TutorialInfo step = ConfigLoader.Instance.TutorialConfig.GetConfigByKey(TutorialKey.DoExplore);
+            step.dialogLocation = TutorialInfo.Location.None;
+            Get<TutorialView>(View).EnterStage(step, new[] { "", "Land ho!" }, null, 0);
+            Frames(2);
+            Run("click " + View + "/m_Mask");
+            Frames(30);
+            Assert.Equal("Land ho!", TextOf(View + "/m_DialogText"));
+            Run("click " + View + "/m_Mask");
+            Assert.False(Shown(View));
+        }
+
+        [Fact]
         public void SkippingUnlocksTheMenusButNotWhatLevelsUnlock()
         {
             SkipTutorial();

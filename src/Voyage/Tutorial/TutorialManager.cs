@@ -453,7 +453,7 @@ namespace Voyage.Tutorial
 			FinishTutorialInModelOnly(tutorialKey);
 			// Callbacks run after the step is recorded as finished in the model, and before the
 			// automatic search for the next step.
-			if (m_TutorialFinishedAction != null && m_TutorialFinishedAction.ContainsKey(tutorialKey)) {
+			if (m_TutorialFinishedAction != null && m_TutorialFinishedAction.ContainsKey(tutorialKey) && m_TutorialFinishedAction[tutorialKey] != null) {
 				m_TutorialFinishedAction[tutorialKey]();
 			}
 			if (tryNext) {
@@ -753,7 +753,7 @@ namespace Voyage.Tutorial
 				long currentTime = HEUtils.GetTimeStamp(false);
 				string[] ss = CurrentTutorial.param.Split(',');
 				int curPort = int.Parse(ss[0]);
-				float basicProfit = float.Parse(ss[1]);
+				float basicProfit = float.Parse(ss[1], System.Globalization.CultureInfo.InvariantCulture);
 				MainShipInfo mainShip = MainShipModel.Instance.MainShipInfo;
 				mainShip.CurrentPort = curPort;
 				mainShip.Status = EShipStatus.SAILING;

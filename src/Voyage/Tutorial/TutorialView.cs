@@ -346,8 +346,8 @@ namespace Voyage.Tutorial
                 m_DialogTextIndex = 0;
                 m_DialogTextLength = 0;
 
-                // A location other than Top or Bottom leaves the bubble where it is and
-                // OnDialogEntered never runs, so typing never starts.
+                // A location other than Top or Bottom leaves the bubble where it is and starts
+                // typing at once.
                 if (m_Config.dialogLocation == TutorialInfo.Location.Top)
                 {
                     m_Dialog.transform.position = new Vector3(m_BubbleTopFrom.position.x, m_BubbleTopFrom.position.y, m_Dialog.transform.position.z);
@@ -359,6 +359,10 @@ namespace Voyage.Tutorial
                     m_Dialog.transform.position = new Vector3(m_BubbleBottomFrom.position.x, m_BubbleBottomFrom.position.y, m_Dialog.transform.position.z);
 
                     m_Dialog.transform.DOMoveX(m_BubbleBottomTo.position.x, Dialog_Enter_Time).OnComplete(OnDialogEntered);
+                }
+                else
+                {
+                    OnDialogEntered();
                 }
 
                 m_Dialog.SetActive(true);
@@ -380,8 +384,8 @@ namespace Voyage.Tutorial
             m_DialogTextLength++;
 
             // The final character is never typed; OneDialogTextComplete jumps to the full line
-            // once the length reaches the total.
-            if (m_DialogTextLength == m_DialogTextStrs[m_DialogTextIndex].Length)
+            // once the length reaches the total, at once for an empty line.
+            if (m_DialogTextLength >= m_DialogTextStrs[m_DialogTextIndex].Length)
             {
                 OneDialogTextComplete();
             }
