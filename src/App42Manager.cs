@@ -111,6 +111,11 @@ public class App42Manager : HESingleton<App42Manager> {
         }
     }
 
+    /// <summary>
+    /// The callback that RegisterForPushRemoteNotifications was given, for storing the device token.
+    /// </summary>
+    public App42CallBack PushRegisterCallback { get; private set; }
+
     private as_lib.pushNotification.PushNotificationService m_PushNotificationService;
     public as_lib.pushNotification.PushNotificationService NotificationService {
         get {
@@ -343,7 +348,7 @@ public class App42Manager : HESingleton<App42Manager> {
                         delay = TimeSpan.FromSeconds(ship.BuildEndTime - now);
                         repeatDaily = false;
                         autoCancel = true;
-                        RegisterNotify(message, body, delay, repeatDaily, autoCancel);
+                        RegisterNotify(message, body, delay, repeatDaily, autoCancel, ship.GetShipId());
                     }
                 }
                 break;
@@ -359,7 +364,7 @@ public class App42Manager : HESingleton<App42Manager> {
                             body = Localizatron.Instance.Translate("local_notify_can_recive", new string[] { "shipName", "money" }, new string[] { m_ShipConfig.Name, money });
                             repeatDaily = false;
                             autoCancel = true;
-                            RegisterNotify(message, body, delay, repeatDaily, autoCancel);
+                            RegisterNotify(message, body, delay, repeatDaily, autoCancel, ship.GetShipId());
                         }
                     }
                 }
@@ -391,9 +396,10 @@ public class App42Manager : HESingleton<App42Manager> {
         }
     }
 
-    private void RegisterNotify(ScheduleMessageType messageType, string body, TimeSpan delay, bool repeatDaily, bool autoCancel = true) {
+    private void RegisterNotify(ScheduleMessageType messageType, string body, TimeSpan delay, bool repeatDaily, bool autoCancel = true, int shipId = 0) {
         string title = Application.productName;
-        NotificationBuilder builder = new NotificationBuilder((int)messageType, title, body);
+        // A ship's notice carries its ship id too, so the notices of several ships don't replace each other.
+        NotificationBuilder builder = new NotificationBuilder((int)messageType + shipId * 10, title, body);
         builder.setTicker(String.Empty)
             .setDefaults(-1)
             .setAlertOnlyOnce(false)
@@ -414,6 +420,7 @@ public class App42Manager : HESingleton<App42Manager> {
         if (callback == null) {
             callback = new StoreDeviceTokenCallback();
         }
+        PushRegisterCallback = callback;
         App42Push.setApp42PushListener();
 
         App42Push.registerForPush(m_GoogleProjectNo);
@@ -490,7 +497,7 @@ public class App42Manager : HESingleton<App42Manager> {
                     }
                     yield return new WaitForSeconds(0.5f);
                     if (userListIOS.Count > 0) {
-                        string messageByDevice = string.Format("{{'alert':'{0}','badge':'increment','sound':'default'}}", messageByLang);
+                        string messageByDevice = string.Format("{{'alert':'{0}','badge':'increment','sound':'default'}}", messageByLang.Replace("\\", "\\\\").Replace("'", "\\'"));
                         foreach (App42UserProfile user in userListIOS) {
                             NotificationService.SendPushMessageToDevice(user.id, user.deviceId, messageByDevice, null);
                             yield return new WaitForSeconds(0.2f); //间隔200毫秒发送下一个好友推送
@@ -561,7 +568,7 @@ public class PushListener : App42NativePushListener {
             string fb_uid = FacebookProfile.GetId();
             App42Manager m_App42Mgr = App42Manager.Instance;
             var pushService = App42Manager.Instance.NotificationService;
-            pushService.StoreDeviceToken(fb_uid, deviceToken, deviceType, new StoreDeviceTokenCallback());
+            pushService.StoreDeviceToken(fb_uid, deviceToken, deviceType, m_App42Mgr.PushRegisterCallback);
             //更新个人资料标记
             m_App42Mgr.SyncPlayerUserProfile();
         }

@@ -133,12 +133,10 @@ public class BackgroundController : HESingleton<BackgroundController>
                 targetColor = m_BgColorNight;
                 break;
         }
-        // This compares array references, so the tween starts only when the period changes.
-        if (m_currentBgColor != targetColor)
+        // This compares the colours, so the tween starts only when the period changes.
+        if (m_currentBgColor[0] != targetColor[0] || m_currentBgColor[1] != targetColor[1])
         {
-            // The tweens then write into the chosen static preset array itself, so the preset
-            // colours drift toward their own targets as they run.
-            m_currentBgColor = targetColor;
+            // The tweens blend the current colours toward the chosen preset over five seconds.
             DOTween.To(Color1Getter, Color1Setter, targetColor[1], 5);
             DOTween.To(Color2Getter, Color2Setter, targetColor[0], 5);
         }

@@ -410,13 +410,14 @@ public static class CommonFunc
     /// <returns>本地时间</returns>
     public static DateTime ConvertStringToDateTime(long timeStamp)
     {
-        // The epoch is shifted by the current time zone offset, so the returned time is local.
-        DateTime dtStart = System.TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
+        // The stamp is added to the epoch in UTC and the sum turned local with the offset of its
+        // own date, so a date in daylight saving time gets that hour.
+        DateTime dtStart = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
         // Appending four zeros multiplies by 10000, turning milliseconds into 100-nanosecond
         // ticks: 1500 ms becomes 15000000 ticks, which is 1.5 s.
         long lTime = long.Parse(timeStamp + "0000");
         TimeSpan toNow = new TimeSpan(lTime);
-        return dtStart.Add(toNow);
+        return dtStart.Add(toNow).ToLocalTime();
     }
 
 

@@ -58,8 +58,8 @@ public class DiamondBoxIncidentController : SailingIncidentController
         //领取奖励
         MainShipModel.Instance.EventEffected(EEvent.DIAMOND_BOX);
         MainShipModel.Instance.SetDataModified();
-        // Integer Random.Range excludes the maximum, so the reward runs from min to max - 1.
-        var value = Random.Range(m_MinDiamond, m_MaxDiamond);
+        // Integer Random.Range excludes its upper bound, so max + 1 lets the reward reach max.
+        var value = Random.Range(m_MinDiamond, m_MaxDiamond + 1);
         UserInfoModel.Instance.AddDiamonds(value, true, true);
 
         // The tap listener is removed before the reward animation, so the box pays out only once.

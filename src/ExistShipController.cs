@@ -69,6 +69,14 @@ public class ExistShipController : BaseShipItem
         ShowAccountantDoubleIncomeEffect();
     }
 
+    protected override void UnRegisterEventListener()
+    {
+        base.UnRegisterEventListener();
+        AbstractModel.UnRegisterEventListener<SailorModel, ESailorModelEvent>(ESailorModelEvent.EMPLOY_NPC, NewNpcEmployed);
+        AbstractModel.UnRegisterEventListener<SailorModel, ESailorModelEvent>(ESailorModelEvent.NPC_CAN_EMPLOY, NewNpcCanEmploy);
+        AbstractModel.UnRegisterEventListener<UserInfoModel, EUserInfoModelEvent>(EUserInfoModelEvent.DOUBLE_PROFIT_DEADLINE_CHANGED, ShowAccountantDoubleIncomeEffect);
+    }
+
     private void NewNpcEmployed()
     {
         ShowAutoTip();

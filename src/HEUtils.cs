@@ -6,9 +6,9 @@ using System;
 public static class HEUtils
 {
     /// <summary>
-    /// The Unix epoch in local time: a time stamp added to it gives the local date and time.
+    /// The Unix epoch in UTC: a time stamp added to it and turned local gives the local date and time.
     /// </summary>
-    public static DateTime dtStart = TimeZoneInfo.ConvertTimeFromUtc(new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc), TimeZoneInfo.Local);
+    public static DateTime dtStart = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
     /// <summary>
     /// Milliseconds since the Unix epoch, or seconds when inSeconds is true.
@@ -23,7 +23,7 @@ public static class HEUtils
     /// </summary>
     public static DateTime ConvertIntDateTime(long time)
     {
-        return dtStart.AddSeconds(time);
+        return dtStart.AddSeconds(time).ToLocalTime();
     }
 
     /// <summary>

@@ -256,14 +256,17 @@ public class InviteListUI : BaseUI
                 item.Find("TextName").GetComponent<Text>().text = info.fName;
 
                 // The picture arrives later; on failure the prefab's default image stays, and the
-                // sprite is cached under the sender's id for reuse.
+                // sprite is cached under the sender's id for reuse, also when the row is gone by then.
                 FBManager.Instance.LoadHeadImage(info.headUrl, (isSuccess, texture) =>
                 {
                     if (isSuccess)
                     {
                         Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
                         HeadPictureCache.Instance.HeadSpriteCache(info.fId, sprite);
-                        item.Find("ImageHead").GetComponent<Image>().sprite = sprite;
+                        if (item != null)
+                        {
+                            item.Find("ImageHead").GetComponent<Image>().sprite = sprite;
+                        }
                     }
                 });
 

@@ -184,7 +184,7 @@ public class LeaderboardUI : BaseUI
         {
             if (index > 50)
             {
-                return;
+                break;
             }
 
             Game.Score score = game.GetScoreList()[i];

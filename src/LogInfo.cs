@@ -144,13 +144,13 @@ public class LogInfo
 
     /// <summary>
     /// Milliseconds become ticks (x10000) added to HEUtils.dtStart, e.g. 3,600,000 ms is one hour
-    /// after that start.
+    /// after that start, shown in local time.
     /// </summary>
     public static string FormatTime(long milliseconds, bool ymd = false)
     {
 		long val = milliseconds * 10000L;
 		TimeSpan span = new TimeSpan(val);
-        DateTime dt = HEUtils.dtStart.Add(span);
+        DateTime dt = HEUtils.dtStart.Add(span).ToLocalTime();
         return ymd ? dt.ToString("yy-MM-dd") : dt.ToString("HH:mm:ss");
     } 
 

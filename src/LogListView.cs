@@ -36,7 +36,7 @@ public class LogListView : BaseUI {
     /// <summary>
     /// 日期标题helper
     /// </summary>
-    private Dictionary<int, LogInfo> m_DateTitleHelper = new Dictionary<int, LogInfo>();
+    private Dictionary<DateTime, LogInfo> m_DateTitleHelper = new Dictionary<DateTime, LogInfo>();
 
     void Start() {
         m_ScrollRect.scrollToBottom = ScrollToBottom;
@@ -75,7 +75,7 @@ public class LogListView : BaseUI {
         List<LogInfo> logList = LogModel.Instance.GetLogList();
 
         int index = 0;
-        int day = 0;
+        DateTime day = DateTime.MinValue;
         RectTransform prevItem = null;
         LogInfo prevLog = null;
 
@@ -83,22 +83,22 @@ public class LogListView : BaseUI {
             long time = log.time / 1000;
             DateTime dateTime = HEUtils.ConvertIntDateTime(time);
 
-            // day 0 never matches a real date, so the first entry always gets a date title.
-            if (day == 0) {
+            // DateTime.MinValue never matches a real date, so the first entry always gets a date title.
+            if (day == DateTime.MinValue) {
                 //新增
                 CreateDateTitle(dateTime, index++);
 
-                day = dateTime.Day;
+                day = dateTime.Date;
             }
 
-            if (day != dateTime.Day) {
+            if (day != dateTime.Date) {
                 //出现新日期，添加分隔线
                 ShowSplitLine(prevItem);
 
                 //添加新的日期头
                 CreateDateTitle(dateTime, index++);
 
-                day = dateTime.Day;
+                day = dateTime.Date;
             }
 
 
@@ -132,6 +132,7 @@ public class LogListView : BaseUI {
         RectTransform logItem;
         if (m_LogItemList.ContainsKey(log)) {
             logItem = m_LogItemList[log];
+            logItem.Find("SplitLine").gameObject.SetActive(false);
 
             logItem.SetSiblingIndex(index);
             m_Children.Add(index, logItem);
@@ -160,12 +161,12 @@ public class LogListView : BaseUI {
     /// </summary>
     private void CreateDateTitle(DateTime dateTime, int index) {
         LogInfo key;
-        if (m_DateTitleHelper.ContainsKey(dateTime.Day)) {
-            key = m_DateTitleHelper[dateTime.Day];
+        if (m_DateTitleHelper.ContainsKey(dateTime.Date)) {
+            key = m_DateTitleHelper[dateTime.Date];
         } else {
             // A placeholder key; items are matched by this instance, not by its content.
             key = new LogInfo(ELogType.UNKNOWN, ELogCategory.ON_LINE, 0);
-            m_DateTitleHelper.Add(dateTime.Day, key);
+            m_DateTitleHelper.Add(dateTime.Date, key);
         }
 
         if (m_LogItemList.ContainsKey(key)) {
@@ -205,9 +206,15 @@ public class LogListView : BaseUI {
             Transform child = m_LogListContent.GetChild(i);
             int siblingIndex = child.GetSiblingIndex();
             // Children past the number placed this pass are left over from earlier passes and are
-            // destroyed.
+            // destroyed, and dropped from the cache so a later pass creates them again.
             if (siblingIndex >= m_Children.Count) {
                 Destroy(child.gameObject);
+                foreach (var pair in m_LogItemList) {
+                    if (pair.Value == child) {
+                        m_LogItemList.Remove(pair.Key);
+                        break;
+                    }
+                }
             }
         }
 

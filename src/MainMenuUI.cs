@@ -257,8 +257,7 @@ public class MainMenuUI : BaseUI {
 
         if (status == EShipStatus.SAIL_PIRATE_ATTACK)
         {
-            // DOKill is called on this object, while the tween runs on the BottomBtns child.
-            m_Transform.DOKill();
+            m_Transform.Find("BottomBtns").DOKill();
             // Moves the bar 100 units down, out of view, during a pirate attack; any other status
             // moves it back to the origin.
             var pos = new Vector3(0.0f, -100.0f, 0.0f);
@@ -266,7 +265,7 @@ public class MainMenuUI : BaseUI {
         }
         else
         {
-            m_Transform.DOKill();
+            m_Transform.Find("BottomBtns").DOKill();
             var pos = Vector3.zero;
             var tween = m_Transform.Find("BottomBtns").DOLocalMove(pos, 0.5f);
         }
@@ -523,6 +522,15 @@ public class MainMenuUI : BaseUI {
     {
         UpdateFunctionList();
         AbstractModel.RegisterEventListener<UserInfoModel, EUserInfoModelEvent>(EUserInfoModelEvent.FUNCTIONLIST_CHANGED, UpdateFunctionList);
+    }
+    void OnDestroy()
+    {
+        AbstractModel.UnRegisterEventListener<UserInfoModel, EUserInfoModelEvent>(EUserInfoModelEvent.USER_CASH_CHANGED, ShowCashNum);
+        AbstractModel.UnRegisterEventListener<UserInfoModel, EUserInfoModelEvent>(EUserInfoModelEvent.USER_CASH_CHANGED, ShowLevelInfo);
+        AbstractModel.UnRegisterEventListener<UserInfoModel, EUserInfoModelEvent>(EUserInfoModelEvent.USER_LEVEL_CHANGED, ShowLevelInfo);
+        AbstractModel.UnRegisterEventListener<UserInfoModel, EUserInfoModelEvent>(EUserInfoModelEvent.USER_DIAMOND_CHANGED, ShowDiamondNum);
+        AbstractModel.UnRegisterEventListener<UserInfoModel, EUserInfoModelEvent>(EUserInfoModelEvent.FUNCTIONLIST_CHANGED, AreaPortInvestAwardTip);
+        AbstractModel.UnRegisterEventListener<AreaModel, EAreaModelEvent>(EAreaModelEvent.AREA_PORT_INVEST_AWARD_CAN_ACCEPT, AreaPortInvestAwardTip);
     }
     void OnDisable()
     {

@@ -109,6 +109,7 @@ public class MermaidController : HESingleton<MermaidController>
     /// </summary>
     private void OnMermaidOutStage(RectTransform obj)
     {
+        m_FirstTrigger = false;
         MermaidAnimation.SinkIntoSea();
         Invoke(METHOD_MERMAID_APPEAR_IN_SAILING, m_TriggerIntervalTime);
     }
@@ -117,7 +118,8 @@ public class MermaidController : HESingleton<MermaidController>
 
     private void MermaidAppearInSailing()
     {
-        MermaidAppear(false);
+        // A retried sail-start appearance stays one; later ones are rolled.
+        MermaidAppear(m_FirstTrigger);
     }
 
     private void MermaidAppear(bool sailStart)

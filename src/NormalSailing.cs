@@ -566,6 +566,7 @@ public class NormalSailing : BaseUI
                 m_Progress.GetComponent<Image>().sprite = m_NormalSailTimerBg;
                 break;
             case ERouteType.ROUND:
+                m_Progress.GetComponent<Image>().sprite = m_RoundSailTimerBg;
                 break;
             case ERouteType.NEW:
                 m_Progress.GetComponent<Image>().sprite = m_NewSailTimerBg;

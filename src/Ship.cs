@@ -185,8 +185,8 @@ public class Ship : MonoBehaviour
             m_ShipIcon.color = c;
             m_ShipIcon.DOFade(0f, 1f);
             
-            transform.localPosition = m_OrgPos - Vector3.right * 50;
-			transform.DOLocalMove(m_OrgPos, 1).SetEase(Ease.InQuad).OnComplete(() => 
+            transform.localPosition = m_OrgPos;
+			transform.DOLocalMove(m_OrgPos - Vector3.right * 50, 1).SetEase(Ease.InQuad).OnComplete(() => 
             {
                 m_InHiding = false;
                 Hide(false);

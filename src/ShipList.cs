@@ -168,8 +168,12 @@ public class ShipList : BaseUI
         {
             return;
         }
-        // This takes whichever entry comes first in the cache and assumes it is an owned ship. If
-        // that row is a not-built ship, GetComponent returns null.
+        // This takes whichever entry comes first in the cache; a not-built ship has no detail to
+        // open.
+        if (!ShipModel.Instance.ShipExist(m_ShipTransCache.Keys.First()))
+        {
+            return;
+        }
         var shipRect = m_ShipTransCache.Values.First();
         ExistShipController ship = shipRect.GetComponent<ExistShipController>();
         ship.OpenDetailInfo();
@@ -293,13 +297,12 @@ public class ShipList : BaseUI
         {
             return;
         }
-        if (!m_ShipTransCache.ContainsKey(shipId))
+        // Only owned ships carry ExistShipController; a not-built ship has no detail to open.
+        if (!m_ShipTransCache.ContainsKey(shipId) || !ShipModel.Instance.ShipExist(shipId))
         {
             return;
         }
         var shipRect = m_ShipTransCache[shipId];
-        // Only owned ships carry ExistShipController. For a not-built ship this lookup returns
-        // null.
         ExistShipController ship = shipRect.GetComponent<ExistShipController>();
         ship.DirectlyOpenDetailInfo();
     }

@@ -46,6 +46,12 @@ public class ShipNpc : MonoBehaviour
             new PixelVoyageModelEventHandle(NewFriendAcceptUnlockRequest));
     }
 
+    void OnDestroy()
+    {
+        AbstractModel.UnRegisterEventListener<SailorModel, ESailorModelEvent>(ESailorModelEvent.FRIEND_ACCEPT_UNLOCK_REQUEST,
+            new PixelVoyageModelEventHandle(NewFriendAcceptUnlockRequest));
+    }
+
     /// <summary>
     /// OnEnable also runs before Start on the first activation. At that point m_Config is still
     /// null, so the refresh is skipped until InitInfo has run.

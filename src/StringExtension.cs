@@ -20,7 +20,7 @@ public static class StringExtension
         string destString = string.Empty;
         for (int i = 0; i < data.Length; i++)
         {
-            destString += Convert.ToString(data[i], 16);
+            destString += data[i].ToString("x2");
         }
         return destString;
     }

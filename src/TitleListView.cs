@@ -250,7 +250,8 @@ public class TitleListView : BaseUI {
         }
 
         m_Content.sizeDelta = new Vector2(m_Content.sizeDelta.x, height);
-        m_ContentHeightFixed = true;
+        // Fixed only once the items exist, so items built by a later init are still stacked.
+        m_ContentHeightFixed = m_InitView;
         Show();
     }
 }

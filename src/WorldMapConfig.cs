@@ -81,9 +81,9 @@ public class WorldMapConfig : ConfigWithItemList<MapPoint>
 	public Vector3[] SearchPath(MapPoint point1, MapPoint point2)
 	{
 		List<Vector3> list = new List<Vector3>();
-		// The code does not check for a null path.
+		// An unreachable or walled target gives no path, and so no points.
 		LinkedList<MyPathNode> linkedList = this.m_PathSeacher.Search(point1, point2, null);
-		{
+		if (linkedList != null) {
 			LinkedList<MyPathNode>.Enumerator enumerator = linkedList.GetEnumerator();
 			while (enumerator.MoveNext()) {
 				MyPathNode current = enumerator.Current;

@@ -64,6 +64,12 @@ namespace Program.Tests
             Assert.Null(Configs.SpecialityConfig.GetSpecialityConfig(101).GetSpecialtyInfoByLevel(4));
             Assert.Equal(0, Configs.SpecialityConfig.GetSpecialityConfig(101).GetInvestCost(4));
             Assert.Null(Configs.TutorialConfig.GetConfigByKey("Unknown"));
+
+            // A path to a walled cell of the world map is no path.
+            var map = new WorldMapConfig { Width = 2, Height = 1, ItemList = new List<MapPoint> { new MapPoint(1, 0) } };
+            map.AfterLoad();
+            Assert.Equal(2, map.SearchPath(new MapPoint(0, 0), new MapPoint(1, 1)).Length);
+            Assert.Empty(map.SearchPath(new MapPoint(0, 0), new MapPoint(7, 2)));
         }
     }
 }

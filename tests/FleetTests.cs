@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Area730.Notifications;
 using UnityEngine;
 using UnityEngine.UI;
@@ -100,8 +101,24 @@ namespace Program.Tests
             AndroidNotifications.Scheduled.Clear();
             Caravel.NextProfitBalanceTime = HEUtils.GetTimeStamp(true) + 25 * 3600;
             EngineLoop.Pause(true);
-            Notification due = Assert.Single(AndroidNotifications.Scheduled, n => n.Id == (int)ScheduleMessageType.ShipCanRecive);
+            Notification due = Assert.Single(AndroidNotifications.Scheduled, n => n.Id == (int)ScheduleMessageType.ShipCanRecive + 10 * 10001);
             Assert.Equal(25, Math.Round(due.Delay.TotalHours));
+            EngineLoop.Pause(false);
+        }
+
+        [Fact]
+        public void EachShipInBuildIsNotifiedOnPauseAndOnlyABuiltShipOpensItsDetails()
+        {
+            FleetTab(0);
+            UIManager.Instance.ShipListUI.ShipList.ShowFirstShipDetail();
+            UIManager.Instance.ShipListUI.ShipList.ShowShipDetail(10003);
+            Assert.Empty(UIManager.Instance.ShipListUI.GetComponentsInChildren<ShipDetailInfoView>(true));
+
+            ShipModel.Instance.StartBuild(10001);
+            ShipModel.Instance.StartBuild(10003);
+            AndroidNotifications.Scheduled.Clear();
+            EngineLoop.Pause(true);
+            Assert.Equal(2, AndroidNotifications.Scheduled.Count(n => n.Id % 10 == (int)ScheduleMessageType.ShipBuildComplete));
             EngineLoop.Pause(false);
         }
 

@@ -36,6 +36,12 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AnMd5DigestKeepsTheLeadingZeroOfEachByte()
+        {
+            Assert.Equal("d41d8cd98f00b204e9800998ecf8427e", "".ToMD5String());
+        }
+
+        [Fact]
         public void ModelEventsReachTheirListenersUntilUnregistered()
         {
             Frames(5);

@@ -64,7 +64,7 @@ namespace Program.Tests
             Incidents.TriggerIncidentEvent(EEvent.DIAMOND_BOX);
             Frames(2);
             Run("click " + Sail + "DiamondBox/m_Button");
-            Assert.InRange(User.Diamonds, 51, 53);
+            Assert.InRange(User.Diamonds, 51, 54);
             Assert.Equal(User.Diamonds - 50 + Const.MAX_BOX_DIAMOND - 1, UserInfoModel.Instance.DiamondGainInBoxToday());
             Assert.False(Incidents.GetController(EEvent.DIAMOND_BOX).DoValidate());
             Assert.False(Incidents.GetController(EEvent.DIAMOND_ISLAND).DoValidate());

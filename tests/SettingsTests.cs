@@ -181,6 +181,19 @@ namespace Program.Tests
             Assert.Equal(main.Length, Rows("UIManager/m_StatUI/m_MainStatContent").Length);
         }
 
+        private const string LogContent = "UIManager/m_MainSailorUI/m_ContentFrame/LogList/m_LogListContent";
+
+        private static string[] LogLines()
+        {
+            Transform list = Host.Scene.Find(LogContent).transform;
+            return Enumerable.Range(0, list.childCount).Select(i => list.GetChild(i).Find("TextLog").GetComponent<UnityEngine.UI.Text>().text).ToArray();
+        }
+
+        private static void AddBuildLog(DateTime time)
+        {
+            LogModel.Instance.AddLog(ELogType.SHIP_BUILD_SUCCESS, ELogCategory.ON_LINE, new System.Collections.Hashtable { { "ship", 10001 } }, new DateTimeOffset(time).ToUnixTimeMilliseconds());
+        }
+
         [Fact]
         public void TheCaptainsLogListsWhatHappenedNewestFirstUnderItsDay()
         {
@@ -190,13 +203,41 @@ namespace Program.Tests
             LogModel.Instance.AddLog(ELogType.COLLECT_SHIP_PROFIT, ELogCategory.ON_LINE, new System.Collections.Hashtable { { "ship", 10001 }, { "profit", 40 } }, now);
             Run("click " + Menu + "BottomBtns/m_BtnSailors", "click UIManager/m_MainSailorUI/m_TabLog");
             Frames(5);
-            Transform list = Host.Scene.Find("UIManager/m_MainSailorUI/m_ContentFrame/LogList/m_LogListContent").transform;
-            string[] lines = Enumerable.Range(0, list.childCount).Select(i => list.GetChild(i).Find("TextLog").GetComponent<UnityEngine.UI.Text>().text).ToArray();
+            string[] lines = LogLines();
             Assert.Equal(4, lines.Length);
             Assert.Equal("[" + DateTime.Now.ToString("yy-MM-dd") + "]", lines[0]);
             Assert.EndsWith("Caravel brought home <quad name=icon_coin size=35 width=1 />40.", lines[1]);
             Assert.Equal("[" + DateTime.Now.AddDays(-1).ToString("yy-MM-dd") + "]", lines[2]);
             Assert.EndsWith("Caravel was built and set sail.", lines[3]);
+        }
+
+        [Fact]
+        public void TheLogTitlesTheSameDayOfTwoMonthsApartAndShowsEntriesDroppedFromAShorterListAgain()
+        {
+            SkipTutorial();
+            AddBuildLog(new DateTime(2026, 1, 5, 12, 0, 0));
+            AddBuildLog(new DateTime(2026, 2, 5, 12, 0, 0));
+            Run("click " + Menu + "BottomBtns/m_BtnSailors", "click UIManager/m_MainSailorUI/m_TabLog");
+            Frames(5);
+            string[] lines = LogLines();
+            Assert.Equal(4, lines.Length);
+            Assert.Equal(("[26-02-05]", "[26-01-05]"), (lines[0], lines[2]));
+
+            // Twelve newer entries of another day fill the next refresh (ten rows more, up to the end of
+            // an entry), which leaves January out; scrolled to the bottom, the list shows it again.
+            for (int i = 0; i < 12; i++)
+            {
+                AddBuildLog(new DateTime(2026, 3, 2, 12, i, 0));
+            }
+            Run("click UIManager/m_MainSailorUI/m_TabTreasure", "click UIManager/m_MainSailorUI/m_TabLog");
+            Frames(5);
+            Assert.Equal(15, LogLines().Length);
+            Get<HESrollRect>("UIManager/m_MainSailorUI/m_ContentFrame/LogList/m_ScrollRect").scrollToBottom(0);
+            Frames(5);
+            lines = LogLines();
+            Assert.Equal(17, lines.Length);
+            Assert.Equal("[26-01-05]", lines[15]);
+            Assert.EndsWith("Caravel was built and set sail.", lines[16]);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 namespace Program.Tests
@@ -48,6 +49,26 @@ namespace Program.Tests
             Frames(1);
             Assert.Equal(1, Task.taskIndex);
             Assert.True(Task.taskId > 0);
+        }
+
+        [Fact]
+        public void ADayEndsAtLocalMidnightAlsoInSummerTime()
+        {
+            string zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Europe/Berlin");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                // 23:30 and 00:30 on the night from 1 to 2 July, Berlin summer time (UTC+2).
+                long evening = new DateTimeOffset(2026, 7, 1, 23, 30, 0, TimeSpan.FromHours(2)).ToUnixTimeMilliseconds();
+                Assert.False(CommonFunc.InSameNaturalDay(evening, evening + 3600000));
+                Assert.True(CommonFunc.InSameNaturalDay(evening, evening - 82800000));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
         }
 
         [Fact]

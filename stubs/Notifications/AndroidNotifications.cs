@@ -79,7 +79,7 @@ namespace Area730.Notifications
     public static class AndroidNotifications
     {
         /// <summary>
-        /// The notifications waiting to be shown.
+        /// The notifications waiting to be shown; a new one replaces the one of the same id, as on the device.
         /// </summary>
         public static readonly List<Notification> Scheduled = new List<Notification>();
 
@@ -90,6 +90,7 @@ namespace Area730.Notifications
 
         public static void scheduleNotification(Notification notification)
         {
+            Scheduled.RemoveAll(n => n.Id == notification.Id);
             Scheduled.Add(notification);
             Debug.Log("Notification " + notification.Id + " scheduled in " + notification.Delay + (notification.Repeating ? " every " + notification.Interval : "") + ": " + notification.Body);
         }
