@@ -42,8 +42,7 @@ public static class CommonFunc
         // The Kind here is unspecified, but DateTime subtraction ignores Kind, so this is the time
         // since the Unix epoch in UTC.
         DateTime dtStart = new DateTime(1970, 1, 1);
-        TimeSpan timeSpan = DateTime.UtcNow - dtStart;
-        return timeSpan;
+        return DateTime.UtcNow - dtStart;
     }
 
     /// <summary>
@@ -346,23 +345,23 @@ public static class CommonFunc
         // parse, so an empty list gives an empty result.
         result.Clear();
         int section = 1;
-        int num = 1;
+        int index = 1;
         while (true)
         {
-            string lName = "LV_" + section + "_" + num;
+            string lName = "LV_" + section + "_" + index;
             if (!lvNames.Contains(lName))
             {
-                if (num == 1)
+                if (index == 1)
                 {
                     break;
                 }
-                result.Add(num - 1);
+                result.Add(index - 1);
                 section++;
-                num = 1;
+                index = 1;
             }
             else
             {
-                num = num + 1;
+                index = index + 1;
             }
         }
     }
@@ -394,8 +393,8 @@ public static class CommonFunc
     {
         // Both stamps are milliseconds and are compared as local calendar dates, so the result
         // depends on the device time zone.
-        DateTime dt1 = CommonFunc.ConvertStringToDateTime(time1);
-        DateTime dt2 = CommonFunc.ConvertStringToDateTime(time2);
+        DateTime dt1 = CommonFunc.ConvertTimeStampToDateTime(time1);
+        DateTime dt2 = CommonFunc.ConvertTimeStampToDateTime(time2);
         if (dt1.Year == dt2.Year && dt1.Month == dt2.Month && dt1.Day == dt2.Day)
         {
             return true;
@@ -408,15 +407,15 @@ public static class CommonFunc
     /// </summary>
     /// <param name="timeStamp">时间戳</param>
     /// <returns>本地时间</returns>
-    public static DateTime ConvertStringToDateTime(long timeStamp)
+    public static DateTime ConvertTimeStampToDateTime(long timeStamp)
     {
         // The stamp is added to the epoch in UTC and the sum turned local with the offset of its
         // own date, so a date in daylight saving time gets that hour.
         DateTime dtStart = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
         // Appending four zeros multiplies by 10000, turning milliseconds into 100-nanosecond
         // ticks: 1500 ms becomes 15000000 ticks, which is 1.5 s.
-        long lTime = long.Parse(timeStamp + "0000");
-        TimeSpan toNow = new TimeSpan(lTime);
+        long ticks = long.Parse(timeStamp + "0000");
+        TimeSpan toNow = new TimeSpan(ticks);
         return dtStart.Add(toNow).ToLocalTime();
     }
 
@@ -469,8 +468,8 @@ public static class CommonFunc
         {
             return string.Empty;
         }
-        System.ComponentModel.DescriptionAttribute dn = customs[0] as System.ComponentModel.DescriptionAttribute;
-        return dn.Description;
+        System.ComponentModel.DescriptionAttribute description = customs[0] as System.ComponentModel.DescriptionAttribute;
+        return description.Description;
     }
 
 
