@@ -148,8 +148,8 @@ public class LogInfo
     /// </summary>
     public static string FormatTime(long milliseconds, bool ymd = false)
     {
-		long val = milliseconds * 10000L;
-		TimeSpan span = new TimeSpan(val);
+		long ticks = milliseconds * 10000L;
+		TimeSpan span = new TimeSpan(ticks);
         DateTime dt = HEUtils.dtStart.Add(span).ToLocalTime();
         return ymd ? dt.ToString("yy-MM-dd") : dt.ToString("HH:mm:ss");
     } 
@@ -197,8 +197,8 @@ public class LogInfo
                 case "profit":
                 case "coin":
                 case "diamond":
-					float f = float.Parse(et.Value.ToString());
-					value = VoyageTools.GetFormatNum(f, false);
+					float amount = float.Parse(et.Value.ToString());
+					value = VoyageTools.GetFormatNum(amount, false);
 					break;
                 case "level":
                     value = et.Value.ToString();
