@@ -114,20 +114,20 @@ public class AreaModel : AbstractModel
 	//港口投资升级时检查, level - 投资后的等级
 	public void PortInvestComplete(int portId, int level)
 	{
-		int area = ConfigLoader.Instance.PortConfig.GetPortConfig (portId).area;
-		Area areaCfg = ConfigLoader.Instance.AreaConfig.AreaList [area];
+		int areaId = ConfigLoader.Instance.PortConfig.GetPortConfig (portId).area;
+		Area areaCfg = ConfigLoader.Instance.AreaConfig.AreaList [areaId];
 		Dictionary<int,int> dic = areaCfg.InvestLevelPrestigeAward;
 		// Only levels listed in the area's award table can become claimable.
 		if (!dic.ContainsKey (level)) {
 			return;
 		}
 
-		AreaInfo areaInfo = GetAreaInfo (area);
+		AreaInfo areaInfo = GetAreaInfo (areaId);
 		if (areaInfo.investPrestigeAwardAcceptLevels.Contains (level)) {
 			return;
 		}
 
-		List<SinglePortConfig> portCfgList = ConfigLoader.Instance.PortConfig.GetPortListByArea (area);
+		List<SinglePortConfig> portCfgList = ConfigLoader.Instance.PortConfig.GetPortListByArea (areaId);
 		// The level becomes claimable only once every port in the area has reached it, so the
 		// first port below the level ends the check.
 		foreach (SinglePortConfig portCfg in portCfgList) {
