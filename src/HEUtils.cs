@@ -37,7 +37,7 @@ public static class HEUtils
     /// <summary>
     /// Milliseconds in short form, whole seconds rounded up: 45s, 1m30s, 2h05m.
     /// </summary>
-    public static string GetMillisecondFormatString1(long milliseconds)
+    public static string GetShortTimeString(long milliseconds)
     {
         long seconds = (Math.Max(milliseconds, 0) + 999) / 1000;
         long hours = seconds / 3600;

@@ -176,7 +176,7 @@ public class LineChooseUI : BaseUI
                              portId,
                              ERouteType.NEW));
         RectTransform timeTrans = routeItem.Find("TextTime") as RectTransform;
-        timeTrans.GetComponent<Text>().text = HEUtils.GetMillisecondFormatString1(routeTime);
+        timeTrans.GetComponent<Text>().text = HEUtils.GetShortTimeString(routeTime);
 
         //等级
         UIManager.Instance.CreateInvestLevelStarList(portId, routeItem.Find("InvestLevel") as RectTransform);
@@ -227,7 +227,7 @@ public class LineChooseUI : BaseUI
         MainShipInfo mainShipInfo = MainShipModel.Instance.MainShipInfo;
         long routeTime = mainShipInfo.CalculateSailTime(route);
         RectTransform timeTrans = routeItem.Find("TextTime") as RectTransform;
-        timeTrans.GetComponent<Text>().text = HEUtils.GetMillisecondFormatString1(routeTime);
+        timeTrans.GetComponent<Text>().text = HEUtils.GetShortTimeString(routeTime);
 
 
         // 收益

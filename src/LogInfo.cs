@@ -186,7 +186,7 @@ public class LogInfo
                     value = ConfigLoader.Instance.ShipConfig.GetShipConfig(shipId).Name;
                     break;
                 case "costTime":
-                    value = HEUtils.GetMillisecondFormatString1(long.Parse(et.Value.ToString()));
+                    value = HEUtils.GetShortTimeString(long.Parse(et.Value.ToString()));
                     break;
                 case "specialty":
                     int specialtyId = int.Parse(et.Value.ToString());

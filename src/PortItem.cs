@@ -155,7 +155,7 @@ public class PortItem : MonoBehaviour, IPointerClickHandler
         // Returned in milliseconds, matching the formatter used below.
         long totalTime = shipInfo.CalculateSailTime(route);
         m_TextSailCostTime.gameObject.SetActive(true);
-        m_TextSailCostTime.text = HEUtils.GetMillisecondFormatString1(totalTime);
+        m_TextSailCostTime.text = HEUtils.GetShortTimeString(totalTime);
 
         m_TextProfit.gameObject.SetActive(true);
         double profit = shipInfo.CalculateSailProfit(route);

@@ -143,7 +143,7 @@ public class TaskPopWindow : BaseUI
 		routeInfo.TotalDistance = ConfigLoader.Instance.PortDistanceConfig.GetPortDistance (routeInfo.ShipType, routeInfo.StartPort, routeInfo.EndPort);
 		long time = MainShipModel.Instance.MainShipInfo.CalculateSailTime (routeInfo);
 
-		m_TextCostTime.text = HEUtils.GetMillisecondFormatString1 (time);
+		m_TextCostTime.text = HEUtils.GetShortTimeString (time);
 
 		m_TextWindowTitle.text = HESingleton<Localizatron>.Instance.Translate ("task_pop_window_title", new string[]{ "current", "total" }, new string[]{ taskInfo.taskIndex.ToString (), TaskModel.TASK_NUM_EVERY_DAY.ToString () });
 
