@@ -148,8 +148,8 @@ public class LogInfo
     /// </summary>
     public static string FormatTime(long milliseconds, bool ymd = false)
     {
-		long val = milliseconds * 10000L;
-		TimeSpan span = new TimeSpan(val);
+		long ticks = milliseconds * 10000L;
+		TimeSpan span = new TimeSpan(ticks);
         DateTime dt = HEUtils.dtStart.Add(span).ToLocalTime();
         return ymd ? dt.ToString("yy-MM-dd") : dt.ToString("HH:mm:ss");
     } 
@@ -186,7 +186,7 @@ public class LogInfo
                     value = ConfigLoader.Instance.ShipConfig.GetShipConfig(shipId).Name;
                     break;
                 case "costTime":
-                    value = HEUtils.GetMillisecondFormatString1(long.Parse(et.Value.ToString()));
+                    value = HEUtils.GetShortTimeString(long.Parse(et.Value.ToString()));
                     break;
                 case "specialty":
                     int specialtyId = int.Parse(et.Value.ToString());
@@ -197,8 +197,8 @@ public class LogInfo
                 case "profit":
                 case "coin":
                 case "diamond":
-					float f = float.Parse(et.Value.ToString());
-					value = VoyageTools.GetFormatNum(f, false);
+					float amount = float.Parse(et.Value.ToString());
+					value = VoyageTools.GetFormatNum(amount, false);
 					break;
                 case "level":
                     value = et.Value.ToString();
