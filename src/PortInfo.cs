@@ -54,12 +54,12 @@ public class PortInfo
         get
         {
             // A port with specialty id 0 gets no profit addition at whatever investment level.
-            int st = ConfigLoader.Instance.PortConfig.GetPortConfig(this.PortId).specialtyId;
-            if (st == 0)
+            int specialtyId = ConfigLoader.Instance.PortConfig.GetPortConfig(this.PortId).specialtyId;
+            if (specialtyId == 0)
             {
                 return 0;
             }
-            return ConfigLoader.Instance.SpecialityConfig.GetSpecialityConfig(st).GetInvestEffect(InvestLevel);
+            return ConfigLoader.Instance.SpecialityConfig.GetSpecialityConfig(specialtyId).GetInvestEffect(InvestLevel);
         }
     }
 }

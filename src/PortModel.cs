@@ -77,9 +77,9 @@ public class PortModel : AbstractModel
         SetDataModified();
     }
 
-    public void AddPortTotalDiamonds(int portId, long num)
+    public void AddPortTotalDiamonds(int portId, long diamonds)
     {
-        GetPortInfo(portId).TotalDiamonds += (int)num;
+        GetPortInfo(portId).TotalDiamonds += (int)diamonds;
         SetDataModified();
     }
 
@@ -156,16 +156,16 @@ public class PortModel : AbstractModel
     /// </summary>
     public int CurrentInvestedPortNum(int areaId, bool investing)
     {
-        int num = 0;
+        int count = 0;
         foreach (SinglePortConfig port in ConfigLoader.Instance.PortConfig.GetPortListByArea(areaId))
         {
             PortInfo info = GetPortInfo(port.id);
             if (info.InvestLevel > 0 || (investing && info.Investing()))
             {
-                num++;
+                count++;
             }
         }
-        return num;
+        return count;
     }
 
     /// <summary>

@@ -68,8 +68,8 @@ public class RouteInfo : System.ICloneable
 	public long SailRemainTime
 	{
 		get{
-			long ts = HEUtils.GetTimeStamp(false);
-			long remainMs = this.SailEndTime - ts;
+			long now = HEUtils.GetTimeStamp(false);
+			long remainMs = this.SailEndTime - now;
 			return (remainMs <= 0L) ? 0L : remainMs;
 		}
 	}
@@ -86,10 +86,10 @@ public class RouteInfo : System.ICloneable
 		float distance = ConfigLoader.Instance.PortDistanceConfig.GetPortDistance (EShipType.MAIN_SHIP, StartPort, EndPort);
 		// Multiplier is level/10 + 2, capped at 5; e.g. level 20 gives 4, level 40 gives 5, then
 		// the user level's tap value is added.
-		float sp = mainInfo.Level / 10.0F + 2.0F;
-		sp = (sp > 5.0F) ? 5f : sp;
-		float userSp = ConfigLoader.Instance.UserLevelConfig.GetLevelConfig (mainInfo.Level).tap;
-		float seconds = distance / (mainInfo.Speed * (sp + userSp));
+		float multiplier = mainInfo.Level / 10.0F + 2.0F;
+		multiplier = (multiplier > 5.0F) ? 5f : multiplier;
+		float tap = ConfigLoader.Instance.UserLevelConfig.GetLevelConfig (mainInfo.Level).tap;
+		float seconds = distance / (mainInfo.Speed * (multiplier + tap));
 		return	Convert.ToInt64 (Math.Floor (seconds * 1000));
 	}
 	public override string ToString ()

@@ -67,17 +67,17 @@ public class Rumour
 		if (hasGot) {
 			return false;
 		}
-		float num;
+		float rate;
 		if (exploreTimes <= this.times1) {
-			num = this.rateBeforeTimes1;
+			rate = this.rateBeforeTimes1;
 		} else if (exploreTimes > this.times1 && exploreTimes <= this.times2) {
-			num = this.rateBeforeTimes2;
+			rate = this.rateBeforeTimes2;
 		} else if (exploreTimes > this.times2 && exploreTimes <= this.times3) {
-			num = this.rateBeforeTimes3;
+			rate = this.rateBeforeTimes3;
 		} else {
-			num = 1f;
+			rate = 1f;
 		}
-		return UnityEngine.Random.Range(0f, 1f) <= num;
+		return UnityEngine.Random.Range(0f, 1f) <= rate;
 	}
 
 	public int TryGetCoin(float load)

@@ -95,13 +95,13 @@ public class Speciality
 			// The lookbehind also matches inside larger numbers, so "1:" is found after "11:"; the
 			// first match in the string wins.
 			string pattern = string.Format("(?<=,?{0}:)(?<tag>\\d*)(?=,?)", i);
-			long num = long.Parse(Regex.Match(this.investCost, pattern).Value);
+			long cost = long.Parse(Regex.Match(this.investCost, pattern).Value);
 			int effect = int.Parse(Regex.Match(this.investEffect, pattern).Value);
 			int cd = int.Parse(Regex.Match(this.investCD, pattern).Value);
 			// The cost type is stored as its integer enum value.
-			int num2 = int.Parse(Regex.Match(this.investType, pattern).Value);
-			Speciality.InvestLevelInfo value = new Speciality.InvestLevelInfo(i, (ECostType)num2, num, cd, effect);
-			this.m_DetailsInfo.Add(i, value);
+			int costType = int.Parse(Regex.Match(this.investType, pattern).Value);
+			Speciality.InvestLevelInfo levelInfo = new Speciality.InvestLevelInfo(i, (ECostType)costType, cost, cd, effect);
+			this.m_DetailsInfo.Add(i, levelInfo);
 		}
 	}
 
