@@ -40,8 +40,8 @@ public class PortPointForWorldConfig : ConfigWithItemList<PortPoint>
 	/// </summary>
 	public bool ExistInWorld(params int[] ids)
 	{
-		foreach (int key in ids) {
-			if (!this.m_PointConfig.ContainsKey(key)) {
+		foreach (int portId in ids) {
+			if (!this.m_PointConfig.ContainsKey(portId)) {
 				return false;
 			}
 		}

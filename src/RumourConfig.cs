@@ -33,8 +33,8 @@ public class RumourConfig : ConfigWithItemList<Rumour>
 
 	public Rumour GetRumourConfigByGoodsId(int goodsId)
 	{
-		int key = this.m_Goods2RumourMap[goodsId];
-		return this.m_RumourList[key];
+		int rumourId = this.m_Goods2RumourMap[goodsId];
+		return this.m_RumourList[rumourId];
 	}
 
 	/// <summary>
@@ -42,7 +42,7 @@ public class RumourConfig : ConfigWithItemList<Rumour>
 	/// </summary>
 	public SinglePortConfig GetPortConfigByGoodsId(int goodsId)
 	{
-		int key = this.m_Goods2RumourMap[goodsId];
-		return ConfigLoader.Instance.PortConfig.GetPortConfigByRumourId(key);
+		int rumourId = this.m_Goods2RumourMap[goodsId];
+		return ConfigLoader.Instance.PortConfig.GetPortConfigByRumourId(rumourId);
 	}
 }

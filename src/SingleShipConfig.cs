@@ -58,7 +58,7 @@ public class SingleShipConfig
 	/// </summary>
 	public long MaxBanlanceTimesOnce()
 	{
-		float f = 24 * 60 * 60 / ((float)this.profitIntervalTime);
-		return Convert.ToInt64(Mathf.Floor(f));
+		float intervals = 24 * 60 * 60 / ((float)this.profitIntervalTime);
+		return Convert.ToInt64(Mathf.Floor(intervals));
 	}
 }

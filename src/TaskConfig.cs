@@ -30,12 +30,12 @@ public class TaskConfig : ConfigWithItemList<Task>
 	/// </summary>
 	public Task RandomTask(params int[] excludeIds)
 	{
-		List<int> list = new List<int>();
-		list.InsertRange(0, this.m_TaskList.Keys);
-		foreach (int item in excludeIds) {
-			list.Remove(item);
+		List<int> taskIds = new List<int>();
+		taskIds.InsertRange(0, this.m_TaskList.Keys);
+		foreach (int excludeId in excludeIds) {
+			taskIds.Remove(excludeId);
 		}
-		int key = list[UnityEngine.Random.Range(0, list.Count)];
-		return this.m_TaskList[key];
+		int taskId = taskIds[UnityEngine.Random.Range(0, taskIds.Count)];
+		return this.m_TaskList[taskId];
 	}
 }

@@ -59,10 +59,10 @@ public class WorldMapConfig : ConfigWithItemList<MapPoint>
 			this.FixedPointArray[mapPoint.x + 2, mapPoint.y - 2] = 1;
 		}
 		// One node for each fine cell, with X and Y equal to its array indices.
-		MyPathNode[,] array = new MyPathNode[this.Width * 5, this.Height * 5];
-		for (int i = 0; i < array.GetLength(0); i++) {
-			for (int j = 0; j < array.GetLength(1); j++) {
-				array[i, j] = new MyPathNode
+		MyPathNode[,] nodes = new MyPathNode[this.Width * 5, this.Height * 5];
+		for (int i = 0; i < nodes.GetLength(0); i++) {
+			for (int j = 0; j < nodes.GetLength(1); j++) {
+				nodes[i, j] = new MyPathNode
 				{
 					IsWall = (this.FixedPointArray[i, j] == 1),
 					X = i,
@@ -70,7 +70,7 @@ public class WorldMapConfig : ConfigWithItemList<MapPoint>
 				};
 			}
 		}
-		this.m_PathSeacher = new MySolver<MyPathNode, object>(array);
+		this.m_PathSeacher = new MySolver<MyPathNode, object>(nodes);
 		Debug.Log("world map config load success......" + this.FixedPointArray.Length);
 	}
 
@@ -78,18 +78,18 @@ public class WorldMapConfig : ConfigWithItemList<MapPoint>
 	/// The points are fine-grid coordinates, not map cells. The output vectors hold grid indices,
 	/// not world positions.
 	/// </summary>
-	public Vector3[] SearchPath(MapPoint point1, MapPoint point2)
+	public Vector3[] SearchPath(MapPoint start, MapPoint end)
 	{
-		List<Vector3> list = new List<Vector3>();
+		List<Vector3> path = new List<Vector3>();
 		// An unreachable or walled target gives no path, and so no points.
-		LinkedList<MyPathNode> linkedList = this.m_PathSeacher.Search(point1, point2, null);
-		if (linkedList != null) {
-			LinkedList<MyPathNode>.Enumerator enumerator = linkedList.GetEnumerator();
+		LinkedList<MyPathNode> pathNodes = this.m_PathSeacher.Search(start, end, null);
+		if (pathNodes != null) {
+			LinkedList<MyPathNode>.Enumerator enumerator = pathNodes.GetEnumerator();
 			while (enumerator.MoveNext()) {
 				MyPathNode current = enumerator.Current;
-				list.Add(new Vector3((float)current.X, (float)current.Y, 0f));
+				path.Add(new Vector3((float)current.X, (float)current.Y, 0f));
 			}
 		}
-		return list.ToArray();
+		return path.ToArray();
 	}
 }
