@@ -84,7 +84,7 @@ public class Rumour
 	{
 		// The int Range excludes its upper bound, so the offset runs from -coinRange to
 		// coinRange-1. With baseCoin 100, coinRange 10 and load 1.5, the result is 135 to 163.
-		return Mathf.FloorToInt((float)(this.baseCoin + UnityEngine.Random.Range(-this.coinRange, this.coinRange)) * load);
+		return Mathf.FloorToInt((this.baseCoin + UnityEngine.Random.Range(-this.coinRange, this.coinRange)) * load);
 	}
 
 	public int TryGetDiamond(int totalDiamonds)

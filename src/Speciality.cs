@@ -50,7 +50,7 @@ public class Speciality
 		public int CD {
 			get {
 				// With a base of 100 and a bonus of 0.8, CD reads as 80 and floors any fraction.
-				return Mathf.FloorToInt((float)this.m_CD * SkillManager.Instance.GetInvestCDPlus());
+				return Mathf.FloorToInt(this.m_CD * SkillManager.Instance.GetInvestCDPlus());
 			}
 		}
 
@@ -128,7 +128,7 @@ public class Speciality
 		if (!this.m_DetailsInfo.ContainsKey(level)) {
 			return 0.0;
 		}
-		return (double)this.m_DetailsInfo[level].Cost;
+		return this.m_DetailsInfo[level].Cost;
 	}
 
 	public ECostType GetInvestCostType(int level)

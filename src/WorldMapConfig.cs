@@ -87,7 +87,7 @@ public class WorldMapConfig : ConfigWithItemList<MapPoint>
 			LinkedList<MyPathNode>.Enumerator enumerator = pathNodes.GetEnumerator();
 			while (enumerator.MoveNext()) {
 				MyPathNode current = enumerator.Current;
-				path.Add(new Vector3((float)current.X, (float)current.Y, 0f));
+				path.Add(new Vector3(current.X, current.Y, 0f));
 			}
 		}
 		return path.ToArray();
