@@ -57,10 +57,9 @@ public class RouteInfo : System.ICloneable
             {
                 speed = ShipModel.Instance.GetShipInfo(ShipId).Speed;
             }
-			float remainDistance = this.RemainDistance;
 			// Example: 600 distance at speed 2 gives 300 s, so the end time is now plus 300000 ms;
 			// zero speed gives an infinite value that the conversion cannot hold.
-			float seconds = remainDistance / speed;
+			float seconds = this.RemainDistance / speed;
 			return (HEUtils.GetTimeStamp(false) + Convert.ToInt64(seconds*1000));
 		}
 	}

@@ -99,8 +99,7 @@ public class Rumour
 	public int GetRandomWay()
 	{
 		// The int Range gives 0, 1 or 2, so the fallback return is never reached.
-		int num = UnityEngine.Random.Range(0, 3);
-		switch (num) {
+		switch (UnityEngine.Random.Range(0, 3)) {
 			case 0:
 				return this.way1;
 

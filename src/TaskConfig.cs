@@ -14,8 +14,7 @@ public class TaskConfig : ConfigWithItemList<Task>
 	public override void AfterLoad()
 	{
 		foreach (Task item in this.ItemList) {
-			int taskId = item.taskId;
-			this.m_TaskList.Add(taskId, item);
+			this.m_TaskList.Add(item.taskId, item);
 		}
 	}
 
