@@ -57,10 +57,9 @@ public class RouteInfo : System.ICloneable
             {
                 speed = ShipModel.Instance.GetShipInfo(ShipId).Speed;
             }
-			float remainDistance = this.RemainDistance;
 			// Example: 600 distance at speed 2 gives 300 s, so the end time is now plus 300000 ms;
 			// zero speed gives an infinite value that the conversion cannot hold.
-			float seconds = remainDistance / speed;
+			float seconds = this.RemainDistance / speed;
 			return (HEUtils.GetTimeStamp(false) + Convert.ToInt64(seconds*1000));
 		}
 	}
@@ -68,8 +67,8 @@ public class RouteInfo : System.ICloneable
 	public long SailRemainTime
 	{
 		get{
-			long ts = HEUtils.GetTimeStamp(false);
-			long remainMs = this.SailEndTime - ts;
+			long now = HEUtils.GetTimeStamp(false);
+			long remainMs = this.SailEndTime - now;
 			return (remainMs <= 0L) ? 0L : remainMs;
 		}
 	}
@@ -86,10 +85,10 @@ public class RouteInfo : System.ICloneable
 		float distance = ConfigLoader.Instance.PortDistanceConfig.GetPortDistance (EShipType.MAIN_SHIP, StartPort, EndPort);
 		// Multiplier is level/10 + 2, capped at 5; e.g. level 20 gives 4, level 40 gives 5, then
 		// the user level's tap value is added.
-		float sp = mainInfo.Level / 10.0F + 2.0F;
-		sp = (sp > 5.0F) ? 5f : sp;
-		float userSp = ConfigLoader.Instance.UserLevelConfig.GetLevelConfig (mainInfo.Level).tap;
-		float seconds = distance / (mainInfo.Speed * (sp + userSp));
+		float multiplier = mainInfo.Level / 10.0F + 2.0F;
+		multiplier = (multiplier > 5.0F) ? 5f : multiplier;
+		float tap = ConfigLoader.Instance.UserLevelConfig.GetLevelConfig (mainInfo.Level).tap;
+		float seconds = distance / (mainInfo.Speed * (multiplier + tap));
 		return	Convert.ToInt64 (Math.Floor (seconds * 1000));
 	}
 	public override string ToString ()

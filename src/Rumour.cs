@@ -67,24 +67,24 @@ public class Rumour
 		if (hasGot) {
 			return false;
 		}
-		float num;
+		float rate;
 		if (exploreTimes <= this.times1) {
-			num = this.rateBeforeTimes1;
+			rate = this.rateBeforeTimes1;
 		} else if (exploreTimes > this.times1 && exploreTimes <= this.times2) {
-			num = this.rateBeforeTimes2;
+			rate = this.rateBeforeTimes2;
 		} else if (exploreTimes > this.times2 && exploreTimes <= this.times3) {
-			num = this.rateBeforeTimes3;
+			rate = this.rateBeforeTimes3;
 		} else {
-			num = 1f;
+			rate = 1f;
 		}
-		return UnityEngine.Random.Range(0f, 1f) <= num;
+		return UnityEngine.Random.Range(0f, 1f) <= rate;
 	}
 
 	public int TryGetCoin(float load)
 	{
 		// The int Range excludes its upper bound, so the offset runs from -coinRange to
 		// coinRange-1. With baseCoin 100, coinRange 10 and load 1.5, the result is 135 to 163.
-		return Mathf.FloorToInt((float)(this.baseCoin + UnityEngine.Random.Range(-this.coinRange, this.coinRange)) * load);
+		return Mathf.FloorToInt((this.baseCoin + UnityEngine.Random.Range(-this.coinRange, this.coinRange)) * load);
 	}
 
 	public int TryGetDiamond(int totalDiamonds)
@@ -99,8 +99,7 @@ public class Rumour
 	public int GetRandomWay()
 	{
 		// The int Range gives 0, 1 or 2, so the fallback return is never reached.
-		int num = UnityEngine.Random.Range(0, 3);
-		switch (num) {
+		switch (UnityEngine.Random.Range(0, 3)) {
 			case 0:
 				return this.way1;
 

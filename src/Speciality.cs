@@ -50,7 +50,7 @@ public class Speciality
 		public int CD {
 			get {
 				// With a base of 100 and a bonus of 0.8, CD reads as 80 and floors any fraction.
-				return Mathf.FloorToInt((float)this.m_CD * SkillManager.Instance.GetInvestCDPlus());
+				return Mathf.FloorToInt(this.m_CD * SkillManager.Instance.GetInvestCDPlus());
 			}
 		}
 
@@ -95,13 +95,13 @@ public class Speciality
 			// The lookbehind also matches inside larger numbers, so "1:" is found after "11:"; the
 			// first match in the string wins.
 			string pattern = string.Format("(?<=,?{0}:)(?<tag>\\d*)(?=,?)", i);
-			long num = long.Parse(Regex.Match(this.investCost, pattern).Value);
+			long cost = long.Parse(Regex.Match(this.investCost, pattern).Value);
 			int effect = int.Parse(Regex.Match(this.investEffect, pattern).Value);
 			int cd = int.Parse(Regex.Match(this.investCD, pattern).Value);
 			// The cost type is stored as its integer enum value.
-			int num2 = int.Parse(Regex.Match(this.investType, pattern).Value);
-			Speciality.InvestLevelInfo value = new Speciality.InvestLevelInfo(i, (ECostType)num2, num, cd, effect);
-			this.m_DetailsInfo.Add(i, value);
+			int costType = int.Parse(Regex.Match(this.investType, pattern).Value);
+			Speciality.InvestLevelInfo levelInfo = new Speciality.InvestLevelInfo(i, (ECostType)costType, cost, cd, effect);
+			this.m_DetailsInfo.Add(i, levelInfo);
 		}
 	}
 
@@ -128,7 +128,7 @@ public class Speciality
 		if (!this.m_DetailsInfo.ContainsKey(level)) {
 			return 0.0;
 		}
-		return (double)this.m_DetailsInfo[level].Cost;
+		return this.m_DetailsInfo[level].Cost;
 	}
 
 	public ECostType GetInvestCostType(int level)

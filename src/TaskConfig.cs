@@ -14,8 +14,7 @@ public class TaskConfig : ConfigWithItemList<Task>
 	public override void AfterLoad()
 	{
 		foreach (Task item in this.ItemList) {
-			int taskId = item.taskId;
-			this.m_TaskList.Add(taskId, item);
+			this.m_TaskList.Add(item.taskId, item);
 		}
 	}
 
@@ -30,12 +29,12 @@ public class TaskConfig : ConfigWithItemList<Task>
 	/// </summary>
 	public Task RandomTask(params int[] excludeIds)
 	{
-		List<int> list = new List<int>();
-		list.InsertRange(0, this.m_TaskList.Keys);
-		foreach (int item in excludeIds) {
-			list.Remove(item);
+		List<int> taskIds = new List<int>();
+		taskIds.InsertRange(0, this.m_TaskList.Keys);
+		foreach (int excludeId in excludeIds) {
+			taskIds.Remove(excludeId);
 		}
-		int key = list[UnityEngine.Random.Range(0, list.Count)];
-		return this.m_TaskList[key];
+		int taskId = taskIds[UnityEngine.Random.Range(0, taskIds.Count)];
+		return this.m_TaskList[taskId];
 	}
 }
