@@ -59,15 +59,15 @@ public class DiamondBoxIncidentController : SailingIncidentController
         MainShipModel.Instance.EventEffected(EEvent.DIAMOND_BOX);
         MainShipModel.Instance.SetDataModified();
         // Integer Random.Range excludes its upper bound, so max + 1 lets the reward reach max.
-        var value = Random.Range(m_MinDiamond, m_MaxDiamond + 1);
-        UserInfoModel.Instance.AddDiamonds(value, true, true);
+        var diamonds = Random.Range(m_MinDiamond, m_MaxDiamond + 1);
+        UserInfoModel.Instance.AddDiamonds(diamonds, true, true);
 
         // The tap listener is removed before the reward animation, so the box pays out only once.
         m_box.RemoveTapCall(OnBoxTap);
         // Child 1 is shown and child 0 hidden, switching to the opened look.
         m_box.ChangeActive(new int[] { 1 }, new int[] { 0 });
-        var en2ui = HESingleton<CameraManager>.Instance.WorldToScreenPointInUICamera(m_box.RectTransform.position);
-        HESingleton<CoinDiamondAniController>.Instance.PlayGetCoinDiamondEffect(en2ui, isCoin: false, num: value);
+        var screenPoint = HESingleton<CameraManager>.Instance.WorldToScreenPointInUICamera(m_box.RectTransform.position);
+        HESingleton<CoinDiamondAniController>.Instance.PlayGetCoinDiamondEffect(screenPoint, isCoin: false, num: diamonds);
 
         UserInfoModel.Instance.IncEventHappenTimes(EEvent.DIAMOND_BOX);
     }

@@ -49,15 +49,15 @@ public class GoldBoxIncidentController : SailingIncidentController
         var sailProfit = modelInfo.CalculateSailProfit(modelInfo.CurrentRoute);
         // The percentage is an integer from min to max - 1, since integer Random.Range excludes
         // the maximum.
-        var rand = Random.Range(m_MinProfitPercent, m_MaxProfitPercent);
+        var profitPercent = Random.Range(m_MinProfitPercent, m_MaxProfitPercent);
         // The coin reward is that percentage of the route's sail profit: 12 % of 5000 gives 600.
-        var value = Mathf.RoundToInt(rand * sailProfit * (1 / 100f));
-        UserInfoModel.Instance.AddCash(value, true);
+        var cash = Mathf.RoundToInt(profitPercent * sailProfit * (1 / 100f));
+        UserInfoModel.Instance.AddCash(cash, true);
 
         m_box.RemoveTapCall(OnBoxTap);
         m_box.ChangeActive(new int[] { 1 }, new int[] { 0 });
-        var en2ui = HESingleton<CameraManager>.Instance.WorldToScreenPointInUICamera(m_box.RectTransform.position);
-        HESingleton<CoinDiamondAniController>.Instance.PlayGetCoinDiamondEffect(en2ui, isCoin: true, num: value);
+        var screenPoint = HESingleton<CameraManager>.Instance.WorldToScreenPointInUICamera(m_box.RectTransform.position);
+        HESingleton<CoinDiamondAniController>.Instance.PlayGetCoinDiamondEffect(screenPoint, isCoin: true, num: cash);
 
         UserInfoModel.Instance.IncEventHappenTimes(EEvent.GOLD_BOX);
     }

@@ -66,9 +66,9 @@ public class MermaidController : HESingleton<MermaidController>
         {
             return;
         }
-        var ppd = ConfigLoader.Instance.PortDistanceConfig.GetDistanceConfig(routeInfo.StartPort, routeInfo.EndPort);
+        var distanceConfig = ConfigLoader.Instance.PortDistanceConfig.GetDistanceConfig(routeInfo.StartPort, routeInfo.EndPort);
         // Routes whose distance config shows a video button get no mermaid.
-        if (ppd.ShowVideoBtn)
+        if (distanceConfig.ShowVideoBtn)
         {
             HESingleton<BackgroundController>.Instance.UnManagerTransformWithWave(MermaidObject);
             CancelInvoke(METHOD_MERMAID_APPEAR_IN_SAILING);

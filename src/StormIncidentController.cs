@@ -18,7 +18,7 @@ public class StormIncidentController : SailingIncidentController
         get { return MainShipModel.Instance.MainShipInfo.CurrentRoute.StormInfo; }
     }
 
-    public RectTransform GetIORectTransform()
+    public RectTransform GetStormRectTransform()
     {
         return NormalSailing.m_ObjIncidentStorm.GetComponent<RectTransform>();
     }

@@ -1306,7 +1306,7 @@ namespace Voyage.Tutorial
 				}
 				FinishTutorialInModelOnly(TutorialKey.Storm);
 				StormIncidentController controller = SailingIncidentManager.Instance.GetController(EEvent.STORM_EVENT) as StormIncidentController;
-				ShowTutorialView(controller.GetIORectTransform());
+				ShowTutorialView(controller.GetStormRectTransform());
 				PlayArrowFlipper();
 				AbstractModel.RegisterEventListener<MainShipModel, EMainShipModelEvent>(EMainShipModelEvent.STORM_END, OnStormEnd);
 				RegisterTutorialFinished(TutorialKey.Storm, OnStormFinished);
