@@ -201,19 +201,19 @@ public class Explore : BaseUI
             //如果没有获得财富,且进度为100%时，给予玩家钻石或者金币
             if (!m_HasTreatureNotGot)
             {
-                int num = m_RumourConfig.TryGetDiamond(m_PortInfo.TotalDiamonds);
+                int amount = m_RumourConfig.TryGetDiamond(m_PortInfo.TotalDiamonds);
                 bool isdiamond = false;
-                if (num > 0)
+                if (amount > 0)
                 {
                     isdiamond = true;
-                    UserInfoModel.Instance.AddDiamonds(num);
-                    PortModel.Instance.AddPortTotalDiamonds(m_MainShipInfo.CurrentPort, num);
+                    UserInfoModel.Instance.AddDiamonds(amount);
+                    PortModel.Instance.AddPortTotalDiamonds(m_MainShipInfo.CurrentPort, amount);
                 }
                 else
                 {
                     isdiamond = false;
-                    num = m_RumourConfig.TryGetCoin(m_MainShipInfo.Load);//钱为船的掠夺上限
-                    UserInfoModel.Instance.AddCash(num);
+                    amount = m_RumourConfig.TryGetCoin(m_MainShipInfo.Load);//钱为船的掠夺上限
+                    UserInfoModel.Instance.AddCash(amount);
                 }
 
                 //Log统计
@@ -221,16 +221,16 @@ public class Explore : BaseUI
                 logParams.Add("port", m_MainShipInfo.CurrentPort);
                 if(isdiamond)
                 {
-                    logParams.Add("diamond", num);
+                    logParams.Add("diamond", amount);
                 }else
                 {
-                    logParams.Add("coin", num);
+                    logParams.Add("coin", amount);
                 }
 
                 LogModel.Instance.AddLog(isdiamond ? ELogType.EXPLORE_GET_DIAMOND : ELogType.EXPLORE_GET_COIN, ELogCategory.ON_LINE, logParams);
                 
                 var pos = CameraManager.Instance.WorldToScreenPointInUICamera(m_EnvIcon.transform.position);
-                CoinDiamondAniController.Instance.PlayGetCoinDiamondEffect(pos, !isdiamond, num);
+                CoinDiamondAniController.Instance.PlayGetCoinDiamondEffect(pos, !isdiamond, amount);
   
             }
         }

@@ -171,9 +171,9 @@ public class Idle : BaseUI {
 		if (!m_BtnPortStatusTip) return;
 		
 		int currentPort = MainShipModel.Instance.MainShipInfo.CurrentPort;
-		int speciality = ConfigLoader.Instance.PortConfig.GetPortConfig(currentPort).specialtyId;
+		int specialityId = ConfigLoader.Instance.PortConfig.GetPortConfig(currentPort).specialtyId;
 		// Leaves the hint in whatever state it had when the port has no specialty.
-		if (speciality <= 0) return;
+		if (specialityId <= 0) return;
 		
 		PortInfo portInfo = PortModel.Instance.GetPortInfo(currentPort);
 		
@@ -184,7 +184,7 @@ public class Idle : BaseUI {
 			return;
 		}
 		
-		Speciality specialityConfig = ConfigLoader.Instance.SpecialityConfig.GetSpecialityConfig(speciality);
+		Speciality specialityConfig = ConfigLoader.Instance.SpecialityConfig.GetSpecialityConfig(specialityId);
 		
 		int investLevel = portInfo.InvestLevel;
 		int investMaxTimes = specialityConfig.InvestMaxTimes;

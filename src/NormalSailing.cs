@@ -510,8 +510,8 @@ public class NormalSailing : BaseUI
             // At most one double-income particle is kept, so repeated events do not stack effects.
             if (m_DoubleContainer.childCount == 0)
             {
-                Transform p = Instantiate(m_DoubleParticlePrefab);
-                p.SetParent(m_DoubleContainer, false);
+                Transform particle = Instantiate(m_DoubleParticlePrefab);
+                particle.SetParent(m_DoubleContainer, false);
             }
         }
     }
@@ -610,9 +610,9 @@ public class NormalSailing : BaseUI
 
         long now = HEUtils.GetTimeStamp(false);
         long end = route.ExpressEndTime;
-        // Despite its name, this is the time left until the express deadline, clamped at 0.
-        long passed = end - now;
-        passed = passed < 0 ? 0 : passed;
+        // The time left until the express deadline, clamped at 0.
+        long remaining = end - now;
+        remaining = remaining < 0 ? 0 : remaining;
 
         long total = end - route.SailStartTime;
         long stop = route.ExpressStopTime;
@@ -625,11 +625,11 @@ public class NormalSailing : BaseUI
         {
             // While blocked, the time left is frozen at the block start, so the bar does not move
             // during the block.
-            passed = end - MainShipModel.Instance.GetSailBlockStartTime();
+            remaining = end - MainShipModel.Instance.GetSailBlockStartTime();
         }
 
         Rect timerRect = m_ExpressTimer.rect;
-        m_ExpressTimer.Find("ImageProgress").GetComponent<RectTransform>().sizeDelta = new Vector2(timerRect.width * (1.0f - (float)passed / total), timerRect.height);
+        m_ExpressTimer.Find("ImageProgress").GetComponent<RectTransform>().sizeDelta = new Vector2(timerRect.width * (1.0f - (float)remaining / total), timerRect.height);
     }
 
     private void ExpressShipUpdate()
@@ -651,11 +651,11 @@ public class NormalSailing : BaseUI
 
                 long now = HEUtils.GetTimeStamp(false);
                 long end = route.ExpressEndTime;
-                long passed = end - now;
-                passed = passed < 0 ? 0 : passed;
+                long remaining = end - now;
+                remaining = remaining < 0 ? 0 : remaining;
 
                 long total = end - route.SailStartTime;
-                float timeRatio = 1.0f - (float)passed / total;
+                float timeRatio = 1.0f - (float)remaining / total;
                 float distanceRatio = 1.0f - route.RemainDistance / route.TotalDistance;
 
                 // The gap between the share of distance sailed and the share of time used, in
@@ -953,14 +953,14 @@ public class NormalSailing : BaseUI
             else if (info.CurrentRoute.RouteType == ERouteType.RACE && info.CurrentRoute.RaceSuccess())
             {
                 VoyageTools.SetGameObjectActive(m_BtnCollect.gameObject, false);
-                float currentSailProfit1 = info.CalculateSailProfit(info.CurrentRoute);
-                ShowExpressSuccess(currentSailProfit1);
+                float currentSailProfit = info.CalculateSailProfit(info.CurrentRoute);
+                ShowExpressSuccess(currentSailProfit);
             }
             else if (info.CurrentRoute.TaskRoute)
             {
                 VoyageTools.SetGameObjectActive(m_BtnCollect.gameObject, false);
-                float currentSailProfit1 = info.CalculateSailProfit(info.CurrentRoute);
-                ShowTaskComplete(currentSailProfit1);
+                float currentSailProfit = info.CalculateSailProfit(info.CurrentRoute);
+                ShowTaskComplete(currentSailProfit);
             }
             else
             {
