@@ -51,7 +51,7 @@ public class ShipList : BaseUI
         Voyage.Tutorial.TutorialManager.OnShipListLoaded();
     }
 
-    private static int FISRTSHIP = 10001;   // 基础船只
+    private static int FIRSTSHIP = 10001;   // 基础船只
     private static int SECONDSHIP = 10002;  // 关卡打通
 
     private void LateUpdate()
@@ -190,12 +190,12 @@ public class ShipList : BaseUI
         {
             return null;
         }
-        BaseShipItem item = FindShipItem(FISRTSHIP);
+        BaseShipItem item = FindShipItem(FIRSTSHIP);
         if (item == null)
         {
             return null;
         }
-        if (ShipModel.Instance.ShipExist(FISRTSHIP))
+        if (ShipModel.Instance.ShipExist(FIRSTSHIP))
         {
             return (item as ExistShipController).GetBtnRectTransform();
         }
@@ -208,7 +208,7 @@ public class ShipList : BaseUI
         {
             return null;
         }
-        BaseShipItem item = FindShipItem(FISRTSHIP);
+        BaseShipItem item = FindShipItem(FIRSTSHIP);
         if (item == null)
         {
             return null;
@@ -222,7 +222,7 @@ public class ShipList : BaseUI
         {
             return null;
         }
-        BaseShipItem item = FindShipItem(FISRTSHIP);
+        BaseShipItem item = FindShipItem(FIRSTSHIP);
         if (item == null)
         {
             return null;
@@ -246,23 +246,23 @@ public class ShipList : BaseUI
         // currently in the list.
         if (ShipModel.Instance.ShipExist(shipId))
         {
-            ExistShipController[] btns = m_ShipContent.GetComponentsInChildren<ExistShipController>();
-            for (int i = 0; i < btns.Length; i++)
+            ExistShipController[] items = m_ShipContent.GetComponentsInChildren<ExistShipController>();
+            for (int i = 0; i < items.Length; i++)
             {
-                if (btns[i].GetConfig().id == shipId)
+                if (items[i].GetConfig().id == shipId)
                 {
-                    return btns[i];
+                    return items[i];
                 }
             }
         }
         else
         {
-            UnExistShipControl[] btns = m_ShipContent.GetComponentsInChildren<UnExistShipControl>();
-            for (int i = 0; i < btns.Length; i++)
+            UnExistShipControl[] items = m_ShipContent.GetComponentsInChildren<UnExistShipControl>();
+            for (int i = 0; i < items.Length; i++)
             {
-                if (btns[i].GetConfig().id == shipId)
+                if (items[i].GetConfig().id == shipId)
                 {
-                    return btns[i];
+                    return items[i];
                 }
             }
         }

@@ -138,8 +138,8 @@ public class ShipNpc : MonoBehaviour
             m_UnlockConditionRequestFriendItem = Instantiate(m_ConditionInviteFriendPrefab);
             m_UnlockConditionRequestFriendItem.SetParent(m_UnlockConditionListContent, false);
         }
-        ConditionInviteFriendItem treasureItem = m_UnlockConditionRequestFriendItem.GetComponent<ConditionInviteFriendItem>();
-        treasureItem.Initialize(m_Config.id);
+        ConditionInviteFriendItem inviteFriendItem = m_UnlockConditionRequestFriendItem.GetComponent<ConditionInviteFriendItem>();
+        inviteFriendItem.Initialize(m_Config.id);
     }
 
     private void LockAndBtnDisplay()

@@ -284,12 +284,12 @@ public class UserSkill
 		case ESkillEffectType.PIRATES_ATTACK_POWER:
 		case ESkillEffectType.DIAMOND_DAILY:
 		{
-			int result2 = 0;
+			int intParam = 0;
 			// A param that fails to parse becomes 0 rather than throwing.
-			int.TryParse(config.param, out result2);
+			int.TryParse(config.param, out intParam);
 			m_Param = new object[1]
 			{
-				result2
+				intParam
 			};
 			break;
 		}
@@ -298,11 +298,11 @@ public class UserSkill
 		case ESkillEffectType.DASH_VALUE:
 		case ESkillEffectType.INVESTMENG_CD_TIME:
 		{
-			float result = 0f;
-			float.TryParse(config.param, out result);
+			float floatParam = 0f;
+			float.TryParse(config.param, out floatParam);
 			m_Param = new object[1]
 			{
-				result
+				floatParam
 			};
 			break;
 		}

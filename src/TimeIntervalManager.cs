@@ -67,7 +67,7 @@ public class TimeIntervalManager : HESingleton<TimeIntervalManager>
 
 	private float m_gctick;
 
-	private List<BaseIntervalItem> m_Itervals = new List<BaseIntervalItem>();
+	private List<BaseIntervalItem> m_Intervals = new List<BaseIntervalItem>();
 
 	private long m_id;
 
@@ -80,7 +80,7 @@ public class TimeIntervalManager : HESingleton<TimeIntervalManager>
 	{
 		long timeStamp = HEUtils.GetTimeStamp(false);
 		DisposableIntervalItem disposableIntervalItem = new DisposableIntervalItem(callback, timeStamp, delay);
-		m_Itervals.Add(disposableIntervalItem);
+		m_Intervals.Add(disposableIntervalItem);
 		return disposableIntervalItem.m_IntervalId;
 	}
 
@@ -91,11 +91,11 @@ public class TimeIntervalManager : HESingleton<TimeIntervalManager>
 	{
 		if (intervalId != 0L)
 		{
-			for (int i = 0; i < m_Itervals.Count; i++)
+			for (int i = 0; i < m_Intervals.Count; i++)
 			{
-				if (m_Itervals[i].m_IntervalId == intervalId)
+				if (m_Intervals[i].m_IntervalId == intervalId)
 				{
-					m_Itervals.Remove(m_Itervals[i]);
+					m_Intervals.Remove(m_Intervals[i]);
 					break;
 				}
 			}
@@ -111,11 +111,11 @@ public class TimeIntervalManager : HESingleton<TimeIntervalManager>
 	private void ClearDisposedInterval()
 	{
 		// Iterates backwards so removals don't skip the following element.
-		for (int num = m_Itervals.Count - 1; num >= 0; num--)
+		for (int i = m_Intervals.Count - 1; i >= 0; i--)
 		{
-			if (m_Itervals[num].IsDisposed())
+			if (m_Intervals[i].IsDisposed())
 			{
-				m_Itervals.Remove(m_Itervals[num]);
+				m_Intervals.Remove(m_Intervals[i]);
 			}
 		}
 	}
@@ -129,14 +129,14 @@ public class TimeIntervalManager : HESingleton<TimeIntervalManager>
 			m_gctick = 0f;
 			ClearDisposedInterval();
 		}
-		if (m_Itervals.Count > 0)
+		if (m_Intervals.Count > 0)
 		{
 			long timeStamp = HEUtils.GetTimeStamp(false);
 			// Count is reread on each pass, so callbacks that start a new interval during the loop
 			// get checked in the same frame.
-			for (int i = 0; i < m_Itervals.Count; i++)
+			for (int i = 0; i < m_Intervals.Count; i++)
 			{
-				m_Itervals[i].AlertCheck(timeStamp);
+				m_Intervals[i].AlertCheck(timeStamp);
 			}
 		}
 	}
