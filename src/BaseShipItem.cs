@@ -52,13 +52,13 @@ public class BaseShipItem : MonoBehaviour, IPointerClickHandler
 	}
 		
 	/// <summary>
-	/// Hides Component.transform to cache the RectTransform; the cast assumes this object lives
-	/// under a Canvas.
+	/// Hides Component.transform to cache the RectTransform; it assumes this object lives under
+	/// a Canvas.
 	/// </summary>
 	new public RectTransform transform {
 		get {
 			if (m_Transform == null) {
-				m_Transform = (RectTransform)gameObject.GetComponent<RectTransform> ();
+				m_Transform = gameObject.GetComponent<RectTransform> ();
 			}
 			return m_Transform;
 		}

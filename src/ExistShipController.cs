@@ -195,7 +195,7 @@ public class ExistShipController : BaseShipItem
 			long currentTimestamp = HEUtils.GetTimeStamp (false);
 			long duration = nextProfitTimestamp - currentTimestamp;
 			duration = duration < 0 ? 0 : duration;
-			float barWidth = rect.width * (1 - (float)duration / (float)intervalTime) - 8;
+			float barWidth = rect.width * (1 - (float)duration / intervalTime) - 8;
 			barWidth = barWidth < 0 ? 0 : barWidth;
 			m_TimerProgressBar.sizeDelta = new Vector2 (barWidth, 36);
 			m_TextRemainTime.text = string.Format ("{0} {1}", HESingleton<Localizatron>.Instance.Translate("keySailing"),HEUtils.GetSecondFormatString (duration));
@@ -230,7 +230,7 @@ public class ExistShipController : BaseShipItem
 			m_TextRemainTime.text = string.Format ("{0} {1}", HESingleton<Localizatron>.Instance.Translate ("keyBuilding"), HEUtils.GetSecondFormatString (restBuildDuration));
 			m_TimerProgressBar.GetComponent<Image> ().sprite = m_DurationProgressBar;
 			m_TextRemainTime.color = m_DurationTimeColor;
-			float barWidth = rect.width * (1 - (float)restBuildDuration / (float)buildTime) - 8;
+			float barWidth = rect.width * (1 - (float)restBuildDuration / buildTime) - 8;
 			barWidth = barWidth < 0 ? 0 : barWidth;
 			m_TimerProgressBar.sizeDelta = new Vector2 (barWidth,36);
         }else{

@@ -68,8 +68,7 @@ public class Idle : BaseUI {
 
 	protected override void BeforeShowUI(params object[] args){
 		Initialize();
-		MainShipModel ShipModel = MainShipModel.Instance;
-		MainShipInfo shipInfo = ShipModel.MainShipInfo;
+		MainShipInfo shipInfo = MainShipModel.Instance.MainShipInfo;
 		SinglePortConfig portConfig = ConfigLoader.Instance.PortConfig.GetPortConfig(shipInfo.CurrentPort);
 		
 		// Indexes AreaList directly by the port's area value, so that value must be a valid index.

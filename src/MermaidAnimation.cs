@@ -135,9 +135,7 @@ public class MermaidAnimation : MonoBehaviour
     private AnimatorStateInfo StateInfo(string layerName)
     {
         var layerIndex = GetLayerIndex(layerName);
-        var currentState = MermaidAnimator.GetCurrentAnimatorStateInfo(layerIndex);
-
-        return currentState;
+        return MermaidAnimator.GetCurrentAnimatorStateInfo(layerIndex);
     }
 
 	#region Animator Control

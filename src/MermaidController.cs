@@ -27,7 +27,7 @@ public class MermaidController : HESingleton<MermaidController>
         {
             if (m_MermaidObject == null)
             {
-                m_MermaidObject = Instantiate(m_MermaidPrefab) as RectTransform;
+                m_MermaidObject = Instantiate(m_MermaidPrefab);
                 m_MermaidObject.SetParent(this.transform, false);
                 m_MermaidObject.SetSiblingIndex(0);
             }

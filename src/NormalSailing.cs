@@ -318,7 +318,7 @@ public class NormalSailing : BaseUI
         {
             UserInfoModel.Instance.AddCash(currentSailProfit, true);
             Vector3 pos = CameraManager.Instance.WorldToScreenPointInUICamera(position);
-            CoinDiamondAniController.Instance.PlayGetCoinDiamondEffect(pos, true, (float)currentSailProfit);
+            CoinDiamondAniController.Instance.PlayGetCoinDiamondEffect(pos, true, currentSailProfit);
         }
         // The status changes to IDLE before the port is marked reached and the main UI is told, so
         // both see the ship as idle.
