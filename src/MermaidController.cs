@@ -27,7 +27,7 @@ public class MermaidController : HESingleton<MermaidController>
         {
             if (m_MermaidObject == null)
             {
-                m_MermaidObject = Instantiate(m_MermaidPrefab) as RectTransform;
+                m_MermaidObject = Instantiate(m_MermaidPrefab);
                 m_MermaidObject.SetParent(this.transform, false);
                 m_MermaidObject.SetSiblingIndex(0);
             }
@@ -66,9 +66,9 @@ public class MermaidController : HESingleton<MermaidController>
         {
             return;
         }
-        var ppd = ConfigLoader.Instance.PortDistanceConfig.GetDistanceConfig(routeInfo.StartPort, routeInfo.EndPort);
+        var distanceConfig = ConfigLoader.Instance.PortDistanceConfig.GetDistanceConfig(routeInfo.StartPort, routeInfo.EndPort);
         // Routes whose distance config shows a video button get no mermaid.
-        if (ppd.ShowVideoBtn)
+        if (distanceConfig.ShowVideoBtn)
         {
             HESingleton<BackgroundController>.Instance.UnManagerTransformWithWave(MermaidObject);
             CancelInvoke(METHOD_MERMAID_APPEAR_IN_SAILING);
