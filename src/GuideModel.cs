@@ -32,13 +32,13 @@ public class GuideModel : AbstractModel
         // 初始化检查条件
         m_CheckMethodDic = new Dictionary<GuideConditionType, MethodInfo>();
         Type thisType = typeof(GuideModel);
-        MethodInfo[] mi = thisType.GetMethods();
-        foreach (MethodInfo method in mi)
+        MethodInfo[] methods = thisType.GetMethods();
+        foreach (MethodInfo method in methods)
         {
-            object[] att = method.GetCustomAttributes(typeof(GuideConditionCheckerAttribute), true);
-            if (att.Length > 0)
+            object[] attributes = method.GetCustomAttributes(typeof(GuideConditionCheckerAttribute), true);
+            if (attributes.Length > 0)
             {
-                GuideConditionCheckerAttribute attr = (GuideConditionCheckerAttribute)att[0];
+                GuideConditionCheckerAttribute attr = (GuideConditionCheckerAttribute)attributes[0];
                 m_CheckMethodDic[attr.conditionType] = method;
             }
         }
@@ -60,9 +60,9 @@ public class GuideModel : AbstractModel
             Guide g = guideList[i];
             bool trigger = CanGuideTrigger(g);
             bool complete = IsGuideComplete(g);
-            bool ok = CanGuideSkip(g);
+            bool skip = CanGuideSkip(g);
 
-            if (trigger && !complete && !ok)
+            if (trigger && !complete && !skip)
             {
                 m_CurrentGuide = g;
                 return g;

@@ -182,10 +182,10 @@ namespace Voyage.Tutorial
 			if (m_CurrentTutorial != null) {
 				return null;
 			}
-			string ret = null;
+			string startedKey = null;
 			for (int i = 0; i < tutorialKeys.Length; i ++) {
-				ret = RunTutorial(tutorialKeys[i]);
-				if (ret != null) {
+				startedKey = RunTutorial(tutorialKeys[i]);
+				if (startedKey != null) {
 					return tutorialKeys[i];
 				}
 			}
@@ -751,9 +751,9 @@ namespace Voyage.Tutorial
 			/// </summary>
 			public void SailToLisboa() {
 				long currentTime = HEUtils.GetTimeStamp(false);
-				string[] ss = CurrentTutorial.param.Split(',');
-				int curPort = int.Parse(ss[0]);
-				float basicProfit = float.Parse(ss[1], System.Globalization.CultureInfo.InvariantCulture);
+				string[] paramParts = CurrentTutorial.param.Split(',');
+				int curPort = int.Parse(paramParts[0]);
+				float basicProfit = float.Parse(paramParts[1], System.Globalization.CultureInfo.InvariantCulture);
 				MainShipInfo mainShip = MainShipModel.Instance.MainShipInfo;
 				mainShip.CurrentPort = curPort;
 				mainShip.Status = EShipStatus.SAILING;
@@ -1205,18 +1205,18 @@ namespace Voyage.Tutorial
 					return;
 				}
 				// 这里的num是写死的
-				string[] splitted = CurrentTutorial.dialogTextKey.Split(',');
-				string[] strs = new string[splitted.Length];
-				for (int i = 0; i < splitted.Length; i ++) {
+				string[] dialogKeys = CurrentTutorial.dialogTextKey.Split(',');
+				string[] dialogStrs = new string[dialogKeys.Length];
+				for (int i = 0; i < dialogKeys.Length; i ++) {
 					// Only this dialog key takes the "num" parameter. Every other key in the
 					// comma-separated list is translated plainly.
-					if ("tutorialkey_task2".Equals(splitted[i])) {
-						strs[i] = HESingleton<Localizatron>.Instance.Translate(splitted[i], "num", TaskModel.TASK_NUM_EVERY_DAY.ToString());
+					if ("tutorialkey_task2".Equals(dialogKeys[i])) {
+						dialogStrs[i] = HESingleton<Localizatron>.Instance.Translate(dialogKeys[i], "num", TaskModel.TASK_NUM_EVERY_DAY.ToString());
 					} else {
-						strs[i] = HESingleton<Localizatron>.Instance.Translate(splitted[i]);
+						dialogStrs[i] = HESingleton<Localizatron>.Instance.Translate(dialogKeys[i]);
 					}
 				}
-				ShowTutorialView(strs, UIManager.Instance.HoverUI.TaskEntranceView.GetTaskBtnRectTransform());
+				ShowTutorialView(dialogStrs, UIManager.Instance.HoverUI.TaskEntranceView.GetTaskBtnRectTransform());
 				UIManager.Instance.OnUIShow.AddListener(OnUIShowInTask);
 			}
 

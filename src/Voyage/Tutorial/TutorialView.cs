@@ -57,7 +57,7 @@ namespace Voyage.Tutorial
 
         private Button m_Button;
         private RectTransform m_TargetTransform;
-        private int m_RemainTapTime;
+        private int m_RemainTapCount;
         private Vector3 m_TargetPosition;
         private UnityAction m_OnClose;
         private UnityAction m_OnSkip;
@@ -204,7 +204,7 @@ namespace Voyage.Tutorial
             m_DialogNextTextRemainTime = 0;
             m_TargetTransform = null;
             m_TargetPosition = Vector3.zero;
-            m_RemainTapTime = 0;
+            m_RemainTapCount = 0;
             m_RemainShowTime = 0;
 
             // Taps stay disabled until the dialog bubble has finished sliding in.
@@ -286,8 +286,8 @@ namespace Voyage.Tutorial
             }
             else if (m_Config.closeTap > 0)
             {
-                m_RemainTapTime--;
-                if (m_RemainTapTime <= 0)
+                m_RemainTapCount--;
+                if (m_RemainTapCount <= 0)
                 {
                     OutStage();
                 }
@@ -469,7 +469,7 @@ namespace Voyage.Tutorial
             if (m_Config.closeTap > 0)
             {
                 m_Button.interactable = true;
-                m_RemainTapTime = m_Config.closeTap;
+                m_RemainTapCount = m_Config.closeTap;
             }
 
             // Starts the skip countdown only once the hand and hole are showing.
