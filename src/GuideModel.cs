@@ -168,8 +168,7 @@ public class GuideModel : AbstractModel
             {
                 // The checker receives the condition itself and must return a bool, or the cast
                 // fails.
-                object result = method.Invoke(this, new object[] { condition });
-                return (bool)result;
+                return (bool)method.Invoke(this, new object[] { condition });
             }
         }
         else

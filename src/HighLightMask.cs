@@ -57,8 +57,7 @@ public class HighLightMask : Graphic, ICanvasRaycastFilter
             return true;
         // Uses the target's own rect, not the stored centre and size, so pass-through matches the
         // live control even before Update refreshes the hole.
-        bool result = !RectTransformUtility.RectangleContainsScreenPoint(m_TargetRectTransform, sp, eventCamera);
-        return result;
+        return !RectTransformUtility.RectangleContainsScreenPoint(m_TargetRectTransform, sp, eventCamera);
     }
     protected override void OnPopulateMesh(VertexHelper vh)
     {
