@@ -253,13 +253,13 @@ public class App42Manager : HESingleton<App42Manager> {
         userProfile.deviceLang = Language.GetLocalizationLang();
         userProfile.deviceType = App42Push.getDeviceType();
         userProfile.deviceId = App42Push.getDeviceToken();
-        UserInfo fb_user = UserInfoModel.Instance.UserInfo;
-        userProfile.userLevel = fb_user.Level;
-        MainShipInfo m_ship = MainShipModel.Instance.MainShipInfo;
-        userProfile.currentPort = m_ship.CurrentPort;
-        userProfile.shipStatus = m_ship.Status;
-        userProfile.targetPort = m_ship.CurrentRoute.EndPort;
-        userProfile.shipId = m_ship.GetShipId();
+        UserInfo userInfo = UserInfoModel.Instance.UserInfo;
+        userProfile.userLevel = userInfo.Level;
+        MainShipInfo mainShip = MainShipModel.Instance.MainShipInfo;
+        userProfile.currentPort = mainShip.CurrentPort;
+        userProfile.shipStatus = mainShip.Status;
+        userProfile.targetPort = mainShip.CurrentRoute.EndPort;
+        userProfile.shipId = mainShip.GetShipId();
         string userInfoJSON = JsonUtility.ToJson(userProfile);
         StorageService.SaveOrUpdateDocumentByKeyValue(DatabaseName, m_FBUserAttachInfoCollectionName, "id", FacebookProfile.GetId(), userInfoJSON, null);
     }
@@ -280,8 +280,8 @@ public class App42Manager : HESingleton<App42Manager> {
         if (countryLeaderboard) {
             string fbAppLocale = FacebookProfile.GetLocale();
             List<string> locale_list = new List<string>();
-            string str_temp = fbAppLocale.Split('_')[1].ToLower();
-            if (str_temp.Equals("cn") || str_temp.Equals("tw") || str_temp.Equals("hk")) {
+            string countryCode = fbAppLocale.Split('_')[1].ToLower();
+            if (countryCode.Equals("cn") || countryCode.Equals("tw") || countryCode.Equals("hk")) {
                 locale_list.Add("zh_CN");
                 locale_list.Add("zh_TW");
                 locale_list.Add("zh_HK");
@@ -343,8 +343,8 @@ public class App42Manager : HESingleton<App42Manager> {
                     //正在建造中
                     if (ship.Status == EShipStatus.BUILDING && ship.BuildEndTime > now) {
                         //必须要大于当前的客户端时间才发送
-                        SingleShipConfig m_ShipConfig = ConfigLoader.Instance.ShipConfig.GetShipConfig(ship.GetShipId());
-                        body = Localizatron.Instance.Translate("local_notify_build_complete", "shipName", m_ShipConfig.Name);
+                        SingleShipConfig shipConfig = ConfigLoader.Instance.ShipConfig.GetShipConfig(ship.GetShipId());
+                        body = Localizatron.Instance.Translate("local_notify_build_complete", "shipName", shipConfig.Name);
                         delay = TimeSpan.FromSeconds(ship.BuildEndTime - now);
                         repeatDaily = false;
                         autoCancel = true;
@@ -354,14 +354,14 @@ public class App42Manager : HESingleton<App42Manager> {
                 break;
                 case ScheduleMessageType.ShipCanRecive:
                 foreach (ShipInfo ship in shipList) {
-                    SingleShipConfig m_ShipConfig = ConfigLoader.Instance.ShipConfig.GetShipConfig(ship.GetShipId());
+                    SingleShipConfig shipConfig = ConfigLoader.Instance.ShipConfig.GetShipConfig(ship.GetShipId());
                     //必须要大于当前的客户端时间才发送
                     if (ship.Status == EShipStatus.SAILING && !ship.AutoMode && ship.NextProfitBalanceTime > now) {
                         delay = TimeSpan.FromSeconds(ship.NextProfitBalanceTime - now);
                         //结算时间大于4小时，可领取金币次数为5次
                         if (delay.TotalHours >= 4) {
                             string money = VoyageTools.GetFormatNum(ship.CalculateSailProfit(ship.CurrentRoute), false);
-                            body = Localizatron.Instance.Translate("local_notify_can_recive", new string[] { "shipName", "money" }, new string[] { m_ShipConfig.Name, money });
+                            body = Localizatron.Instance.Translate("local_notify_can_recive", new string[] { "shipName", "money" }, new string[] { shipConfig.Name, money });
                             repeatDaily = false;
                             autoCancel = true;
                             RegisterNotify(message, body, delay, repeatDaily, autoCancel, ship.GetShipId());
@@ -371,8 +371,8 @@ public class App42Manager : HESingleton<App42Manager> {
                 break;
                 case ScheduleMessageType.MainShipSailComplete:
                 if (mainShip.Status == EShipStatus.SAILING && mainShip.CurrentRoute.RouteType != ERouteType.NEW) {
-                    SinglePortConfig m_TargetPortInfo = ConfigLoader.Instance.PortConfig.GetPortConfig(mainShip.CurrentRoute.EndPort);
-                    body = Localizatron.Instance.Translate("local_notify_sail_complete", "portName", m_TargetPortInfo.Name);
+                    SinglePortConfig targetPortConfig = ConfigLoader.Instance.PortConfig.GetPortConfig(mainShip.CurrentRoute.EndPort);
+                    body = Localizatron.Instance.Translate("local_notify_sail_complete", "portName", targetPortConfig.Name);
                     delay = TimeSpan.FromMilliseconds(mainShip.CurrentRoute.SailRemainTime);
                     repeatDaily = false;
                     autoCancel = true;
@@ -381,8 +381,8 @@ public class App42Manager : HESingleton<App42Manager> {
                 break;
                 case ScheduleMessageType.MainShipEnterNewPort:
                 if (mainShip.Status == EShipStatus.SAILING && mainShip.CurrentRoute.RouteType == ERouteType.NEW) {
-                    SinglePortConfig m_TargetPortInfo = ConfigLoader.Instance.PortConfig.GetPortConfig(mainShip.CurrentRoute.EndPort);
-                    body = Localizatron.Instance.Translate("local_notify_new_port", "portName", m_TargetPortInfo.Name);
+                    SinglePortConfig targetPortConfig = ConfigLoader.Instance.PortConfig.GetPortConfig(mainShip.CurrentRoute.EndPort);
+                    body = Localizatron.Instance.Translate("local_notify_new_port", "portName", targetPortConfig.Name);
                     delay = TimeSpan.FromMilliseconds(mainShip.CurrentRoute.SailRemainTime);
                     repeatDaily = false;
                     autoCancel = true;
@@ -427,8 +427,8 @@ public class App42Manager : HESingleton<App42Manager> {
     }
 
     //通过设备语言获得相应的推送消息
-    private string GetTranstedPushMessage(PushMessageType messageType, LanguageCode lang, params object[] param) {
-        string transedMessage = string.Empty;
+    private string GetTranslatedPushMessage(PushMessageType messageType, LanguageCode lang, params object[] param) {
+        string translatedMessage = string.Empty;
 
         string currentLan = Localizatron.Instance.GetCurrentLanguage();
         string deviceLan = Language.LangCodeToStr(lang);
@@ -437,16 +437,16 @@ public class App42Manager : HESingleton<App42Manager> {
         if (messageType == PushMessageType.REQUEST_FRIEND_UNLOCK_NPC) {
             int pendingNpcId = int.Parse(param[0].ToString());
             NPC pendingNPC = ConfigLoader.Instance.NpcConfig.GetNPCConfig(pendingNpcId);
-            transedMessage =  Localizatron.Instance.Translate("notify_type1_message", new string[] { "friend", "npc" }, new string[] { FacebookProfile.GetName(), pendingNPC.RoleDescription + pendingNPC.Name });
+            translatedMessage =  Localizatron.Instance.Translate("notify_type1_message", new string[] { "friend", "npc" }, new string[] { FacebookProfile.GetName(), pendingNPC.RoleDescription + pendingNPC.Name });
         } else if (messageType == PushMessageType.REQUEST_SCORE_ID) {
-            transedMessage = Localizatron.Instance.Translate("notify_type2_message", "friend", FacebookProfile.GetName());
+            translatedMessage = Localizatron.Instance.Translate("notify_type2_message", "friend", FacebookProfile.GetName());
         } else if (messageType == PushMessageType.ACCEPT_FRIEND_REQUEST) {
-            transedMessage = Localizatron.Instance.Translate("notify_type3_message", "friend", FacebookProfile.GetName());
+            translatedMessage = Localizatron.Instance.Translate("notify_type3_message", "friend", FacebookProfile.GetName());
         }
         //切换回本地文本
         Localizatron.Instance.SetLanguage(currentLan);
 
-        return transedMessage;
+        return translatedMessage;
     }
 
     private IEnumerator PushMessageToUser(PushMessageType messageType, IList<App42UserProfile> userProfileList, params object[] param) {
@@ -474,7 +474,7 @@ public class App42Manager : HESingleton<App42Manager> {
 
                 if (targetUserList.Count > 0) {
                     //通过设备语言获得相应的推送消息
-                    string messageByLang = GetTranstedPushMessage(messageType, lang, param);
+                    string messageByLang = GetTranslatedPushMessage(messageType, lang, param);
 
                     //根据用户的设备类型，进行分组，主要针对与消息格式不同的情况
                     List<App42UserProfile> userListIOS = new List<App42UserProfile>();
@@ -566,11 +566,11 @@ public class PushListener : App42NativePushListener {
         string deviceType = App42Push.getDeviceType();
         if (deviceType != null && deviceToken != null && deviceToken.Length > 0) {
             string fb_uid = FacebookProfile.GetId();
-            App42Manager m_App42Mgr = App42Manager.Instance;
+            App42Manager app42Manager = App42Manager.Instance;
             var pushService = App42Manager.Instance.NotificationService;
-            pushService.StoreDeviceToken(fb_uid, deviceToken, deviceType, m_App42Mgr.PushRegisterCallback);
+            pushService.StoreDeviceToken(fb_uid, deviceToken, deviceType, app42Manager.PushRegisterCallback);
             //更新个人资料标记
-            m_App42Mgr.SyncPlayerUserProfile();
+            app42Manager.SyncPlayerUserProfile();
         }
     }
 
