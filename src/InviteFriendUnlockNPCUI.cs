@@ -68,8 +68,8 @@ public class InviteFriendUnlockNPCUI : BaseUI
     private void Start()
     {
         m_BtnLoginFB.onClick.AddListener(LoginFacebook);
-        m_BtnInvite.onClick.AddListener(InviteFBFriendUnlockCaption);
-        m_BtnCostDiamond.onClick.AddListener(CostDiamondUnlockCaption);
+        m_BtnInvite.onClick.AddListener(InviteFBFriendUnlockCaptain);
+        m_BtnCostDiamond.onClick.AddListener(CostDiamondUnlockCaptain);
         m_BtnClose.onClick.AddListener(() =>
         {
             HideUI();
@@ -97,7 +97,7 @@ public class InviteFriendUnlockNPCUI : BaseUI
         HESingleton<NetStatusManager>.Instance.LoginFacebook();
     }
 
-    private void InviteFBFriendUnlockCaption()
+    private void InviteFBFriendUnlockCaptain()
     {
         string title = HESingleton<Localizatron>.Instance.Translate("facebook_request_friend_unlock_npc_title");
         string message = HESingleton<Localizatron>.Instance.Translate("facebook_request_friend_unlock_npc_message", new string[] { "role", "name" }, new string[] { m_NPC.RoleDescription, m_NPC.Name });
@@ -112,18 +112,18 @@ public class InviteFriendUnlockNPCUI : BaseUI
                 }
 
                 int npcId = m_NPC.id;
-                var fb_Lists = result.To.GetEnumerator();
-                List<string> fb_id = new List<string>();
-                while (fb_Lists.MoveNext())
+                var friendIdEnumerator = result.To.GetEnumerator();
+                List<string> friendIds = new List<string>();
+                while (friendIdEnumerator.MoveNext())
                 {
                     // One unlock request is sent per invited friend id, and a single push message
                     // then goes to all of them together.
-                    QueryHelper.RequestFriendUnlockNPC(fb_Lists.Current, npcId);
-                    fb_id.Add(fb_Lists.Current);
+                    QueryHelper.RequestFriendUnlockNPC(friendIdEnumerator.Current, npcId);
+                    friendIds.Add(friendIdEnumerator.Current);
                 }
-                if(fb_id.Count > 0)
+                if(friendIds.Count > 0)
                 {
-                    HESingleton<App42Manager>.Instance.PushMessageToUser(PushMessageType.REQUEST_FRIEND_UNLOCK_NPC , fb_id,npcId);
+                    HESingleton<App42Manager>.Instance.PushMessageToUser(PushMessageType.REQUEST_FRIEND_UNLOCK_NPC , friendIds,npcId);
                 }
                   
                 HideUI();
@@ -132,7 +132,7 @@ public class InviteFriendUnlockNPCUI : BaseUI
         );
     }
 
-    private void CostDiamondUnlockCaption()
+    private void CostDiamondUnlockCaptain()
     {
         int diamondsCost = m_NPC.diamondUnlockCost;
         long selfHaveDiamonds = UserInfoModel.Instance.UserInfo.Diamonds;
