@@ -58,9 +58,9 @@ public class RankCell : MonoBehaviour
         {
             if (isSuccess)
             {
-                Sprite fsprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-                HeadPictureCache.Instance.HeadSpriteCache(uid, fsprite);
-                m_ImgHead.sprite = fsprite;
+                Sprite headSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+                HeadPictureCache.Instance.HeadSpriteCache(uid, headSprite);
+                m_ImgHead.sprite = headSprite;
             }
             else
             {

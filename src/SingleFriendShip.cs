@@ -46,10 +46,8 @@ public class SingleFriendShip : Ship
 
 		m_Bubble.gameObject.SetActive(true);
 
-		var mainModel = MainShipModel.Instance;
-		var mainShipInfo = mainModel.MainShipInfo;
-		var portCollection = ConfigLoader.Instance.PortConfig;
-		var portName = portCollection.GetPortConfig(mainShipInfo.CurrentPort);
+		var mainShipInfo = MainShipModel.Instance.MainShipInfo;
+		var portConfig = ConfigLoader.Instance.PortConfig.GetPortConfig(mainShipInfo.CurrentPort);
 		var textBubble = m_Bubble.GetComponentInChildren<Text>();
 		var contentKey = "friend_ship_bubble_" + UnityEngine.Random.Range(0, 23);
 
@@ -57,7 +55,7 @@ public class SingleFriendShip : Ship
 		// both placeholders.
 		textBubble.text = HESingleton<Localizatron>.Instance.Translate(contentKey,
 			new[] { "portName", "friendName" },
-			new[] { portName == null ? string.Empty : portName.Name, m_FriendProfile == null ? string.Empty : m_FriendProfile.name }
+			new[] { portConfig == null ? string.Empty : portConfig.Name, m_FriendProfile == null ? string.Empty : m_FriendProfile.name }
 		);
 
 		// The closing tween leaves the bubble at m_BubbleSmall, so the scale is reset before it
@@ -105,8 +103,7 @@ public class SingleFriendShip : Ship
 				}
 
                 m_ImageHead.gameObject.SetActive(true);
-                Sprite sp = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-				m_ImageHead.sprite = sp;
+				m_ImageHead.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 			});
             
             if (Random.value > 0.5)
