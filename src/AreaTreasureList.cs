@@ -130,7 +130,7 @@ public class AreaTreasureList : MonoBehaviour {
         if (gotTreasureNum < m_TreasureItemList.Count && UserInfoModel.Instance.IsFunctionAvailable(EFunction.TitleTab)) {
             VoyageTools.SetGameObjectActive(m_Progress.gameObject, true);
             m_Progress.Find("TextProgress").GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("area_explore_progress", new[] {"current", "total"}, new[] {gotTreasureNum.ToString(), m_TreasureItemList.Count.ToString()});
-            m_Progress.Find("ImgBar").GetComponent<Image>().fillAmount = (float) gotTreasureNum / (float) m_TreasureItemList.Count;
+            m_Progress.Find("ImgBar").GetComponent<Image>().fillAmount = (float) gotTreasureNum / m_TreasureItemList.Count;
             // The bar head is hidden at zero progress, where the fill is empty.
             VoyageTools.SetGameObjectActive(m_Progress.Find("ImgBarHead").gameObject, gotTreasureNum > 0);
             m_Progress.Find("ImgPrestige").Find("TextAward").GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("area_explore_complete_award", "num", m_AreaConfig.exploreCompletePrestigeAward.ToString());

@@ -126,7 +126,7 @@ public class CollectionUI : BaseUI
         Transform child = m_ContentFrame.Find("TreasureList");
         if (child == null)
         {
-            child = (Instantiate(m_TreasureListPrefab) as GameObject).GetComponent<Transform>();
+            child = Instantiate(m_TreasureListPrefab).GetComponent<Transform>();
             child.name = "TreasureList";
             // Inactive before parenting so that ShowUI performs the activation and runs its show
             // hooks.
@@ -142,7 +142,7 @@ public class CollectionUI : BaseUI
         Transform child = m_ContentFrame.Find("LogList");
         if (child == null)
         {
-            child = (Instantiate(m_LogListPrefab) as GameObject).GetComponent<Transform>();
+            child = Instantiate(m_LogListPrefab).GetComponent<Transform>();
             child.name = "LogList";
             child.gameObject.SetActive(false);
             child.SetParent(m_ContentFrame, false);
@@ -156,7 +156,7 @@ public class CollectionUI : BaseUI
         Transform child = m_ContentFrame.Find("TitleList");
         if (child == null)
         {
-            child = (Instantiate(m_PrestigeListPrefab) as GameObject).GetComponent<Transform>();
+            child = Instantiate(m_PrestigeListPrefab).GetComponent<Transform>();
             child.name = "TitleList";
             child.gameObject.SetActive(false);
             child.SetParent(m_ContentFrame, false);

@@ -237,7 +237,7 @@ public class MainMenuUI : BaseUI {
         var levelInterval = config.GetLevelConfig(level).exp;
         levelInterval = level == 1 ? levelInterval : levelInterval - config.GetLevelConfig(level-1).exp;
         var levelIntervalLeft = config.GetLevelConfig(level).exp - exp;
-        m_ExpProgress.fillAmount = 1 - (float)levelIntervalLeft / (float)levelInterval;
+        m_ExpProgress.fillAmount = 1 - (float)levelIntervalLeft / levelInterval;
         m_CacheLevel = level;
     }
 

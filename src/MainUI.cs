@@ -64,7 +64,7 @@ public class MainUI : BaseUI {
     }
 
     private void ShowSeamew(){
-        GameObject seamewGo = GameObject.Instantiate (m_SeamewPrefab) as GameObject;
+        GameObject seamewGo = GameObject.Instantiate (m_SeamewPrefab);
         seamewGo.transform.SetParent (this.transform, false);
     }
 	

@@ -307,7 +307,7 @@ public class SpecialityUI : BaseUI
 		// The CD of level plus one is used as the full duration. For example, a 60 s CD with 15000
 		// remaining fills the bar to 0.75.
 		long totalTime = m_Speciality.GetSpecialtyInfoByLevel (m_CurrentPortInfo.InvestLevel + 1).CD * 1000;
-		m_InvestCountdownContent.Find ("InvestProgress").Find ("ImageCountdown").GetComponent<Image> ().fillAmount = 1.0f - (float)remainTime / (float)totalTime;
+		m_InvestCountdownContent.Find ("InvestProgress").Find ("ImageCountdown").GetComponent<Image> ().fillAmount = 1.0f - (float)remainTime / totalTime;
 		m_InvestCountdownContent.Find ("InvestProgress").Find ("TextRemainSeconds").GetComponent<Text> ().text = HEUtils.GetSecondFormatString (remainTime);
 	}
 

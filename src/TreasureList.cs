@@ -61,7 +61,7 @@ public class TreasureList : BaseUI
         var orderedDict = areaDict.OrderBy(x => x.Value.orderId).ToDictionary(x => x.Key, x => x.Value);
         foreach (var area in orderedDict.Values)
         {
-            GameObject item = Instantiate(m_AreaTreasureListPrefab) as GameObject;
+            GameObject item = Instantiate(m_AreaTreasureListPrefab);
             AreaTreasureList areaTreasureList = item.GetComponent<AreaTreasureList>();
             areaTreasureList.Init(area);
             item.transform.SetParent(m_TreasureListContent, false);

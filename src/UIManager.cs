@@ -537,11 +537,11 @@ public class UIManager : MonoBehaviour
 		float height = m_LightStarPrefab.rect.height;
 		// Sizes the row for every slot with a 10-unit gap. For example, 5 slots of width 40 give 5
 		// * 40 + 4 * 10 = 240.
-		content.sizeDelta = new Vector2((float)investMaxTimes * width + (float)(investMaxTimes - 1) * 10f, height);
+		content.sizeDelta = new Vector2(investMaxTimes * width + (investMaxTimes - 1) * 10f, height);
 		for (int i = 0; i < investLevel; i++)
 		{
 			RectTransform rectTransform = UnityEngine.Object.Instantiate(m_LightStarPrefab);
-			rectTransform.anchoredPosition = new Vector2((width + 10f) * (float)i, 0f);
+			rectTransform.anchoredPosition = new Vector2((width + 10f) * i, 0f);
 			rectTransform.SetParent(content, false);
 		}
 		int num = investMaxTimes - investLevel;
@@ -549,7 +549,7 @@ public class UIManager : MonoBehaviour
 		{
 			RectTransform rectTransform2 = UnityEngine.Object.Instantiate(m_DarkStarPrefab);
 			// Dark stars continue right after the lit ones, at the same stride.
-			rectTransform2.anchoredPosition = new Vector2((width + 10f) * (float)(j + investLevel), 0f);
+			rectTransform2.anchoredPosition = new Vector2((width + 10f) * (j + investLevel), 0f);
 			rectTransform2.SetParent(content, false);
 			// While an investment is in progress, the first unlit star activates its children.
 			if (j == 0 && portInfo.Investing())
