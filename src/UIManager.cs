@@ -313,19 +313,19 @@ public class UIManager : MonoBehaviour
 			GameObject currentSelectedGameObject = EventSystem.current.currentSelectedGameObject;
 			if (currentSelectedGameObject != null)
 			{
-				Button component = currentSelectedGameObject.GetComponent<Button>();
-				if (component != null)
+				Button button = currentSelectedGameObject.GetComponent<Button>();
+				if (button != null)
 				{
-					HESingleton<AudioManager>.Instance.PlaySound(component.GetClickSound());
+					HESingleton<AudioManager>.Instance.PlaySound(button.GetClickSound());
 				}
 			}
 		}
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
-			HEPlatform.ShowDialog(delegate(int value)
+			HEPlatform.ShowDialog(delegate(int button)
 			{
-				// Value 2 corresponds to the last button ("common_yes") passed to ShowDialog.
-				if (value == 2)
+				// Button 2 is the last one ("common_yes") passed to ShowDialog.
+				if (button == 2)
 				{
 					Application.Quit();
 				}
@@ -351,25 +351,25 @@ public class UIManager : MonoBehaviour
 	public void FlyTips(string content, Vector3 worldPos, bool emphasize = false)
 	{
 		GameObject tipsObj = UnityEngine.Object.Instantiate(m_FlyTipsPrefab);
-		RectTransform component = tipsObj.GetComponent<RectTransform>();
-		component.SetParent(base.transform);
-		component.localScale = Vector3.one;
-		component.position = worldPos;
+		RectTransform tipsTransform = tipsObj.GetComponent<RectTransform>();
+		tipsTransform.SetParent(base.transform);
+		tipsTransform.localScale = Vector3.one;
+		tipsTransform.position = worldPos;
 		// Zeroes local z after placing by world position, so the tip isn't pushed off the UI plane
 		// in depth.
-		component.anchoredPosition3D = new Vector3(component.anchoredPosition3D.x, component.anchoredPosition3D.y, 0f);
-		Text component2 = tipsObj.GetComponent<Text>();
-		component2.text = content;
-		float num;
+		tipsTransform.anchoredPosition3D = new Vector3(tipsTransform.anchoredPosition3D.x, tipsTransform.anchoredPosition3D.y, 0f);
+		Text tipsText = tipsObj.GetComponent<Text>();
+		tipsText.text = content;
+		float duration;
 		if (emphasize)
 		{
-			num = 1f;
-			component2.fontSize = 52;
-			component2.color = TIPS_EMPHASIZE_COLOR;
+			duration = 1f;
+			tipsText.fontSize = 52;
+			tipsText.color = TIPS_EMPHASIZE_COLOR;
 			// Moves up 0.8 world units relative to the start. The tip object is destroyed when its
 			// fade finishes.
-			component.DOMoveY(0.8f, num).SetRelative();
-			component2.DOFade(0f, num).SetEase(Ease.InExpo)
+			tipsTransform.DOMoveY(0.8f, duration).SetRelative();
+			tipsText.DOFade(0f, duration).SetEase(Ease.InExpo)
 				.OnComplete(delegate
 				{
 					UnityEngine.Object.Destroy(tipsObj);
@@ -377,11 +377,11 @@ public class UIManager : MonoBehaviour
 		}
 		else
 		{
-			num = 0.5f;
-			component2.fontSize = 30;
-			component2.color = TIPS_NORMAL_COLOR;
-			component.DOMoveY(0.8f, num).SetRelative();
-			component2.DOFade(0f, num).SetEase(Ease.InQuad)
+			duration = 0.5f;
+			tipsText.fontSize = 30;
+			tipsText.color = TIPS_NORMAL_COLOR;
+			tipsTransform.DOMoveY(0.8f, duration).SetRelative();
+			tipsText.DOFade(0f, duration).SetEase(Ease.InQuad)
 				.OnComplete(delegate
 				{
 					UnityEngine.Object.Destroy(tipsObj);
@@ -540,21 +540,21 @@ public class UIManager : MonoBehaviour
 		content.sizeDelta = new Vector2(investMaxTimes * width + (investMaxTimes - 1) * 10f, height);
 		for (int i = 0; i < investLevel; i++)
 		{
-			RectTransform rectTransform = UnityEngine.Object.Instantiate(m_LightStarPrefab);
-			rectTransform.anchoredPosition = new Vector2((width + 10f) * i, 0f);
-			rectTransform.SetParent(content, false);
+			RectTransform lightStar = UnityEngine.Object.Instantiate(m_LightStarPrefab);
+			lightStar.anchoredPosition = new Vector2((width + 10f) * i, 0f);
+			lightStar.SetParent(content, false);
 		}
-		int num = investMaxTimes - investLevel;
-		for (int j = 0; j < num; j++)
+		int darkStarNum = investMaxTimes - investLevel;
+		for (int j = 0; j < darkStarNum; j++)
 		{
-			RectTransform rectTransform2 = UnityEngine.Object.Instantiate(m_DarkStarPrefab);
+			RectTransform darkStar = UnityEngine.Object.Instantiate(m_DarkStarPrefab);
 			// Dark stars continue right after the lit ones, at the same stride.
-			rectTransform2.anchoredPosition = new Vector2((width + 10f) * (j + investLevel), 0f);
-			rectTransform2.SetParent(content, false);
+			darkStar.anchoredPosition = new Vector2((width + 10f) * (j + investLevel), 0f);
+			darkStar.SetParent(content, false);
 			// While an investment is in progress, the first unlit star activates its children.
 			if (j == 0 && portInfo.Investing())
 			{
-				VoyageTools.ActiveChildren(rectTransform2, true);
+				VoyageTools.ActiveChildren(darkStar, true);
 			}
 		}
 	}
