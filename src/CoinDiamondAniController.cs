@@ -20,9 +20,9 @@ public class CoinDiamondAniController : HESingleton<CoinDiamondAniController>
         var worldPoint = CameraManager.Instance.ScreenToWorldPointInUICamera(screenPoint);
         worldPoint.z = 0;
         // The count is rounded and capped at MAX_FLY_NUM; zero or negative amounts spawn nothing.
-        var max = Mathf.RoundToInt(num);
-        max = max > MAX_FLY_NUM ? MAX_FLY_NUM : max;
-        for (var i = 1; i <= max; i++)
+        var flyNum = Mathf.RoundToInt(num);
+        flyNum = flyNum > MAX_FLY_NUM ? MAX_FLY_NUM : flyNum;
+        for (var i = 1; i <= flyNum; i++)
         {
             var instance = Instantiate(m_PrestigePrefab) as RectTransform;
             instance.SetParent(this.transform, false);
@@ -37,12 +37,12 @@ public class CoinDiamondAniController : HESingleton<CoinDiamondAniController>
     {
         var worldPoint = CameraManager.Instance.ScreenToWorldPointInUICamera(screenPoint);
         worldPoint.z = 0;
-        var max = Mathf.RoundToInt(num);
-        max = max > MAX_FLY_NUM ? MAX_FLY_NUM : max;
-        for (var i = 1; i <= max; i++)
+        var flyNum = Mathf.RoundToInt(num);
+        flyNum = flyNum > MAX_FLY_NUM ? MAX_FLY_NUM : flyNum;
+        for (var i = 1; i <= flyNum; i++)
         {
-            var type = isCoin ? m_CoinPrefab : m_DiamondPrefab;
-            var instance = Instantiate(type) as RectTransform;
+            var prefab = isCoin ? m_CoinPrefab : m_DiamondPrefab;
+            var instance = Instantiate(prefab) as RectTransform;
             instance.SetParent(this.transform, false);
             instance.position = worldPoint;
 
@@ -55,24 +55,24 @@ public class CoinDiamondAniController : HESingleton<CoinDiamondAniController>
     /// </summary>
     private void FlyToTarget(Transform source, EResourceType type, float delay)
     {
-        var target = source.gameObject.AddComponent<Coin>();
-        target.startPosition = source.position;
-        target.delay = delay;
+        var coin = source.gameObject.AddComponent<Coin>();
+        coin.startPosition = source.position;
+        coin.delay = delay;
         switch (type)
         {
             case EResourceType.COIN:
-                target.sound = NormalSoundType.ReciveGold;
-                target.endPosition = m_CoinTarget.position;
+                coin.sound = NormalSoundType.ReciveGold;
+                coin.endPosition = m_CoinTarget.position;
                 break;
 
             case EResourceType.DIAMOND:
-                target.sound = NormalSoundType.ReciveCrystal;
-                target.endPosition = m_DiamondTarget.position;
+                coin.sound = NormalSoundType.ReciveCrystal;
+                coin.endPosition = m_DiamondTarget.position;
                 break;
 
             case EResourceType.PRESTIGE:
-                target.sound = NormalSoundType.RecivePrestige;
-                target.endPosition = m_PrestigeTarget.position;
+                coin.sound = NormalSoundType.RecivePrestige;
+                coin.endPosition = m_PrestigeTarget.position;
                 break;
         }
     }

@@ -30,21 +30,21 @@ public class HESrollRect : ScrollRect
             // A child stays active only while at least one of its four world corners lies inside
             // this rect, projected through the UI camera.
             var child = content.GetChild(i) as RectTransform;
-            var hideflag = true;
+            var outOfView = true;
             Vector3[] corners = new Vector3[4];
             child.GetWorldCorners(corners);
 
             foreach (var worldPoint in corners)
             {
-                var scPos = HESingleton<CameraManager>.Instance.WorldToScreenPointInUICamera(worldPoint);
-                if (RectTransformUtility.RectangleContainsScreenPoint(transform as RectTransform, scPos, HESingleton<CameraManager>.Instance.UICamera))
+                var screenPoint = HESingleton<CameraManager>.Instance.WorldToScreenPointInUICamera(worldPoint);
+                if (RectTransformUtility.RectangleContainsScreenPoint(transform as RectTransform, screenPoint, HESingleton<CameraManager>.Instance.UICamera))
                 {
-                    hideflag = false;
+                    outOfView = false;
                     break;
                 }
             }
 
-            VoyageTools.SetGameObjectActive(child.gameObject, !hideflag);
+            VoyageTools.SetGameObjectActive(child.gameObject, !outOfView);
         }
     }
 

@@ -365,7 +365,7 @@ public class LevelupUI : BaseUI
     private void ShowNewPortUnlockInfo()
     {
         var list = ConfigLoader.Instance.PortConfig.ItemList;
-        var unlockShipPorts = new List<SinglePortConfig>();
+        var unlockPorts = new List<SinglePortConfig>();
         for (int i = 0; i < list.Count; ++i)
         {
             var item = list[i];
@@ -376,11 +376,11 @@ public class LevelupUI : BaseUI
                 continue;
             }
 
-            unlockShipPorts.Add(item);
+            unlockPorts.Add(item);
         }
 
         // Only the first match is shown. "----" means no port unlocks at this level.
-        m_TextNewUnlockPort.text = unlockShipPorts.Count == 0 ? "----" : unlockShipPorts[0].Name;
+        m_TextNewUnlockPort.text = unlockPorts.Count == 0 ? "----" : unlockPorts[0].Name;
         VoyageTools.ObjectFadeInOut(m_NewPortUnlockArea, 1f, 0f, 0f);
     }
 
@@ -461,14 +461,14 @@ public class LevelupUI : BaseUI
     /// <summary>
     /// star particle.
     /// </summary>
-    private IEnumerator PlayStarParticle(RectTransform content, List<RectTransform> localList, float delay = 0)
+    private IEnumerator PlayStarParticle(RectTransform content, List<RectTransform> starList, float delay = 0)
     {
         if (delay > 0)
         {
             yield return new WaitForSeconds(delay);
         }
 
-        if (localList.Count < m_MaxStarNum)
+        if (starList.Count < m_MaxStarNum)
         {
             // The int overload excludes the upper bound, so any prefab index is valid.
             Transform prefab = m_StarParticlePrefabs[Random.Range(0, m_StarParticlePrefabs.Length)];
@@ -480,14 +480,14 @@ public class LevelupUI : BaseUI
             // is anchored at its top edge.
             float y = Random.Range(0, -rect.height);
             item.anchoredPosition = new Vector2(x, y);
-            localList.Add(item);
+            starList.Add(item);
         }
 
         yield return new WaitForSeconds(m_StarIntervalTime);
         // The chain stops once the cap is reached, and BeforeHideUI also stops it.
-        if (localList.Count < m_MaxStarNum)
+        if (starList.Count < m_MaxStarNum)
         {
-            StartCoroutine(PlayStarParticle(content, localList));
+            StartCoroutine(PlayStarParticle(content, starList));
         }
     }
 

@@ -103,14 +103,14 @@ public class LogListView : BaseUI {
 
 
             //在列表中显示的物体头节点
-            RectTransform logObj = CreateLogItem(log, index++);
+            RectTransform logItem = CreateLogItem(log, index++);
 
             if (prevLog != null && prevLog.logCategory != log.logCategory) {
                 //客户端、服务器端日志区分
                 ShowSplitLine(prevItem);
             }
 
-            prevItem = logObj;
+            prevItem = logItem;
             prevLog = log;
 
             //每次多显示10条

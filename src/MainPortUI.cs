@@ -144,9 +144,9 @@ public class MainPortUI : BaseUI
         // AreaList is indexed directly by area id, so ids must be valid indices of that list.
         Area selectAreaInfo = ConfigLoader.Instance.AreaConfig.AreaList[m_CurrentShowArea];
         int allPrestigeAwardNum = selectAreaInfo.GetTotalPrestigeAwardNumForInvest();
-        int prestigeAwardNeedAccept = AreaModel.Instance.GetAreaAcceptedPrestigeNum(m_CurrentShowArea);
+        int acceptedPrestigeAwardNum = AreaModel.Instance.GetAreaAcceptedPrestigeNum(m_CurrentShowArea);
         // Shows accepted over total, e.g. 3 of 10 prestige awards gives "3/10".
-        m_TextPrestigeInfo.text = string.Format("{0}/{1}", prestigeAwardNeedAccept, allPrestigeAwardNum);
+        m_TextPrestigeInfo.text = string.Format("{0}/{1}", acceptedPrestigeAwardNum, allPrestigeAwardNum);
         AreaInvestAwardCanAccept();
     }
 

@@ -52,10 +52,10 @@ public class StatUI : BaseUI
 	{
 		string titleName = UserInfoModel.Instance.GetCurrentTitle ().Name;
 		string coin = VoyageTools.GetFormatNum (UserInfoModel.Instance.UserInfo.Cash, false);
-		string tweetContentTitle = HESingleton<Localizatron>.Instance.Translate ("share_stat_title", "coin", coin);
-		string tweetContent = HESingleton<Localizatron>.Instance.Translate ("share_stat_content", new string[]{ "title", "coin" }, new string[]{ titleName, coin });
+		string shareTitle = HESingleton<Localizatron>.Instance.Translate ("share_stat_title", "coin", coin);
+		string shareContent = HESingleton<Localizatron>.Instance.Translate ("share_stat_content", new string[]{ "title", "coin" }, new string[]{ titleName, coin });
 
-		FBManager.Instance.Share (tweetContentTitle, tweetContent, EShareImageType.Icon, null);
+		FBManager.Instance.Share (shareTitle, shareContent, EShareImageType.Icon, null);
 	}
 
 	#region Show Stat Info

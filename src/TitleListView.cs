@@ -23,28 +23,28 @@ public class TitleListView : BaseUI {
     private List<TitleItemView> m_ItemList = new List<TitleItemView>();
 
     private void Awake() {
-        EventTrigger.TriggerEvent triggerEvent = new EventTrigger.TriggerEvent();
-        triggerEvent.AddListener(OnFingerDown);
+        EventTrigger.TriggerEvent downEvent = new EventTrigger.TriggerEvent();
+        downEvent.AddListener(OnFingerDown);
 
-        EventTrigger.TriggerEvent triggerEvent1 = new EventTrigger.TriggerEvent();
-        triggerEvent1.AddListener(OnFingerUp);
+        EventTrigger.TriggerEvent upEvent = new EventTrigger.TriggerEvent();
+        upEvent.AddListener(OnFingerUp);
 
-        EventTrigger.TriggerEvent triggerEvent2 = new EventTrigger.TriggerEvent();
-        triggerEvent2.AddListener(OnFingerOut);
+        EventTrigger.TriggerEvent exitEvent = new EventTrigger.TriggerEvent();
+        exitEvent.AddListener(OnFingerOut);
 
         // The tip is shown only while the pointer is held down, and leaving the area hides it as
         // pressing up does.
         m_EventTrigger.triggers.Add(new EventTrigger.Entry {
-            callback = triggerEvent,
+            callback = downEvent,
             eventID = EventTriggerType.PointerDown
         });
         
         m_EventTrigger.triggers.Add(new EventTrigger.Entry {
-            callback = triggerEvent1,
+            callback = upEvent,
             eventID = EventTriggerType.PointerUp
         });
         m_EventTrigger.triggers.Add(new EventTrigger.Entry {
-            callback = triggerEvent2,
+            callback = exitEvent,
             eventID = EventTriggerType.PointerExit
         });
     }
