@@ -14,7 +14,7 @@ public class HoldButton : MultiImageButton
     public int holdClickIntervalReduce = 10; //长按能生效后每次点击的间隔缩减
     public int holdClickMinInterval = 60; //长按能生效后最小点击间隔
 
-    private long m_PassStartTime;
+    private long m_PressStartTime;
     private long m_LastClickSimulationTime;
     private int m_runtimeInterval;
 
@@ -27,7 +27,7 @@ public class HoldButton : MultiImageButton
             var nowTime = HEUtils.GetTimeStamp(false);
             // Repeats start only after holdDelay from the press, then each waits the current
             // interval since the last simulated click.
-            if (nowTime >= m_PassStartTime + holdDelay &&
+            if (nowTime >= m_PressStartTime + holdDelay &&
                 nowTime >= m_LastClickSimulationTime + m_runtimeInterval)
             {
                 OnPointerClick(new PointerEventData(EventSystem.current));
@@ -51,7 +51,7 @@ public class HoldButton : MultiImageButton
     public override void OnPointerDown(PointerEventData eventData)
     {
         base.OnPointerDown(eventData);
-        m_PassStartTime = HEUtils.GetTimeStamp(false);
+        m_PressStartTime = HEUtils.GetTimeStamp(false);
         // Each new press restarts both the delay and the interval at full value.
         m_runtimeInterval = holdClickInterval;
     }

@@ -60,7 +60,7 @@ public class TaskEntranceView : MonoBehaviour
 	{
 		// During a task voyage the description is shown and the new-task marker is hidden,
 		// whatever the idle checks would say.
-		if (DurationTask ()) {
+		if (InTaskVoyage ()) {
 			VoyageTools.SetGameObjectActive (this.gameObject, true);
 			VoyageTools.SetGameObjectActive (m_NewTaskObj, false);
 			VoyageTools.SetGameObjectActive (m_TextTaskDesc.gameObject, true);
@@ -84,7 +84,7 @@ public class TaskEntranceView : MonoBehaviour
 		}
 	}
 
-	bool DurationTask()
+	bool InTaskVoyage()
 	{
 		MainShipInfo mainInfo = MainShipModel.Instance.MainShipInfo;
 		return ( mainInfo.Status == EShipStatus.SAILING || mainInfo.Status == EShipStatus.SAIL_COMPLETE ) &&	mainInfo.CurrentRoute.TaskRoute;

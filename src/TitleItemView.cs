@@ -46,7 +46,7 @@ public class TitleItemView : MonoBehaviour {
     /// hasCrown means the title is reached. The award button is shown only when the title is
     /// reached and its award is not yet taken.
     /// </summary>
-    public void SetDate(UserTitleInfo data) {
+    public void SetData(UserTitleInfo data) {
         m_TitleId = data.TitleId;
         m_TextName.text = data.Name; //称号头衔，如：探险家
         m_IconAward.sprite = data.AwardSkillIcon;

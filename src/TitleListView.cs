@@ -133,7 +133,7 @@ public class TitleListView : BaseUI {
             go = GameObject.Instantiate(m_ItemPrefab);
             go.transform.SetParent(m_Content, false);
             itemView = go.GetComponent<TitleItemView>();
-            itemView.SetDate(UserInfoModel.Instance.GetTitleInfo(cfgs[i].titleId));
+            itemView.SetData(UserInfoModel.Instance.GetTitleInfo(cfgs[i].titleId));
             m_ItemList.Add(itemView);
             itemView.OnClick.AddListener(OnAwardClick);
         }
@@ -154,7 +154,7 @@ public class TitleListView : BaseUI {
             // Assumes the config has not grown since InitItemList, or the index overruns
             // m_ItemList.
             itemView = m_ItemList[index];
-            itemView.SetDate(UserInfoModel.Instance.GetTitleInfo(cfgs[i].titleId));
+            itemView.SetData(UserInfoModel.Instance.GetTitleInfo(cfgs[i].titleId));
             index++;
         }
     }
