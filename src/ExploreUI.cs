@@ -27,8 +27,7 @@ public class ExploreUI : BaseUI
     // The flags are compared as exact strings. Any other value changes nothing.
     if (m_Flag == "EnterExploring")
     {
-      MainShipModel shipModel = MainShipModel.Instance;
-      m_CurrentPortId = shipModel.MainShipInfo.CurrentPort;
+      m_CurrentPortId = MainShipModel.Instance.MainShipInfo.CurrentPort;
       SinglePortConfig portConfig = ConfigLoader.Instance.PortConfig.GetPortConfig(m_CurrentPortId);
       Rumour rumor = ConfigLoader.Instance.RumourConfig.GetRumourConfig(portConfig.rumourId);
       // Starts exploring along one way picked at random from the current port's rumour.

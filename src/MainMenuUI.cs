@@ -97,9 +97,8 @@ public class MainMenuUI : BaseUI {
         var btnCount = bottomMenu.childCount;
         for (int i = 0; i < btnCount; i++)
         {
-            var width = btnSize;
             var rect = bottomMenu.GetChild(i) as RectTransform;
-            rect.sizeDelta = new Vector2(width, rect.sizeDelta.y); 
+            rect.sizeDelta = new Vector2(btnSize, rect.sizeDelta.y); 
         }
 
 		// Each of these buttons must have a child named ImageTip; Find returns null otherwise and
@@ -260,14 +259,12 @@ public class MainMenuUI : BaseUI {
             m_Transform.Find("BottomBtns").DOKill();
             // Moves the bar 100 units down, out of view, during a pirate attack; any other status
             // moves it back to the origin.
-            var pos = new Vector3(0.0f, -100.0f, 0.0f);
-            var tween = m_Transform.Find("BottomBtns").DOLocalMove(pos, 0.5f);
+            m_Transform.Find("BottomBtns").DOLocalMove(new Vector3(0.0f, -100.0f, 0.0f), 0.5f);
         }
         else
         {
             m_Transform.Find("BottomBtns").DOKill();
-            var pos = Vector3.zero;
-            var tween = m_Transform.Find("BottomBtns").DOLocalMove(pos, 0.5f);
+            m_Transform.Find("BottomBtns").DOLocalMove(Vector3.zero, 0.5f);
         }
 
         m_CurrentStatus = status;
@@ -464,8 +461,8 @@ public class MainMenuUI : BaseUI {
         m_SailorEmployAnimation.gameObject.SetActive(true);
         m_SailorEmployAnimation.DOKill();
 
-        var pTo = m_SailorEmployAnimationDest.position;
-        m_SailorEmployAnimation.DOMove(pTo, 0.5f).SetEase(Ease.InBack).SetDelay(delay).OnComplete(()=>{
+        var destination = m_SailorEmployAnimationDest.position;
+        m_SailorEmployAnimation.DOMove(destination, 0.5f).SetEase(Ease.InBack).SetDelay(delay).OnComplete(()=>{
             m_SailorEmployAnimation.gameObject.SetActive(false);
         });
         m_SailorEmployAnimation.DOScale(new Vector3(0.5f, 0.5f, 0.5f), 0.5f).SetDelay(delay);
@@ -488,8 +485,8 @@ public class MainMenuUI : BaseUI {
         m_TreasureExploredAnimate.gameObject.SetActive(true);
         m_TreasureExploredAnimate.DOKill();
 
-        var pTo = m_TreasureExploredAnimateDest.position;
-        m_TreasureExploredAnimate.DOMove(pTo, 0.5f).SetEase(Ease.InBack).SetDelay(delay).OnComplete(() => {
+        var destination = m_TreasureExploredAnimateDest.position;
+        m_TreasureExploredAnimate.DOMove(destination, 0.5f).SetEase(Ease.InBack).SetDelay(delay).OnComplete(() => {
             m_TreasureExploredAnimate.gameObject.SetActive(false);
         });
         m_TreasureExploredAnimate.DOScale(new Vector3(0.5f, 0.5f, 0.5f), 0.5f).SetDelay(delay);

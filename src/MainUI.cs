@@ -70,9 +70,7 @@ public class MainUI : BaseUI {
 	
 	protected override void BeforeShowUI(params object[] args){
         
-		MainShipModel MainShipModel = MainShipModel.Instance;
-		
-        m_MainShip.SetShipId(MainShipModel.MainShipInfo.GetShipId());
+        m_MainShip.SetShipId(MainShipModel.Instance.MainShipInfo.GetShipId());
 
         HESingleton<BackgroundController>.Instance.ShowBackground();
     }
@@ -95,8 +93,7 @@ public class MainUI : BaseUI {
         m_Idle.ChangeUIOpenType(EUIOpenType.NONE);
         m_Explore.ChangeUIOpenType(EUIOpenType.NONE);
         
-		MainShipModel MainShipModel = MainShipModel.Instance;
-		MainShipInfo mainShipInfo = MainShipModel.MainShipInfo;
+		MainShipInfo mainShipInfo = MainShipModel.Instance.MainShipInfo;
 		m_CurrentStatus = mainShipInfo.Status;
 		switch (m_CurrentStatus) {
         	case EShipStatus.IDLE:

@@ -72,9 +72,7 @@ public class StatUI : BaseUI
 
 	void ShowMainData()
 	{
-		MainShipInfo mainShipInfo = MainShipModel.Instance.MainShipInfo;
 		UserInfo userInfo = UserInfoModel.Instance.UserInfo;
-		PortModel portModel = PortModel.Instance;
 		UserInfoModel userInfoModel = UserInfoModel.Instance;
 
 		AddItemToMain ("stats_level", string.Format ("{0}", userInfo.Level));
