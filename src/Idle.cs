@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using VoyageEvent;
-using Constant;
 
 /// <summary>
 /// Harbour panel of the main screen: port and region labels, the invest, sail and explore buttons

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using OnePieceFramework.Event;
 using com.shephertz.app42.paas.sdk.csharp.game;
 using Facebook.Unity;
 using System.Collections.Generic;

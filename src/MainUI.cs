@@ -1,6 +1,4 @@
-using VoyageEvent;
 
-using Constant;
 
 using System;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Apps.Commons;
 using DG.Tweening.Core;
 using DG.Tweening;
 
