@@ -124,9 +124,9 @@ public class TitleListView : BaseUI {
         TitleItemView itemView = null;
         List<TitleInfo> cfgs = ConfigLoader.Instance.TitleConfig.ItemList;
         for (int i = 0; i < cfgs.Count; i++) {
-            // Title 90001 is skipped here and in RefreshItemList; the two loops must skip the same
-            // ids or the item indexes will no longer match.
-            if (cfgs[i].titleId == 90001) {
+            // The internal title is skipped here and in RefreshItemList; the two loops must skip the
+            // same ids or the item indexes will no longer match.
+            if (cfgs[i].titleId == UserInfoModel.INTERNAL_TITLE_ID) {
                 continue;
             }
 
@@ -146,7 +146,7 @@ public class TitleListView : BaseUI {
         int titleId;
         for (int i = 0; i < cfgs.Count; i++) {
             titleId = cfgs[i].titleId;
-            if (titleId == 90001) {
+            if (titleId == UserInfoModel.INTERNAL_TITLE_ID) {
                 //内部称号
                 continue;
             }

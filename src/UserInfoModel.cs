@@ -12,7 +12,7 @@ public class UserInfoModel : AbstractModel
 	/// <summary>
 	/// The internal title that every player holds; it is not listed and gives no award.
 	/// </summary>
-	private const int INTERNAL_TITLE_ID = 90001;
+	public const int INTERNAL_TITLE_ID = 90001;
 
 	[SerializeField]
 	private UserInfo m_UserInfo = new UserInfo();
