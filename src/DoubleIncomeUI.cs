@@ -63,8 +63,8 @@ public class DoubleIncomeUI : BaseUI
         m_ImgFrame.gameObject.SetActive(true);
         long remainTime = deadline - timestamp;
         m_TextTimer.text = HEUtils.GetSecondFormatString(remainTime);
-        // The deadline and timestamp appear to be in milliseconds, since the full duration is
-        // scaled by 1000; 30 minutes left of 60 gives a half-filled frame.
+        // The deadline and timestamp are in milliseconds, so the full duration is scaled by 1000;
+        // 2 hours left of 4 gives a half-filled frame.
         m_ImgFrame.fillAmount = remainTime / ((float)Const.DOUBLE_INCOME_CONTINUE_SECONDS * 1000);
     }
 
